@@ -1,0 +1,16 @@
+/*
+ * Wrapper whose PointerInfos field receives the wrapped pointer array; Room also nests it as
+ * room_pointers.
+ */
+using ActionQuiz.ResponseObjects;
+using System;
+using UnityEngine;
+
+namespace ActionQuiz.ResponseObjects
+{
+    [System.Serializable]
+    public class Pointers
+    {
+        public Pointer[] PointerInfos;
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace Categories
+{
+    public class DebugFunctions : MonoBehaviour
+    {
+        public void SkipToFinal()
+        {
+            JeoGameManager.Instance.QuestionsDone = JeoGameManager.Instance.TotalQuestions;
+            JeoGameManager.Instance.AdvancePhase(6);
+
+        }
+    }
+}

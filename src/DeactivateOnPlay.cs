@@ -1,0 +1,8 @@
+using UnityEngine;
+public class DeactivateOnPlay : MonoBehaviour
+{
+    private void Start()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DisableThisObject : MonoBehaviour
+{
+    private void Start()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FinalPanelScript : MonoBehaviour
+{
+    public Button showFinalAnswerButton;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SkipQuestionButton : MonoBehaviour
+{
+    public void SkipTo(int target)
+    {
+        GeneralGameplayManager.Instance.SkipToQuestion(target);
+    }
+}

@@ -5,46 +5,6 @@ using UnityEngine;
 
 namespace Play
 {
-    public enum State
-    {
-        Default,
-        BeforeGame,
-        Testing,
-        EndGameCeremony,
-        QuestionScreen,
-        TimerActive,
-        TimerOver,
-        RingInAvailable,
-        RingInActive,
-        RingInWrong,
-        RingInCorrect,
-        NotPicking,
-        PickingQuestion,
-        HostDaily,
-        ExpectedToStay,
-        ControlScreen,
-        QuestionOpen,
-        TimerPaused,
-        TestRingIns,
-        IndexScreen,
-        IndexOpen,
-        WagerScreen,
-        ControlRingIn,
-        ControlStandby,
-        ModuleScreen,
-        FinaleInstance,
-        FinaleTimer,
-        FinaleReveal,
-        IndexClosed,
-        TimePenalty,
-        QuestionClosed,
-        InGame,
-        InSetup,
-        NotAssigned,
-        LockedIn,
-        NotLockedIn,
-        FinaleTimeOver,
-    }
     public static class StateManager
     {
         private static LinkedList<State> _gameStack;

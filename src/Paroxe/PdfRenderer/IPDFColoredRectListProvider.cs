@@ -3,7 +3,6 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-using System.Runtime.InteropServices.WindowsRuntime;
 using System.Collections;
 using System.Collections.Generic;
 

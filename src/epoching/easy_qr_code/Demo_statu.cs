@@ -3,7 +3,6 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-using epoching.text_tool;
 using ZXing;
 using ZXing.QrCode;
 

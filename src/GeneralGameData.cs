@@ -16,7 +16,7 @@ public class GeneralGameData
 
     [NonSerialized] PDFDocument _thisPDF = null;
 
-    public KeypadLogin loginType = KeypadLogin.email;
+    public KeypadLogin loginType = KeypadLogin.Email;
 
     GameTypes _gameType;
 

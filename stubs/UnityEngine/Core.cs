@@ -187,7 +187,7 @@ namespace UnityEngine
 
     public static class JsonUtility
     {
-        // Unity's rules: public fields and [SerializeField] fields, no properties; a null string is written as "".
+        // Unity's rules: public fields and [SerializeField] fields, no properties.
         class UnityFields : DefaultContractResolver
         {
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
@@ -202,15 +202,21 @@ namespace UnityEngine
             {
                 JsonProperty p = base.CreateProperty(member, memberSerialization);
                 p.Readable = p.Writable = true;
-                if (p.PropertyType == typeof(string)) p.ValueProvider = new EmptyString(p.ValueProvider);
+                Type t = p.PropertyType;
+                if (t == typeof(string) || t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))) p.ValueProvider = new Empty(p.ValueProvider, t);
                 return p;
             }
         }
-        class EmptyString : IValueProvider
+        // Unity writes a null string, array or list as an empty one.
+        class Empty : IValueProvider
         {
             readonly IValueProvider m_Inner;
-            public EmptyString(IValueProvider inner) { m_Inner = inner; }
-            public object GetValue(object target) { return m_Inner.GetValue(target) ?? ""; }
+            readonly Type m_Type;
+            public Empty(IValueProvider inner, Type type) { m_Inner = inner; m_Type = type; }
+            public object GetValue(object target)
+            {
+                return m_Inner.GetValue(target) ?? (m_Type == typeof(string) ? "" : m_Type.IsArray ? Array.CreateInstance(m_Type.GetElementType(), 0) : Activator.CreateInstance(m_Type));
+            }
             public void SetValue(object target, object value) { m_Inner.SetValue(target, value); }
         }
         static readonly JsonSerializerSettings s_Settings = new JsonSerializerSettings

@@ -11,7 +11,7 @@ using System;
 public class VersionChecker : MonoBehaviour
 {
 
-    public readonly Uri version_url = new Uri("https://updates.example/appversion.json");
+    public readonly Uri version_url = new Uri(Environment.GetEnvironmentVariable("QUIZ_UPDATE_URL") ?? "https://updates.example/appversion.json");
 
     public string currentversion = "1.0.00";
     private string latestversion;

@@ -27,7 +27,7 @@ namespace ActionQuiz
         /// <summary>
         /// This URI is for the production instance
         /// </summary>
-        public static readonly Uri production_uri = new Uri("https://quiz-api.example/");
+        public static readonly Uri production_uri = new Uri(Environment.GetEnvironmentVariable("QUIZ_API_URL") ?? "https://quiz-api.example/");
 
         /// <summary>
         /// This URI is for the staging instance.

@@ -1,9 +1,15 @@
-// Helpers the tests share: a fresh folder per test with the engine's paths pointed into it, and
-// a writer of small PDFs whose pages carry Code 128 barcodes drawn as filled rectangles.
+// Helpers the tests share: a fresh folder per test with the engine's paths pointed into it, a
+// scene root to build a screen's objects under, the quiz server stand-in started once on a free
+// loopback port, and a writer of small PDFs whose pages carry Code 128 barcodes drawn as filled
+// rectangles.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
 using System.Text;
+using UnityEngine;
 using Xunit;
 using ZXing;
 using ZXing.Common;
@@ -15,14 +21,84 @@ namespace Program.Tests
     public abstract class EngineTest : IDisposable
     {
         protected readonly string Dir = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
+        // The scene's objects are built under this inactive root; Start wakes them as a scene load does.
+        protected readonly GameObject Root = new GameObject("Scene");
+        protected readonly List<string> Log = new List<string>();
 
         protected EngineTest()
         {
             Directory.CreateDirectory(Dir);
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Dir, "persistent"));
+            Root.SetActive(false);
+            Application.logMessageReceived += OnLog;
         }
 
-        public virtual void Dispose() { try { Directory.Delete(Dir, true); } catch (IOException) { } }
+        void OnLog(string text, string trace, LogType type) { Log.Add(type == LogType.Log ? text : type + ": " + text); }
+
+        protected GameObject Go(string name = "Object", GameObject parent = null)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent((parent ?? Root).transform, false);
+            return go;
+        }
+
+        protected T Add<T>(GameObject parent = null) where T : Component { return Go(typeof(T).Name, parent).AddComponent<T>(); }
+
+        // Sets a serialized field as the inspector would, private ones included.
+        protected static void Set(object target, string field, object value)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null) { f.SetValue(target, value); return; }
+            }
+            throw new ArgumentException(field);
+        }
+
+        protected void Start() { Root.SetActive(true); Engine.Frame(); }
+
+        // Runs frames until the condition holds; fails after maxFrames.
+        protected static void Run(Func<bool> until, int maxFrames = 400)
+        {
+            for (int i = 0; i < maxFrames && !until(); i++) Engine.Frame();
+            Assert.True(until(), "the condition did not come true within " + maxFrames + " frames");
+        }
+
+        public virtual void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            UnityEngine.SceneManagement.SceneManager.LoadScene("");
+            Engine.Frame();
+            try { Directory.Delete(Dir, true); } catch (IOException) { }
+        }
+    }
+
+    // The quiz web API stand-in, started once for the whole run; the program's settings point at it.
+    public static class QuizServerHost
+    {
+        static QuizServer.QuizStore s_Store;
+        static string s_Url;
+        static readonly HttpClient s_Client = new HttpClient();
+
+        public static QuizServer.QuizStore Store { get { Start(); return s_Store; } }
+        public static string Url { get { Start(); return s_Url; } }
+
+        static void Start()
+        {
+            if (s_Store != null) return;
+            var app = QuizServer.Server.Create(new[] { "--port", "0" }, out s_Store);
+            app.StartAsync().Wait();
+            s_Url = app.Urls.First() + "/";
+            Environment.SetEnvironmentVariable("QUIZ_API_URL", s_Url);
+            Environment.SetEnvironmentVariable("QUIZ_UPDATE_URL", s_Url + "appversion.json");
+        }
+
+        // What a player's browser sends: the reply's JSON.
+        public static string Post(string path, string json)
+        {
+            HttpResponseMessage response = s_Client.PostAsync(Url + path, new StringContent(json, Encoding.UTF8, "application/json")).Result;
+            return response.Content.ReadAsStringAsync().Result;
+        }
     }
 
     public static class TestPdf
@@ -60,5 +136,26 @@ namespace Program.Tests
             pdf.Append("trailer\n<< /Size ").Append(objects.Count + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
             File.WriteAllText(path, pdf.ToString(), Encoding.ASCII);
         }
+    }
+}
+
+namespace Program.Tests
+{
+    // A game manager with no game: for services that reach GeneralGameplayManager.Instance.
+    public class StubGameplayManager : GeneralGameplayManager
+    {
+        public ActionQuiz.ResponseObjects.Answers answers;
+        public override void SkipToQuestion(int questionIndex, int slideIndex = -1) { }
+        public override bool CheckQuestionAvailable(int index) { return true; }
+        public override QuestionData GetNextQuestion() { return null; }
+        protected override void Initialize(bool continuedBoard = false) { _instance = this; }
+        public override void SetPlayerAnswers(ActionQuiz.ResponseObjects.Answers playerAnswers) { answers = playerAnswers; }
+        public override void RingInTeam(TeamClass thisTeam, bool fromControl = false) { }
+        public override void RingInTeamAfterWait(TeamClass thisTeam) { }
+        public override void SetOverlays() { }
+        public override void FailedRing(TeamClass thisTeam) { }
+        public override void RingInTeam(PlayerClass thisPlayer) { }
+        public override void TimeOver() { }
+        public override void EndCurrentGame() { }
     }
 }

@@ -1,0 +1,217 @@
+using System.Collections.Generic;
+using System.Linq;
+using ActionQuiz;
+using ActionQuiz.ResponseObjects;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Program.Tests
+{
+    // Accounts, the update check, the debug API panel and the API client against the quiz stand-in.
+    public class OnlineTests : EngineTest
+    {
+        public OnlineTests() { _ = QuizServerHost.Url; }
+
+        TMP_InputField Field(string text = "") { var f = Add<TMP_InputField>(); f.text = text; return f; }
+
+        UserAuthentication Authentication()
+        {
+            var auth = Add<UserAuthentication>();
+            auth.messageLog = Add<ErrorLog>();
+            auth.messageLog.textMessage = Add<TextMeshProUGUI>();
+            Set(auth.messageLog, "_contentPanel", Go());
+            auth.authenticationMessage = Add<TextMeshProUGUI>();
+            auth.organizationText = Add<TextMeshProUGUI>();
+            auth.resetPasswordTextBox = Field();
+            auth.authenticateContinueButton = Go(); auth.authenticateBackButtonToNew = Go(); auth.authenticateBackButtonToExisting = Go();
+            auth.registerButton = Go(); auth.logOutButton = Go(); auth.manageCodesButton = Go(); auth.thirdSCreenText = Go();
+            Set(auth, "_demoModeTips", Go());
+            return auth;
+        }
+
+        [Fact]
+        public void RegistrationWithASerialIsRefused()
+        {
+            UserAuthentication auth = Authentication();
+            var panel = Add<NewUserSerialPanel>();
+            panel.serialEntryBox1 = Field("ABCD").gameObject; panel.serialEntryBox2 = Field("EFGH").gameObject;
+            panel.emailBox = Field("host@example.org"); panel.passwordBox = Field("secret"); panel.passwordConfirmBox = Field("other");
+            panel.emailEntryBox = panel.emailBox.gameObject;
+            Start();
+
+            auth.SubmitRegistration(panel);
+            Assert.StartsWith("Please check your serial number", auth.authenticationMessage.text);
+
+            auth.authenticationMessage.text = "";
+            panel.passwordConfirmBox.text = "secret";
+            auth.SubmitRegistration(panel);
+            Assert.Equal("", auth.authenticationMessage.text);
+            Run(() => auth.authenticationMessage.text != "");
+            Assert.StartsWith("Please check your serial number", auth.authenticationMessage.text);
+            Assert.Equal(0, PlayerPrefs.GetInt("registered"));
+            Assert.True(auth.authenticateBackButtonToNew.activeSelf);
+        }
+
+        [Fact]
+        public void SignInIsRefusedAndClearsTheStoredLogin()
+        {
+            PlayerPrefs.SetInt("registered", 1);
+            PlayerPrefs.SetString("userName", "host@example.org");
+            PlayerPrefs.SetString("password", "secret");
+            UserAuthentication auth = Authentication();
+            Start();
+            Run(() => auth.messageLog.textMessage.text.StartsWith("Please check your username"));
+
+            var panel = Add<SignInPanel>();
+            panel.emailBox = Field("host@example.org"); panel.passwordBox = Field("secret");
+            auth.SubmitSignIn(panel);
+            Run(() => auth.authenticationMessage.text != "");
+            Assert.StartsWith("Please check your username", auth.authenticationMessage.text);
+            Assert.Equal(0, PlayerPrefs.GetInt("registered"));
+            Assert.Equal("", PlayerPrefs.GetString("userName"));
+            Assert.Equal("", PlayerPrefs.GetString("password"));
+
+            auth.authenticationMessage.text = "";
+            auth.UseLastLogin();
+            Run(() => auth.authenticationMessage.text != "");
+            Assert.StartsWith("Please check your username", auth.authenticationMessage.text);
+        }
+
+        [Fact]
+        public void PasswordResetAndSignOutReachTheServer()
+        {
+            UserAuthentication auth = Authentication();
+            var reset = Add<ResetPrefs>();
+            Start();
+            auth.resetPasswordTextBox.text = "forgot@example.org";
+            auth.ResetPasswordButton();
+            Run(() => auth.authenticationMessage.text.StartsWith("Please check your email"));
+            Assert.Contains("forgot@example.org", QuizServerHost.Store.PasswordResets);
+
+            PlayerPrefs.SetString("organization", "School");
+            int signOuts = QuizServerHost.Store.SignOuts;
+            reset.SignOut();
+            Run(() => SceneManager.GetActiveScene().buildIndex == 0 && QuizServerHost.Store.SignOuts == signOuts + 1);
+            Assert.False(PlayerPrefs.HasKey("organization"));
+        }
+
+        VersionChecker Checker()
+        {
+            var checker = Add<VersionChecker>();
+            checker.versionPanel = Go();
+            checker.versionPanel.SetActive(false);
+            checker.titleVersionText = Add<TextMeshProUGUI>();
+            Set(checker, "_buildDate", Add<TextMeshProUGUI>());
+            checker.versionDownloadURL = "https://downloads.example/latest";
+            return checker;
+        }
+
+        [Fact]
+        public void UpdateCheckOffersANewerVersionOnce()
+        {
+            QuizServerHost.Store.LatestVersion = "1.0.00";
+            VersionChecker same = Checker();
+            Start();
+            Engine.Frame(3);
+            Assert.False(same.versionPanel.activeSelf);
+
+            QuizServerHost.Store.LatestVersion = "1.2.00";
+            VersionChecker checker = Checker();
+            Run(() => checker.versionPanel.activeSelf);
+            Assert.Equal("v1.0.00", checker.titleVersionText.text);
+            checker.GetNextVersion();
+            Assert.Contains("Application.OpenURL: https://downloads.example/latest", Log);
+            checker.SkipVersion();
+
+            VersionChecker next = Checker();
+            Engine.Frame(3);
+            Assert.False(next.versionPanel.activeSelf);
+            QuizServerHost.Store.LatestVersion = "1.0.00";
+        }
+
+        [Fact]
+        public void DebugPanelShowsAndListsRoomsAndLogsSignInErrors()
+        {
+            Room room = null;
+            var runner = Add<ResetPrefs>();
+            Start();
+            runner.StartCoroutine(ApiAccess.CreateRoom("Debug room", r => room = r.Info, "AllPlay"));
+            Run(() => room != null);
+
+            GameObject panel = Go();
+            panel.SetActive(false);
+            var menu = panel.AddComponent<MenuController>();
+            foreach (string button in new[] { "SignInButton", "SignOutButton", "CreateRoomButton", "ShowRoomButton", "IndexRoomButton", "UpdateRoomButton", "StartRoomButton" })
+                Set(menu, button, Add<UnityEngine.UI.Button>());
+            foreach (string field in new[] { "EmailField", "PasswordField", "RoomAccessCodeField" })
+                Set(menu, field, Add<UnityEngine.UI.InputField>());
+            panel.SetActive(true);
+            var click = new UnityEngine.EventSystems.PointerEventData(null);
+
+            menu.RoomAccessCodeField.text = room.access_code;
+            menu.ShowRoomButton.OnPointerClick(click);
+            menu.IndexRoomButton.OnPointerClick(click);
+            menu.SignInButton.OnPointerClick(click);
+            Run(() => Log.Any(l => l.StartsWith("ERRORS:")));
+            Engine.Frame(2);
+            Assert.Contains($"Room \"Debug room\" with access code: {room.access_code}", Log);
+            Assert.Contains($"Found Room \"Debug room\" with access code: {room.access_code}", Log);
+            Assert.Contains("ERRORS:{\"error\":\"Invalid email or password.\"}", Log);
+        }
+
+        [Fact]
+        public void ApiClientRunsARoomWithTeamsPlayersAnswersAndRoomCodes()
+        {
+            var runner = Add<ResetPrefs>();
+            Start();
+            T Call<T>(System.Func<System.Action<T>, System.Collections.IEnumerator> request) where T : class
+            {
+                T result = null;
+                runner.StartCoroutine(request(r => result = r));
+                Run(() => result != null);
+                return result;
+            }
+
+            var created = Call<RoomResponse>(cb => ApiAccess.CreateRoom(new ActionQuiz.RequestObjects.RoomName(null, "Quiz", "AllPlay", false, true, false, false, null, new[] { "Red", "Blue" }), cb));
+            Room room = created.Info;
+            Assert.True(created.Successful);
+            Assert.Equal(new[] { "Red", "Blue" }, room.teams.Select(t => t.name));
+            Assert.Equal("AllPlay", room.game_data.type);
+
+            room.game_data.question_no = 2;
+            room.game_data.question_open = true;
+            Assert.True(Call<RoomResponse>(cb => ApiAccess.UpdateRoom(room, cb)).Info.game_data.question_open);
+            Assert.Equal(2, Call<RoomResponse>(cb => ApiAccess.ShowRoom(room.access_code, cb)).Info.game_data.question_no);
+
+            var game = Go().AddComponent<StubGameplayManager>();
+            game.teams = new List<TeamClass> { new TeamClass("Red", 0), new TeamClass("Blue", 1), new TeamClass("Green", 2) };
+            GeneralGameplayManager.Instance = game;
+            Team green = Call<TeamResponse>(cb => ApiAccess.CreateTeam(room.access_code, "Green", cb, 2)).Info;
+            Assert.Equal(green.id, game.teams[2].teamID);
+
+            string ann = QuizServerHost.Post($"rooms/{room.access_code}/players.json", "{\"player\":{\"name\":\"Ann\",\"team_name\":\"Red\"}}");
+            int annId = JsonUtility.FromJson<Player>(ann).id;
+            QuizServerHost.Post($"rooms/{room.access_code}/players.json", "{\"player\":{\"name\":\"Bob\",\"team_name\":\"Green\"}}");
+            QuizServerHost.Post($"rooms/{room.access_code}/answers.json", "{\"answer\":{\"player_id\":" + annId + ",\"question_no\":2,\"choice\":\"B\"}}");
+            Players players = Call<PlayersResponse>(cb => ApiAccess.GetPlayers(room.access_code, cb)).Info;
+            Assert.Equal(new[] { "Ann:Red", "Bob:Green" }, players.PlayerInfos.Select(p => p.name + ":" + p.team_name));
+            Answer[] answers = Call<AnswersResponse>(cb => ApiAccess.GetAnswers(room.access_code, cb, 2)).Info.AnswerInfos;
+            Assert.Equal("B", Assert.Single(answers).choice);
+            Assert.Empty(Call<AnswersResponse>(cb => ApiAccess.GetAnswers(room.access_code, cb, 3)).Info.AnswerInfos);
+
+            Pointer code = Call<PointerResponse>(cb => ApiAccess.CreatePointer(cb, "QUIZ1")).Info;
+            Assert.Contains(Call<PointersResponse>(cb => ApiAccess.IndexPointers(cb)).Info.PointerInfos, p => p.pointer_code == "QUIZ1");
+            bool? deleted = null;
+            runner.StartCoroutine(ApiAccess.DeletePointer(ok => deleted = ok, code.url));
+            Run(() => deleted != null);
+            Assert.True(deleted);
+            Assert.DoesNotContain(Call<PointersResponse>(cb => ApiAccess.IndexPointers(cb)).Info.PointerInfos, p => p.pointer_code == "QUIZ1");
+
+            RoomResponse missing = Call<RoomResponse>(cb => ApiAccess.ShowRoom("NOPE", cb));
+            Assert.False(missing.Successful);
+            Assert.Contains("Room not found", missing.Errors);
+        }
+    }
+}

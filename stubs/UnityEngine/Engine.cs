@@ -245,6 +245,27 @@ namespace UnityEngine
                 }
         }
 
+        // As Unity's serializer does for a new component: a serialized field that holds no value
+        // gets an empty string, array or list, or a new instance of its serializable class.
+        internal static void InitSerializedFields(object target, int depth = 0)
+        {
+            if (depth > 7) return;
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                Type t = f.FieldType;
+                if (f.GetValue(target) != null || typeof(Object).IsAssignableFrom(t) || typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract) continue;
+                if (t == typeof(string)) f.SetValue(target, "");
+                else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
+                else if (t.IsClass && t.IsSerializable && t.Assembly != s_Engine && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    object value = Activator.CreateInstance(t);
+                    InitSerializedFields(value, depth + 1);
+                    f.SetValue(target, value);
+                }
+            }
+        }
+
         static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
             foreach (FieldInfo f in SerializedFields(from.GetType()))

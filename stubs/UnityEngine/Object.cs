@@ -178,6 +178,7 @@ namespace UnityEngine
                     if (req != null && GetComponent(req) == null) AddComponent(req);
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
+            Engine.InitSerializedFields(c);
             m_Components.Add(c);
             if (activeInHierarchy && c is MonoBehaviour mb) Engine.Activate(mb);
             return c;

@@ -101,6 +101,26 @@ namespace Program.Tests
         }
     }
 
+    public static class TestFiles
+    {
+        // A silent 16-bit mono WAV of the given length.
+        public static string Wav(string path, float seconds)
+        {
+            int rate = 8000, bytes = (int)(rate * seconds) * 2;
+            using var w = new BinaryWriter(File.Create(path));
+            w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + bytes); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+            w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
+            w.Write(Encoding.ASCII.GetBytes("data")); w.Write(bytes); w.Write(new byte[bytes]);
+            return path;
+        }
+
+        public static string Png(string path)
+        {
+            File.WriteAllBytes(path, new Texture2D(4, 4).EncodeToPNG());
+            return path;
+        }
+    }
+
     public static class TestPdf
     {
         // One 960 x 540 point page per entry; a page whose entry is null has no barcode.

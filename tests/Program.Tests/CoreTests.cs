@@ -1,0 +1,142 @@
+using System.IO;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Program.Tests
+{
+    // The start, the title menu, game packages and the navigation from a show.
+    public class CoreTests : EngineTest
+    {
+        [Fact]
+        public void HostStartsTheTitleAndOpensANewGamesEditor()
+        {
+            QuizServerHost.Store.LatestVersion = "1.1.00";
+            string game = Path.Combine(Dir, "Quiz-cat.gsp");
+            string input = "wait 5\ncall VersionChecker SkipVersion\nfile " + game + "\ncall MainMenuButtons NewGame 1\nwait 2\nquit\n";
+
+            Assert.Equal(0, Host.Program.Run(new StringReader(input), false));
+            QuizServerHost.Store.LatestVersion = "1.0.00";
+            Assert.Equal("1.1.00", PlayerPrefs.GetString("latestversion"));
+            Assert.Contains("Loading scene CategoriesBackend", Log);
+            Assert.Equal(game, PlayerPrefs.GetString("FileName"));
+            Assert.DoesNotContain(Log, l => l.StartsWith("Error") || l.StartsWith("Exception"));
+        }
+
+        [Fact]
+        public void NewGameAsksBeforeReplacingAPackage()
+        {
+            var menu = Add<MainMenuButtons>();
+            Add<Backend.ObjectStateManagerBackend>();
+            GameObject panel = Go();
+            panel.SetActive(false);
+            menu.overwriteConfirmation = panel.AddComponent<OverwriteConfirmationScript>();
+            menu.overwriteConfirmation.textObject = Add<TextMeshProUGUI>();
+            Start();
+            string existing = TestFiles.Png(Path.Combine(Dir, "Old Game-ap.gsp"));
+
+            SFB.StandaloneFileBrowser.QueueAnswer(existing);
+            menu.NewGame((int)GameTypes.AllPlay);
+            Engine.Frame();
+            Assert.True(panel.activeSelf);
+            Assert.NotEqual(Utility.allPlayBackendSceneName, SceneManager.GetActiveScene().name);
+
+            menu.overwriteConfirmation.ConfirmOverwrite();
+            Engine.Frame();
+            Assert.Equal(Utility.allPlayBackendSceneName, SceneManager.GetActiveScene().name);
+            Assert.Equal(existing, PlayerPrefs.GetString("FileName"));
+            Assert.Equal(0, PlayerPrefs.GetInt("EditingInProgressGame"));
+        }
+
+        GeneralGameData SavedGame(MonoBehaviour mono, string package)
+        {
+            var data = GeneralGameData.Instance = new GeneralGameData();
+            data.GameType = GameTypes.Jeopardy;
+            data.gameName = "Trivia Night";
+            TestPdf.Write(Path.Combine(Dir, "questions.pdf"), "1|1|1");
+            data.pdfFilePath = Path.Combine(Dir, "questions.pdf");
+            data.TitleImage = TestFiles.Png(Path.Combine(Dir, "title.png"));
+            data.TeamImages[1] = TestFiles.Png(Path.Combine(Dir, "logo.png"));
+            data.TeamCalloutPaths[0] = TestFiles.Wav(Path.Combine(Dir, "buzz.wav"), 0.5f);
+            Soundboard.SoundboardManager.Instance.Reset();
+            Soundboard.SoundboardManager.Instance.AssignSound(2, TestFiles.Wav(Path.Combine(Dir, "applause.wav"), 1), "Applause", mono);
+            PlayerPrefs.SetString("currentversion", "1.0.00");
+            PlayerPrefs.SetString("FileName", package);
+            data.Save();
+            return data;
+        }
+
+        [Fact]
+        public void GamePackageSavesLoadsAndTellsItsType()
+        {
+            var mono = Add<ResetPrefs>();
+            Start();
+            string package = Path.Combine(Dir, "Trivia-cat.gsp");
+            SavedGame(mono, package);
+
+            string unpacked = Path.Combine(Dir, "unpacked");
+            ZipScript.DecompressToDirectory(package, unpacked);
+            Assert.Equal(new[] { "GameData.gd", "autoSoundboard.sbf", "buzz.wav", "logo.png", "questions.pdf", "title.png" },
+                Directory.GetFiles(unpacked).Select(Path.GetFileName).OrderBy(f => f, System.StringComparer.Ordinal));
+
+            GeneralGameData.Instance = new GeneralGameData();
+            Soundboard.SoundboardManager.Instance.Reset();
+            Assert.True(GeneralGameData.Instance.Load(package, mono));
+            GeneralGameData loaded = GeneralGameData.Instance;
+            string folder = Path.Combine(Utility.GetTempDataPath(), "TempLoadFolder");
+            Assert.Equal("Trivia Night", loaded.gameName);
+            Assert.Equal(Path.Combine(folder, "questions.pdf"), loaded.pdfFilePath);
+            Assert.Equal(Path.Combine(folder, "title.png"), loaded.TitleImage);
+            Assert.Equal(Path.Combine(folder, "logo.png"), loaded.TeamImages[1]);
+            Assert.Null(loaded.TeamImages[0]);
+            Assert.Equal(Path.Combine(folder, "buzz.wav"), loaded.TeamCalloutPaths[0]);
+            Assert.True(File.Exists(loaded.pdfFilePath));
+            Assert.Equal(1, loaded.ThisPDF.GetPageCount());
+            Assert.Equal("Applause", Soundboard.SoundboardManager.Instance.sounds[2].displayName);
+
+            Assert.True(loaded.CheckGameType(package));
+            loaded.GameType = GameTypes.Feud;
+            Assert.False(loaded.CheckGameType(package));
+        }
+
+        [Fact]
+        public void ShowButtonsNavigate()
+        {
+            var quit = Add<QuitGame>();
+            Start();
+            string package = Path.Combine(Dir, "Trivia-cat.gsp");
+            SavedGame(quit, package);
+            GeneralGameData.Instance.SavePath = package;
+            bool quitting = false;
+            System.Action onQuit = () => quitting = true;
+            Application.quitting += onQuit;
+
+            quit.EditCurrentGame();
+            Engine.Frame();
+            Assert.Equal(Utility.categoriesBackendSceneName, SceneManager.GetActiveScene().name);
+            Assert.Equal(1, PlayerPrefs.GetInt("EditingInProgressGame"));
+            Assert.Equal(package, PlayerPrefs.GetString("FileName"));
+
+            File.Delete(package);
+            quit = Add<QuitGame>();
+            quit.SaveReturnToTitle();
+            Engine.Frame();
+            Assert.Equal(Utility.titleSceneName, SceneManager.GetActiveScene().name);
+            Assert.True(File.Exists(package));
+
+            quit = Add<QuitGame>();
+            quit.GoToTitle();
+            Assert.Equal(0, PlayerPrefs.GetInt("ContinueBoard"));
+            Assert.Equal(GameTypes.Null, GeneralGameData.Instance.GameType);
+
+            File.Delete(package);
+            GeneralGameData.Instance = new GeneralGameData { GameType = GameTypes.Jeopardy, SavePath = package };
+            quit.SaveQuit();
+            Application.quitting -= onQuit;
+            Assert.True(quitting);
+            Assert.True(File.Exists(package));
+        }
+    }
+}

@@ -21,14 +21,18 @@ namespace UnityEngine.EventSystems
         static EventSystem s_Current;
         public static EventSystem current { get { return s_Current ? s_Current : (s_Current = FindObjectOfType<EventSystem>()); } set { s_Current = value; } }
         public GameObject currentSelectedGameObject { get; private set; }
+        public bool alreadySelecting { get; private set; }
         public bool sendNavigationEvents { get; set; } = true;
         public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, null); }
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
         {
+            if (alreadySelecting) return;
+            alreadySelecting = true;
             GameObject old = currentSelectedGameObject;
             currentSelectedGameObject = selected;
             if (old != null && old != selected) foreach (var h in old.GetComponents<IDeselectHandler>()) h.OnDeselect(pointer ?? new BaseEventData(this));
             if (selected != null && old != selected) foreach (var h in selected.GetComponents<ISelectHandler>()) h.OnSelect(pointer ?? new BaseEventData(this));
+            alreadySelecting = false;
         }
         public bool IsPointerOverGameObject() { return false; }
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)

@@ -159,6 +159,7 @@ namespace UnityEngine.Networking
 
     public static class UnityWebRequestTexture
     {
+        public static UnityWebRequest GetTexture(Uri uri) { return GetTexture(uri.AbsoluteUri); }
         public static UnityWebRequest GetTexture(string uri) { return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(), null); }
     }
     public static class UnityWebRequestMultimedia

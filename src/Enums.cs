@@ -16,6 +16,17 @@ public enum GameTypes
     RWP
 }
 
+/// <summary>
+/// The game types' entries of Utility.fileAdditions, in the order of GameTypes.
+/// </summary>
+public enum ExtensionType
+{
+    None,
+    Categories,
+    Feud,
+    AllPlay,
+    RWP
+}
 public enum ScoringMode
 {
     Default,

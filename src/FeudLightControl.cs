@@ -361,7 +361,7 @@ public class FeudLightControl : MonoBehaviour
         LeftSideOn();
     }
 
-    public void AllLightsPulseOnce(bool lightHold)
+    public void AllLightsPulseOnce(bool lightHold = false)
     {
         if (lightHold)
         {

@@ -374,7 +374,7 @@ public class PlayerClass
         return responseString;
     }
 
-    public bool CanAnswer(bool? setAnswer, bool setForTeam = false)
+    public bool CanAnswer(bool? setAnswer = null, bool setForTeam = false)
     {
         if (setAnswer != null)
         {

@@ -692,7 +692,7 @@ namespace AllPlay
             }
 
             //Skip to last question if updating
-            if (AllPlayGameData.Instance.questionBuildOption == AllPlayBuildOption.Update && activeQuestion.GetCurrentSlideType() != AllPlaySequenceType.Info)
+            if (AllPlayGameData.Instance.questionBuildOption == AllPlayBuildOption.Together && activeQuestion.GetCurrentSlideType() != AllPlaySequenceType.Info)
             {
                 activeQuestion.currentSlide = activeQuestion.indexOfLastQuestion;
                 StartCoroutine(ChangeStateDelayed(Play.State.QuestionLast));
@@ -913,11 +913,11 @@ namespace AllPlay
             {
                 activeQuestion.currentSlide += 1;
             }
-            else if(AllPlayGameData.Instance.questionBuildOption == AllPlayBuildOption.Skip || AllPlayGameData.Instance.questionBuildOption == AllPlayBuildOption.Update)
+            else if(AllPlayGameData.Instance.questionBuildOption == AllPlayBuildOption.Skip || AllPlayGameData.Instance.questionBuildOption == AllPlayBuildOption.Together)
             {
                 if(activeQuestion.GetCurrentSlideType() == AllPlaySequenceType.Info)
                 {
-                    if (AllPlayGameData.Instance.questionBuildOption == AllPlayBuildOption.Update && activeQuestion.GetNextSlideType() != AllPlaySequenceType.Info)
+                    if (AllPlayGameData.Instance.questionBuildOption == AllPlayBuildOption.Together && activeQuestion.GetNextSlideType() != AllPlaySequenceType.Info)
                     {
                         activeQuestion.currentSlide = activeQuestion.indexOfLastQuestion;
                     }

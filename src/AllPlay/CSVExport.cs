@@ -132,7 +132,7 @@ namespace AllPlay
             for (int player = 0; player < players.Count; player++)
             {
                 //player name
-                output += string.Format("{0},", players[player].GetActualName());
+                output += players[player].GetActualName();
 
                 //team name
                 if (players[player].team != null)

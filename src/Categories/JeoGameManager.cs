@@ -14,6 +14,13 @@ namespace Categories
 {
     public class JeoGameManager : GeneralGameplayManager
     {
+        // The phases of the show, by the numbers AdvancePhase takes.
+        public enum Phase
+        {
+            draw = 0, pickQuestion = 1, readQuestion = 2, ringIn = 3, answer = 4, returnToBoard = 5, nextTeam = 6, nextQuestion = 7,
+            finalCategory = 8, finalQuestion = 9, wager = 10, finalAnswer = 11, finalJudged = 12, finalNextTeam = 13, gameOver = 14,
+            finalCard = 20, finalCardShown = 21, bonusQuestion = 101, bonusAnswer = 102, bonusRingIn = 103, bonusResolved = 104, testRingIns = 200
+        }
         [SerializeField]
         private string finalWagerInstructionString = "Click on lowest unresolved score";
         [SerializeField]
@@ -521,6 +528,31 @@ namespace Categories
                 playSound.PlayClip(playSound.squareSelectClip);
             }
 
+        }
+        // A tile of the board by its index (category * maxColumns + question).
+        JeoBoardButtonScript GetTile(int index)
+        {
+            return boardObject.categories.SelectMany(c => c.boardButtons).FirstOrDefault(b => b.actualIndex == index && b.gameObject.activeInHierarchy);
+        }
+        public override bool CheckQuestionAvailable(int index)
+        {
+            JeoBoardButtonScript tile = GetTile(index);
+            return tile != null && !tile.used;
+        }
+        public override QuestionData GetNextQuestion()
+        {
+            JeoBoardButtonScript tile = boardObject.categories.SelectMany(c => c.boardButtons).OrderBy(b => b.actualIndex)
+                .FirstOrDefault(b => b.gameObject.activeInHierarchy && !b.used);
+            return tile == null ? null : JeoGameData.Instance.Questions[tile.column, tile.row];
+        }
+        public override void SkipToQuestion(int questionIndex, int slideIndex = -1)
+        {
+            if (!CheckQuestionAvailable(questionIndex))
+            {
+                return;
+            }
+            GamePhase = (int)Phase.pickQuestion;
+            GetTile(questionIndex).Clicked();
         }
         public int CurrentPoints
         {

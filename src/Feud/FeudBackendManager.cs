@@ -40,7 +40,7 @@ namespace Feud
         public override void Setup()
         {
             base.Setup();
-            gameType = (int) GameTypes.FEUD;
+            gameType = (int) GameTypes.Feud;
             //Clear buzzer assignments past the first two teams.
             for (var j = 2; j < FeudGameData.Instance.teamBuzzers.Length; j++)
             {

@@ -296,6 +296,11 @@ namespace Feud
             AudioManagerScript.Instance.PlayClip(AudioManagerScript.Instance.answerTimerOverClip);
         }
 
+        public override void TimeOver()
+        {
+            TimerOver();
+        }
+
         public void ActivateNextButton(string labelText)
         {
             if (labelText == null)
@@ -720,6 +725,17 @@ namespace Feud
             return -1;
         }
 
+        public override bool CheckQuestionAvailable(int index)
+        {
+            return index >= 0 && index < FeudGameData.Instance.Questions.Length && FeudGameData.Instance.Questions[index].Active;
+        }
+
+        public override QuestionData GetNextQuestion()
+        {
+            int next = CheckNextQuestionValid(activeQuestionNumber);
+            return next < 0 ? null : FeudGameData.Instance.Questions[next];
+        }
+
         private bool CheckRing(int index)
         {
             if (teams[activeTeam].RingInState != 3)
@@ -920,7 +936,7 @@ namespace Feud
                 currentInterval = pointTallyTime / tickCount;
             }
 
-            while (AudioManagerScript.Instance.player.isPlaying || AudioManagerScript.Instance.queuedClip != null)
+            while (AudioManagerScript.Instance.player.isPlaying || AudioManagerScript.Instance.queuedClip)
             {
                 yield return new WaitForEndOfFrame();
             }
@@ -967,7 +983,7 @@ namespace Feud
                 currentInterval = finalPointTallyTime / tickCount;
             }
 
-            while (AudioManagerScript.Instance.player.isPlaying || AudioManagerScript.Instance.queuedClip != null)
+            while (AudioManagerScript.Instance.player.isPlaying || AudioManagerScript.Instance.queuedClip)
             {
                 yield return new WaitForEndOfFrame();
             }
@@ -1170,6 +1186,26 @@ namespace Feud
         public override void RingInTeam(PlayerClass thisPlayer)
         {
             RingIn(thisPlayer.team.TeamNumber);
+        }
+
+        public override void RingInTeamAfterWait(TeamClass thisTeam)
+        {
+            RingIn(thisTeam.TeamNumber);
+        }
+
+        // A team with a wrong answer or a penalty is dimmed; the team in control glows.
+        public override void SetOverlays()
+        {
+            for (int i = 0; i < teams.Count; i++)
+            {
+                scoreDisplays[i].overlay.GetComponent<BothActive>().SetActive(teams[i].RingInState >= 3);
+                scoreDisplays[i].ringGlowOutline.gameObject.SetActive(teams[i].RingInState == 1 || teams[i].RingInState == 2);
+            }
+        }
+
+        public override void FailedRing(TeamClass thisTeam)
+        {
+            SetOverlays();
         }
 
         public override void StartOffline()

@@ -135,7 +135,7 @@ namespace Play
         {
             SetTimerDisplayStatus(numericalTimer, barTimer, true);
         }
-        public void SetTimerDisplayStatus(bool numericalTimer, bool barTimer, bool hostTimer, string timerLabelText = null)
+        public void SetTimerDisplayStatus(bool numericalTimer = false, bool barTimer = false, bool hostTimer = false, string timerLabelText = null)
         {
             if (_delayHide != null)
             {

@@ -109,7 +109,7 @@ namespace RWP
 		public override void Setup()
 		{
 			base.Setup();
-			gameType = (int)GameType.RWP;
+			gameType = (int)GameTypes.RWP;
 			extentensionType = (int)ExtensionType.RWP;
 		}
 

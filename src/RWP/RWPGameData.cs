@@ -45,14 +45,14 @@ namespace RWP
             numberOfTeams = 5;
             GameType = GameTypes.RWP;
           
-            ScoreSets = new List<RWPScoringPreset>();
+            ScoreSets = new List<global::RWPScoringPreset>();
 
             // Each preset gives 100 for right, -100 for wrong, 0 for pass and 10 for steal, with
             // lock-in off. The name is set afterwards, producing Scoring Set 1 through Scoring Set
             // 5.
             for (var i = 0; i < _scoreSetLimit; ++i)
             {
-                var newScoreClass = new RWPScoringPreset("Scoring Set", 100, -100, 0, 10, false);
+                var newScoreClass = new global::RWPScoringPreset("Scoring Set", 100, -100, 0, 10, false);
 
                 newScoreClass.name = "Scoring Set " + (i + 1);
 
@@ -63,7 +63,7 @@ namespace RWP
         #region Randomized Word Play
         public List<QuestionSequence> Questions { get; set; }
         public int activeScoreSets = 5;
-        public List<RWPScoringPreset> ScoreSets { get; set; }
+        public List<global::RWPScoringPreset> ScoreSets { get; set; }
      
 
         #endregion

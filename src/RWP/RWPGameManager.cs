@@ -9,7 +9,7 @@ namespace RWP
     public class RWPGameManager : GeneralGameplayManager
     {
         [SerializeField]
-        public RWPScoringPreset activeScoreSet;
+        public global::RWPScoringPreset activeScoreSet;
         [SerializeField]
         private QuestionPanelScript _titleCard;
 
@@ -35,7 +35,7 @@ namespace RWP
 
 		protected override void Initialize(bool continuedBoard = false)
         {
-            if (CurrentState == Play.State.None)
+            if (CurrentState == Play.State.Default)
             {
                 ChangeState(Play.State.Pregame);
                 StateManager.PushState(Play.State.Offline);

@@ -19,9 +19,9 @@ namespace RWP
         private TextMeshProUGUI _timerLabel;
 
         [SerializeField]
-        private RWPScoringPreset _scorePreset;
+        private global::RWPScoringPreset _scorePreset;
 
-        public void Setup(RWPScoringPreset _newPreset)
+        public void Setup(global::RWPScoringPreset _newPreset)
         {
             _scorePreset = _newPreset;
 
@@ -33,7 +33,7 @@ namespace RWP
 
         }
 
-        public RWPScoringPreset GetPreset()
+        public global::RWPScoringPreset GetPreset()
         {
             return _scorePreset;
         }

@@ -131,7 +131,31 @@ namespace TMPro
         public void AddOptions(List<string> list) { AddOptions(list.Select(s => new OptionData(s)).ToList()); }
         public void AddOptions(List<Sprite> list) { AddOptions(list.Select(s => new OptionData(s)).ToList()); }
         public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
-        public void Show() { }
-        public void Hide() { }
+        public RectTransform template { get; set; }
+        GameObject m_List;
+
+        // Opens the list as the package does: the template is copied and its item is repeated
+        // for each option; choosing an item sets the value and closes the list.
+        public void Show()
+        {
+            if (template == null || m_List != null) return;
+            m_List = Instantiate(template.gameObject, transform);
+            m_List.name = "Dropdown List";
+            m_List.SetActive(true);
+            Toggle item = m_List.GetComponentInChildren<Toggle>(true);
+            for (int i = 0; i < options.Count; i++)
+            {
+                Toggle t = Instantiate(item, item.transform.parent);
+                t.name = "Item " + i + ": " + options[i].text;
+                t.gameObject.SetActive(true);
+                TMP_Text label = t.GetComponentInChildren<TMP_Text>(true);
+                if (label != null) label.text = options[i].text;
+                t.SetIsOnWithoutNotify(i == m_Value);
+                int index = i;
+                t.onValueChanged.AddListener(on => { value = index; Hide(); });
+            }
+            item.gameObject.SetActive(false);
+        }
+        public void Hide() { if (m_List != null) Destroy(m_List); m_List = null; }
     }
 }

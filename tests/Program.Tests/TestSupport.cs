@@ -31,6 +31,8 @@ namespace Program.Tests
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Dir, "persistent"));
             Root.SetActive(false);
             Application.logMessageReceived += OnLog;
+            GeneralGameData.Instance = new GeneralGameData();
+            Soundboard.SoundboardManager.Instance.Reset();
         }
 
         void OnLog(string text, string trace, LogType type) { Log.Add(type == LogType.Log ? text : type + ": " + text); }
@@ -43,6 +45,14 @@ namespace Program.Tests
         }
 
         protected T Add<T>(GameObject parent = null) where T : Component { return Go(typeof(T).Name, parent).AddComponent<T>(); }
+
+        // A prefab: kept under an inactive holder, so it takes no part in the scene; its copies are active.
+        protected GameObject Prefab(string name = "Prefab")
+        {
+            GameObject holder = Root.transform.Find("Prefabs")?.gameObject ?? Go("Prefabs");
+            holder.SetActive(false);
+            return Go(name, holder);
+        }
 
         // Sets a serialized field as the inspector would, private ones included.
         protected static void Set(object target, string field, object value)

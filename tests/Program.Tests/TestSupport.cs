@@ -22,14 +22,21 @@ namespace Program.Tests
     {
         protected readonly string Dir = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
         // The scene's objects are built under this inactive root; Start wakes them as a scene load does.
-        protected readonly GameObject Root = new GameObject("Scene");
+        GameObject m_Root;
+        protected GameObject Root
+        {
+            get
+            {
+                if (m_Root == null) { m_Root = new GameObject("Scene"); m_Root.SetActive(false); }
+                return m_Root;
+            }
+        }
         protected readonly List<string> Log = new List<string>();
 
         protected EngineTest()
         {
             Directory.CreateDirectory(Dir);
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Dir, "persistent"));
-            Root.SetActive(false);
             Application.logMessageReceived += OnLog;
             GeneralGameData.Instance = new GeneralGameData();
             Soundboard.SoundboardManager.Instance.Reset();
@@ -66,6 +73,13 @@ namespace Program.Tests
         }
 
         protected void Start() { Root.SetActive(true); Engine.Frame(); }
+
+        // Loads another scene: the objects built so far are gone and the next ones make the new scene.
+        protected static void NextScene(string name = "Next")
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene(name);
+            Engine.Frame();
+        }
 
         // Runs frames until the condition holds; fails after maxFrames.
         protected static void Run(Func<bool> until, int maxFrames = 400)
@@ -145,8 +159,12 @@ namespace Program.Tests
                 {
                     BitMatrix matrix = new MultiFormatWriter().encode(code, BarcodeFormat.CODE_128, 0, 0);
                     float module = Math.Min(3f, 600f / matrix.Width);
-                    for (int x = 0; x < matrix.Width; x++)
-                        if (matrix[x, 0]) content.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.###} 40 {1:0.###} 80 re f\n", 60 + x * module, module);
+                    for (int x = 0, end; x < matrix.Width; x = end + 1)
+                    {
+                        for (end = x; end < matrix.Width && matrix[end, 0] == matrix[x, 0]; end++) { }
+                        if (matrix[x, 0]) content.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.##} 40 {1:0.##} 80 re f\n", 60 + x * module, (end - x) * module);
+                        end--;
+                    }
                 }
                 objects.Add("<< /Length " + content.Length + " >>\nstream\n" + content + "endstream");
                 objects.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 960 540] /Contents " + (objects.Count) + " 0 R >>");

@@ -164,5 +164,127 @@ namespace Program.Tests
             Assert.False(backend.previewBoard.rowGroups[4].gameObject.activeSelf);
             Assert.True(backend.previewBoard.previewTiles[2, 1].wagerHighlight.gameObject.activeSelf);
         }
+    
+        static string Example { get { return Path.Combine(Application.streamingAssetsPath, "ExampleGames", "Categories Tutorial Game-cat.gsp"); } }
+
+        AudioManagerScript Audio()
+        {
+            AudioClip clip = Resources.Load<AudioClip>("Audio Themes/1 Energetic/Timer_loop");
+            GameObject go = Go("Audio");
+            go.SetActive(false);
+            go.AddComponent<AudioSource>();
+            var audio = go.AddComponent<AudioManagerScript>();
+            audio.audioThemes = new[] { new AudioTheme { correctClips = new[] { clip }, incorrectClips = new[] { clip } }, new AudioTheme { correctClips = new[] { clip }, incorrectClips = new[] { clip } } };
+            audio.buzzClip = new[] { clip, clip, clip, clip, clip };
+            audio.teamIntroClip = audio.buzzClip;
+            audio.teamWinClip = audio.buzzClip;
+            go.SetActive(true);
+            return audio;
+        }
+
+        // The Categories show scene around a copy of the given package.
+        JeoGameManager Show(string package = null)
+        {
+            string copy = Path.Combine(Dir, "Show-cat.gsp");
+            File.Copy(package ?? Example, copy, true);
+            PlayerPrefs.SetString("FileName", copy);
+            Add<UnityEngine.EventSystems.EventSystem>();
+            Errors();
+            Audio();
+            var timer = Add<Categories.Timer>();
+            timer.timerReadOut = Add<TextMeshProUGUI>(Go("Readout", timer.gameObject));
+            Wire(timer);
+            GameObject boardObject = Go("Board");
+            var board = boardObject.AddComponent<JeoGameBoard>();
+            board.layout = boardObject.AddComponent<HVLayoutGroup>();
+            board.categories = Enumerable.Range(0, 5).Select(i =>
+            {
+                var category = Add<JeoCategoryScript>(boardObject);
+                category.boardSize = boardObject;
+                category.layoutGroup = category.gameObject.AddComponent<HVLayoutGroup>();
+                category.boardButtons = Enumerable.Range(0, 5).Select(j =>
+                {
+                    GameObject tile = Go("Tile", category.gameObject);
+                    tile.AddComponent<Button>();
+                    return Wire(tile.AddComponent<JeoBoardButtonScript>());
+                }).ToArray();
+                return Wire(category);
+            }).ToArray();
+            var scores = Enumerable.Range(0, 5).Select(i => Wire(Add<PlayAreaScoreScript>())).ToArray();
+            GameObject gameObject = Go("Game");
+            gameObject.SetActive(false);
+            var game = gameObject.AddComponent<JeoGameManager>();
+            Set(game, "boardObject", board);
+            Set(game, "playAreaScores", scores);
+            Set(game, "controlAreaScores", Enumerable.Range(0, 5).Select(i => Wire(Add<ContolTeamSetupScript>())).ToArray());
+            Set(game, "defaultTeamImages", Enumerable.Range(0, 5).Select(i => new Texture2D(4, 4)).ToArray());
+            GameObject wager = Go("Wager");
+            wager.AddComponent<InputField>();
+            var wagerField = Wire(wager.AddComponent<WagerFieldScript>());
+            Add<WagerEnter>(wager).wagerField = wagerField;
+            Set(game, "WagerField", wager);
+            Wire(game);
+            var theme = Add<JeoThemeSetter>();
+            theme.themeFolderNames = new[] { "Classic" };
+            theme.thisGameType = GameTypes.Jeopardy;
+            Set(theme, "categoryHeaderObjects", board.categories);
+            Set(theme, "scoreBoxes", scores);
+            Wire(theme);
+            gameObject.SetActive(true);
+            return game;
+        }
+
+        [Fact]
+        public void WholeShowRunsFromTheIntroToTheWinner()
+        {
+            JeoGameManager game = Show();
+            Start();
+            Engine.Frame(3);
+            Assert.Equal(new[] { "Team 1", "Team 2", "Team 3" }, game.teams.Select(t => t.TeamName));
+            var logo = ((JeoThemeSetter)PlayThemeSetter.Instance).teamLogoObject;
+            game.NextScreen();
+            Assert.Equal("Team 1", logo.teamLabel.text);
+            game.NextScreen();
+            game.NextScreen();
+            Assert.Equal("Team 3", logo.teamLabel.text);
+            game.NextScreen();
+            JeoBoardButtonScript[] tiles = game.GetComponentInChildren<JeoGameBoard>() == null ? null : null;
+            var board = (JeoGameBoard)typeof(JeoGameManager).GetField("boardObject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game);
+            Assert.Equal("Animals", board.categories[0].categoryLabel.text);
+            Assert.Equal("300", board.categories[1].boardButtons[2].label.text);
+
+            game.TeamSelectDropDown(1);
+            Assert.Equal((int)JeoGameManager.Phase.pickQuestion, game.GamePhase);
+
+            var click = new UnityEngine.EventSystems.PointerEventData(null);
+            board.categories[0].boardButtons[0].button.OnPointerClick(click);
+            Assert.Equal("Animals", game.CurrentCategory);
+            Assert.Equal(100, game.CurrentPoints);
+            game.Manual();
+            Assert.Equal((int)JeoGameManager.Phase.ringIn, game.GamePhase);
+            Input.Press(KeyCode.Alpha2);
+            Run(() => game.GamePhase == (int)JeoGameManager.Phase.answer);
+            Assert.Equal(2, game.teams[1].RingInState);
+            game.CorrectAnswer();
+            Assert.Equal(100, game.teams[1].Score);
+            Assert.True(Play.StateManager.ContainsState(Play.State.ShowAnswer));
+            game.Pass();
+            Assert.True(board.categories[0].boardButtons[0].used);
+            Assert.Equal((int)JeoGameManager.Phase.pickQuestion, game.GamePhase);
+
+            board.categories[1].boardButtons[1].button.OnPointerClick(click);
+            game.Manual();
+            Input.Press(KeyCode.Alpha1);
+            Run(() => game.GamePhase == (int)JeoGameManager.Phase.answer);
+            game.WrongAnswer();
+            Assert.Equal(-200, game.teams[0].Score);
+            Assert.Equal(3, game.teams[0].RingInState);
+            Assert.Equal((int)JeoGameManager.Phase.ringIn, game.GamePhase);
+            Input.Press(KeyCode.Alpha3);
+            Run(() => game.GamePhase == (int)JeoGameManager.Phase.answer);
+            game.CancelRingIn();
+            Assert.Equal(0, game.teams[2].RingInState);
+            Assert.Equal((int)JeoGameManager.Phase.ringIn, game.GamePhase);
+        }
     }
 }

@@ -10,6 +10,7 @@ using System.Net.Http;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using ZXing;
 using ZXing.Common;
@@ -59,6 +60,40 @@ namespace Program.Tests
             GameObject holder = Root.transform.Find("Prefabs")?.gameObject ?? Go("Prefabs");
             holder.SetActive(false);
             return Go(name, holder);
+        }
+
+        // Gives every empty object reference of the component a new object of its type under it, as
+        // the scene's inspector would, and wires those in turn down to the given depth. Arrays are
+        // left to the test.
+        protected T Wire<T>(T target, int depth = 2) where T : Component
+        {
+            for (Type t = target.GetType(); t != null && t.Assembly == typeof(GeneralGameData).Assembly; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsInitOnly || (UnityEngine.Object)(f.GetValue(target) as UnityEngine.Object) != null) continue;
+                    if (f.FieldType == typeof(GameObject)) f.SetValue(target, Companions(Go(f.Name, target.gameObject)));
+                    else if (f.FieldType == typeof(Texture2D)) f.SetValue(target, new Texture2D(4, 4));
+                    else if (f.FieldType == typeof(RectTransform) || f.FieldType == typeof(Transform)) f.SetValue(target, Go(f.Name, target.gameObject).transform);
+                    else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+                    {
+                        GameObject go = Go(f.Name, target.gameObject);
+                        if (f.FieldType.Assembly == typeof(GeneralGameData).Assembly) Companions(go);
+                        Component c = go.GetComponent(f.FieldType) ?? go.AddComponent(f.FieldType);
+                        f.SetValue(target, c);
+                        if (depth > 0) Wire(c, depth - 1);
+                    }
+                }
+            return target;
+        }
+
+        // What the scene's objects carry beside their own component: an image, a label and a
+        // shown/hidden pair.
+        static GameObject Companions(GameObject go)
+        {
+            go.AddComponent<Image>();
+            go.AddComponent<TMPro.TextMeshProUGUI>();
+            go.AddComponent<BothActive>();
+            return go;
         }
 
         // Sets a serialized field as the inspector would, private ones included.

@@ -191,6 +191,7 @@ namespace Program.Tests
             Add<UnityEngine.EventSystems.EventSystem>();
             Errors();
             Audio();
+            Wire(Add<Soundboard.SoundboardPlayPanel>());
             var timer = Add<Categories.Timer>();
             timer.timerReadOut = Add<TextMeshProUGUI>(Go("Readout", timer.gameObject));
             Wire(timer);
@@ -221,7 +222,7 @@ namespace Program.Tests
             GameObject wager = Go("Wager");
             wager.AddComponent<InputField>();
             var wagerField = Wire(wager.AddComponent<WagerFieldScript>());
-            Add<WagerEnter>(wager).wagerField = wagerField;
+            wager.AddComponent<WagerEnter>().wagerField = wagerField;
             Set(game, "WagerField", wager);
             Wire(game);
             var theme = Add<JeoThemeSetter>();
@@ -248,7 +249,6 @@ namespace Program.Tests
             game.NextScreen();
             Assert.Equal("Team 3", logo.teamLabel.text);
             game.NextScreen();
-            JeoBoardButtonScript[] tiles = game.GetComponentInChildren<JeoGameBoard>() == null ? null : null;
             var board = (JeoGameBoard)typeof(JeoGameManager).GetField("boardObject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game);
             Assert.Equal("Animals", board.categories[0].categoryLabel.text);
             Assert.Equal("300", board.categories[1].boardButtons[2].label.text);
@@ -285,6 +285,43 @@ namespace Program.Tests
             game.CancelRingIn();
             Assert.Equal(0, game.teams[2].RingInState);
             Assert.Equal((int)JeoGameManager.Phase.ringIn, game.GamePhase);
+            game.Pass();
+            game.Pass();
+            Assert.Equal((int)JeoGameManager.Phase.pickQuestion, game.GamePhase);
+
+            var wager = (GameObject)typeof(JeoGameManager).GetField("WagerField", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game);
+            board.categories[3].boardButtons[2].button.OnPointerClick(click);
+            Assert.Equal((int)JeoGameManager.Phase.bonusQuestion, game.GamePhase);
+            Assert.True(wager.activeSelf);
+            wager.GetComponent<InputField>().text = "500";
+            wager.GetComponent<WagerEnter>().ConfirmWager();
+            Assert.Equal((int)JeoGameManager.Phase.bonusAnswer, game.GamePhase);
+            game.CorrectAnswer();
+            Assert.Equal(600, game.teams[1].Score);
+
+            game.SkipToFinal();
+            game.Pass();
+            game.Pass();
+            Assert.Equal((int)JeoGameManager.Phase.finalCategory, game.GamePhase);
+            game.Pass();
+            Assert.Equal((int)JeoGameManager.Phase.finalQuestion, game.GamePhase);
+            game.Pass();
+            Run(() => game.GamePhase == (int)JeoGameManager.Phase.wager, 600);
+            var next = Add<AnswerButtonScript>();
+            int[] wagers = { 0, 50, 300 };
+            for (int i = 0; i < 3; i++)
+            {
+                if (i == 0) game.Pass(); else next.EnableRingInButton();
+                Assert.Equal((int)JeoGameManager.Phase.finalAnswer, game.GamePhase);
+                if (i == 1) game.WrongAnswer(); else game.CorrectAnswer();
+                wager.GetComponent<InputField>().text = wagers[i].ToString();
+                wager.GetComponent<WagerFieldScript>().ConfirmWager();
+            }
+            Assert.Equal((int)JeoGameManager.Phase.gameOver, game.GamePhase);
+            Assert.Equal(new[] { "Team 1:-200", "Team 3:-50", "Team 2:900" }, game.teams.Select(t => t.TeamName + ":" + t.Score));
+            game.ShowCongrats();
+            var gameOver = (GameOverPanelScript)typeof(JeoGameManager).GetField("gameOverPanel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game);
+            Assert.Equal("Team 2", gameOver.label.text);
         }
     }
 }

@@ -40,7 +40,9 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target is Component c ? c.gameObject : target as GameObject;
-            if (go != null) go.transform.root.gameObject.m_Scene = Engine.DontDestroyScene;
+            if (go == null) return;
+            if (go.transform.parent != null) { Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects."); return; }
+            go.m_Scene = Engine.DontDestroyScene;
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, false); }

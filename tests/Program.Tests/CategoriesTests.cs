@@ -323,5 +323,85 @@ namespace Program.Tests
             var gameOver = (GameOverPanelScript)typeof(JeoGameManager).GetField("gameOverPanel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game);
             Assert.Equal("Team 2", gameOver.label.text);
         }
+    
+        // The example package changed and saved as another package.
+        string Package(System.Action<JeoGameData> change)
+        {
+            var mono = Add<ResetPrefs>();
+            GeneralGameData.Instance = new JeoGameData();
+            GeneralGameData.Instance.Load(Example, mono);
+            change(JeoGameData.Instance);
+            string package = Path.Combine(Dir, "Changed-cat.gsp");
+            PlayerPrefs.SetString("currentversion", "1.0.00");
+            PlayerPrefs.SetString("FileName", package);
+            JeoGameData.Instance.Save();
+            return package;
+        }
+
+        static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(target);
+        }
+
+        [Fact]
+        public void PlayersRingInAndTheHostTestsBuzzersEditsScoresSkipsAndExports()
+        {
+            string package = Package(data =>
+            {
+                data.teamRingInActive = false;
+                data.playerBuzzers[0, 1] = "q";
+                data.playerBuzzers[1, 0] = "p";
+            });
+            JeoGameManager game = Show(package);
+            var test = Add<TestRingIn>();
+            test.playSceneOverlay = Go();
+            var scoreFields = Add<ScoreFieldScript>();
+            scoreFields.teamFields = Enumerable.Range(0, 5).Select(i => Wire(Add<EditPointsTeam>())).ToArray();
+            var export = Add<JeoResultsExport>();
+            export.webMethods = game.webMethods;
+            Start();
+            Engine.Frame(3);
+            Assert.Equal(12, game.players.Count);
+            var scores = Field<PlayAreaScoreScript[]>(game, "playAreaScores");
+
+            test.StartTest();
+            Input.Press(KeyCode.P);
+            Engine.Frame();
+            Assert.Equal("Player 5", scores[1].teamName.GetComponent<TextMeshProUGUI>().text);
+            Assert.True(game.players.Single(p => p.ringInChar == "p").testRing);
+            test.EndTest();
+
+            game.NextScreen(); game.NextScreen(); game.NextScreen(); game.NextScreen();
+            game.TeamSelectDropDown(1);
+            Assert.True(game.CheckQuestionAvailable(0));
+            game.SkipToQuestion(0);
+            Assert.Equal("Animals", game.CurrentCategory);
+            game.Manual();
+            Input.Press(KeyCode.Q);
+            Run(() => game.GamePhase == (int)JeoGameManager.Phase.answer);
+            Assert.Equal("Player 2", scores[0].teamName.GetComponent<TextMeshProUGUI>().text);
+            game.CorrectAnswer();
+            game.Pass(); game.Pass();
+            Assert.False(game.CheckQuestionAvailable(0));
+            Assert.Same(JeoGameData.Instance.Questions[1, 0], game.GetNextQuestion());
+
+            scoreFields.SetScoresOnPanel();
+            Assert.Equal("100", scoreFields.teamFields[0].scoreField.text);
+            scoreFields.teamFields[2].scoreField.text = "50";
+            scoreFields.teamFields[2].AddPointsToField(25);
+            scoreFields.ConfirmEditPoints();
+            Assert.Equal(75, game.teams[2].Score);
+            Assert.Equal("75", scores[2].teamScore.GetComponent<TextMeshProUGUI>().text);
+
+            string csv = Path.Combine(Dir, "results.csv");
+            SFB.StandaloneFileBrowser.QueueAnswer(csv);
+            export.ButtonClick();
+            string[] lines = File.ReadAllLines(csv);
+            Assert.Equal("Ques #,Team 1,Team 2,Team 3,", lines[3]);
+            Assert.Equal("1,Right,,,", lines[4]);
+            Assert.Equal("Scores,100,0,75,", lines.Last(l => l != ""));
+            export.AutoExport();
+            Assert.True(File.Exists(Path.Combine(Utility.GSPGamesFolder(), "GSPResults", "Show-cat-OFFLINE.csv")));
+        }
     }
 }

@@ -403,5 +403,43 @@ namespace Program.Tests
             export.AutoExport();
             Assert.True(File.Exists(Path.Combine(Utility.GSPGamesFolder(), "GSPResults", "Show-cat-OFFLINE.csv")));
         }
+    
+        [Fact]
+        public void OnlineShowRingsInThePlayerWhoBuzzes()
+        {
+            _ = QuizServerHost.Url;
+            JeoGameManager game = Show();
+            game.webMethods._messageLog = ErrorLog.Instance;
+            Start();
+            Engine.Frame(3);
+            game.webMethods.CreateRoom();
+            Run(() => game.webMethods.connectedToRoom);
+            string code = game.gameRoom.access_code;
+            Run(() => game.gameRoom.teams.Length == 3);
+            Assert.Equal(new[] { "Team 1", "Team 2", "Team 3" }, game.gameRoom.teams.OrderBy(t => t.sort).Select(t => t.name));
+
+            string joined = QuizServerHost.Post($"rooms/{code}/players.json", "{\"player\":{\"name\":\"Ann\",\"team_name\":\"Team 2\"}}");
+            int ann = JsonUtility.FromJson<ActionQuiz.ResponseObjects.Player>(joined).id;
+            Run(() => game.players.Count == 1);
+            game.StartGameOnline();
+            Assert.Same(game.teams[1], game.players[0].team);
+            Assert.False(string.IsNullOrEmpty(game.gameRoom.started_at));
+
+            game.NextScreen(); game.NextScreen(); game.NextScreen(); game.NextScreen();
+            game.TeamSelectDropDown(1);
+            var board = Field<JeoGameBoard>(game, "boardObject");
+            board.categories[0].boardButtons[1].button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+            game.Manual();
+            Engine.Frame(2);
+            Assert.True(game.gameRoom.game_data.question_open);
+            QuizServerHost.Post($"rooms/{code}/answers.json", "{\"answer\":{\"player_id\":" + ann + ",\"question_no\":0,\"choice\":\"buzz\"}}");
+            Run(() => game.GamePhase == (int)JeoGameManager.Phase.answer);
+            Assert.Equal(2, game.teams[1].RingInState);
+            Assert.Equal("Ann", Field<PlayAreaScoreScript[]>(game, "playAreaScores")[1].teamName.GetComponent<TextMeshProUGUI>().text);
+
+            game.ShowCongrats();
+            Engine.Frame(2);
+            Assert.False(string.IsNullOrEmpty((string)QuizServerHost.Store.Rooms.Single(r => (string)r["access_code"] == code)["ended_at"]));
+        }
     }
 }

@@ -218,6 +218,7 @@ namespace Program.Tests
             Set(game, "boardObject", board);
             Set(game, "playAreaScores", scores);
             Set(game, "controlAreaScores", Enumerable.Range(0, 5).Select(i => Wire(Add<ContolTeamSetupScript>())).ToArray());
+            Set(game, "saveTeamsObject", new GameObject("Teams").AddComponent<NewBoardScript>());
             Set(game, "defaultTeamImages", Enumerable.Range(0, 5).Select(i => new Texture2D(4, 4)).ToArray());
             GameObject wager = Go("Wager");
             wager.AddComponent<InputField>();
@@ -251,6 +252,9 @@ namespace Program.Tests
             game.NextScreen();
             var board = (JeoGameBoard)typeof(JeoGameManager).GetField("boardObject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game);
             Assert.Equal("Animals", board.categories[0].categoryLabel.text);
+            Assert.Equal("00 background", Field<Image>(PlayThemeSetter.Instance, "backgroundObject").sprite.name);
+            Assert.Equal("02 headerImage", board.categories[4].categoryBackgroundImage.sprite.name);
+            Assert.Equal("05 valueImage", board.categories[0].boardButtons[0].buttonImage.sprite.name);
             Assert.Equal("300", board.categories[1].boardButtons[2].label.text);
 
             game.TeamSelectDropDown(1);
@@ -338,10 +342,6 @@ namespace Program.Tests
             return package;
         }
 
-        static T Field<T>(object target, string name)
-        {
-            return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(target);
-        }
 
         [Fact]
         public void PlayersRingInAndTheHostTestsBuzzersEditsScoresSkipsAndExports()
@@ -440,6 +440,53 @@ namespace Program.Tests
             game.ShowCongrats();
             Engine.Frame(2);
             Assert.False(string.IsNullOrEmpty((string)QuizServerHost.Store.Rooms.Single(r => (string)r["access_code"] == code)["ended_at"]));
+        }
+    
+        [Fact]
+        public void AnotherBoardIsLoadedWithTheTeamsAndScores()
+        {
+            string second = Package(data => data.categoryNames[0] = "Birds");
+            File.Move(second, Path.Combine(Dir, "Second-cat.gsp"));
+            second = Path.Combine(Dir, "Second-cat.gsp");
+            JeoGameManager next = null;
+            UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> build = (scene, mode) =>
+            {
+                if (scene.name != Utility.categoriesPlaySceneName) return;
+                next = Show(second);
+                Root.SetActive(true);
+            };
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += build;
+            try
+            {
+                JeoGameManager game = Show();
+                Start();
+                Engine.Frame(3);
+                game.teams[2].Score = 400;
+                TeamClass third = game.teams[2];
+
+                SFB.StandaloneFileBrowser.QueueAnswer(second);
+                game.LoadNewBoard();
+                Engine.Frame(3);
+                Assert.NotNull(next);
+                Assert.Same(third, next.teams[2]);
+                Assert.Equal(400, next.teams[2].Score);
+                Assert.Equal("Birds", JeoGameData.Instance.categoryNames[0]);
+                Assert.Equal("400", Field<PlayAreaScoreScript[]>(next, "playAreaScores")[2].teamScore.GetComponent<TextMeshProUGUI>().text);
+            }
+            finally { UnityEngine.SceneManagement.SceneManager.sceneLoaded -= build; }
+        }
+    
+        [Fact]
+        public void EditorShowsTheChosenThemesThumbnail()
+        {
+            JeoGameData.Instance = new JeoGameData { themeIndex = 0 };
+            var theme = Add<JeoThemeBackend>();
+            theme.parentThemeFolder = "Visual Themes/Categories";
+            theme.themeFolderNames = new[] { "Classic" };
+            Wire(theme);
+            Start();
+            Assert.Equal("01 Thumbnail", Field<Image>(theme, "thumbnailDisplay").sprite.name);
+            Assert.False(JeoGameData.Instance.verticalBoard);
         }
     }
 }

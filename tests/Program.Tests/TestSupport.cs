@@ -96,6 +96,17 @@ namespace Program.Tests
             return go;
         }
 
+        // Reads a serialized field, private ones included.
+        protected static T Field<T>(object target, string field)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null) return (T)f.GetValue(target);
+            }
+            throw new ArgumentException(field);
+        }
+
         // Sets a serialized field as the inspector would, private ones included.
         protected static void Set(object target, string field, object value)
         {

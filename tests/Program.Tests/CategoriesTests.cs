@@ -488,5 +488,63 @@ namespace Program.Tests
             Assert.Equal("01 Thumbnail", Field<Image>(theme, "thumbnailDisplay").sprite.name);
             Assert.False(JeoGameData.Instance.verticalBoard);
         }
+    
+        [Fact]
+        public void SetupWizardAndTeamSetupStoreTheirChoices()
+        {
+            JeoGameData.Instance = new JeoGameData();
+            var wizard = Wire(Add<WizardSetupScript>());
+            var teams = Wire(Add<TeamSetupScript>());
+            wizard.teamSetupScript = teams;
+            wizard.nameTeamPanels = Many<Transform>(5).Select(t => t.gameObject).ToArray();
+            wizard.allPanels = new[] { wizard.setupTimersPanel };
+            teams.teamNames = Many<InputField>(5); teams.teamBuzzerFields = Many<InputField>(5);
+            teams.playerNameFields = Many<InputField>(4); teams.playerBuzzerFields = Many<InputField>(4);
+            teams.teamColorButtons = Many<Button>(5); teams.teamIconButtons = Many<Button>(5);
+            teams.teamRingInNames = Many<TextMeshProUGUI>(5); teams.teamBuzzerLabel = Many<TextMeshProUGUI>(5);
+            teams.teamPanels = Many<Transform>(5).Select(t => t.gameObject).ToArray();
+            teams.teamRingInPanels = Many<Transform>(5).Select(t => t.gameObject).ToArray();
+            teams.playerTeamPanels = Many<Transform>(5).Select(t => t.gameObject).ToArray();
+            teams.ringInTeamArrows = Many<Transform>(5).Select(t => t.gameObject).ToArray();
+            Start();
+
+            wizard.fileNameInputField.text = "Trivia";
+            wizard.NameGame();
+            wizard.cat1InputField.text = "Rivers";
+            wizard.NameCategories();
+            wizard.SetNumberOfCategories(3);
+            wizard.SetNumberOfTeams(4);
+            Assert.Equal("Trivia", wizard.nameOfGame);
+            Assert.Equal("Rivers", wizard.categoryName1);
+            Assert.False(wizard.categoryNameField4.activeSelf);
+            Assert.True(wizard.teamNameField4GameObject.activeSelf);
+            Assert.False(wizard.teamNameField5GameObject.activeSelf);
+            foreach (var field in new[] { wizard.timerFieldRead, wizard.timerFieldRing, wizard.timerFieldAnswer, wizard.timerFieldWager, wizard.timerFieldFinal }) field.text = "15";
+            wizard.SetTimerValues();
+            Assert.Equal(15, wizard.timerFinal);
+            wizard.JumpToFinalStep();
+            Assert.True(wizard.finalPanel.activeSelf);
+            Assert.Equal(1, wizard.progressBar.GetComponent<Image>().fillAmount);
+
+            teams.ChangeNumberOfTeams(2);
+            Assert.Equal(3, JeoGameData.Instance.numberOfTeams);
+            Assert.True(teams.teamPanels[2].activeSelf);
+            Assert.False(teams.teamPanels[3].activeSelf);
+            teams.ChangeLocalActiveTeam(1);
+            teams.ChangeTeamName("Otters");
+            teams.SelectTeamColor(Color.green);
+            teams.ChangeTeamColor();
+            Assert.Equal("Otters", JeoGameData.Instance.teamNames[1]);
+            Assert.Equal(Color.green, teams.teamColorButtons[1].image.color);
+            teams.ChangeActiveTeam(1);
+            teams.ChangeTeamBuzz("1");
+            Assert.Equal("2", JeoGameData.Instance.teamBuzzers[1]);
+            Assert.Equal("?", teams.teamBuzzerFields[1].text);
+            teams.ChangeTeamBuzz("7");
+            Assert.Equal("7", JeoGameData.Instance.teamBuzzers[1]);
+            Assert.True(teams.ringInTeamArrows[1].activeSelf);
+            wizard.NameTeamMembersNext();
+            Assert.True(wizard.nameTeamPanels[2].activeSelf);
+        }
     }
 }

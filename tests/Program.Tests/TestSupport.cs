@@ -54,6 +54,12 @@ namespace Program.Tests
 
         protected T Add<T>(GameObject parent = null) where T : Component { return Go(typeof(T).Name, parent).AddComponent<T>(); }
 
+        // Several components of a kind, each on its own object with an image beside it.
+        protected T[] Many<T>(int count) where T : Component
+        {
+            return Enumerable.Range(0, count).Select(i => { GameObject go = Go(typeof(T).Name + i); go.AddComponent<Image>(); return go.GetComponent<T>() ?? go.AddComponent<T>(); }).ToArray();
+        }
+
         // A prefab: kept under an inactive holder, so it takes no part in the scene; its copies are active.
         protected GameObject Prefab(string name = "Prefab")
         {

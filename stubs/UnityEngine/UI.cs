@@ -17,7 +17,8 @@ namespace UnityEngine.UI
         [SerializeField] Color m_Color = Color.white;
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
         public bool raycastTarget { get; set; } = true;
-        public virtual Material material { get; set; }
+        Material m_Material;
+        public virtual Material material { get { return m_Material ?? (m_Material = new Material()); } set { m_Material = value; } }
         public virtual Texture mainTexture { get { return null; } }
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }

@@ -546,5 +546,61 @@ namespace Program.Tests
             wizard.NameTeamMembersNext();
             Assert.True(wizard.nameTeamPanels[2].activeSelf);
         }
+    
+        [Fact]
+        public void OlderBoardPicksATileRingsInAndJudges()
+        {
+            GeneralGameData.Instance = new JeoGameData();
+            GeneralGameData.Instance.Load(Example, Add<ResetPrefs>());
+            Add<UnityEngine.EventSystems.EventSystem>();
+            AudioManagerScript audio = Audio();
+            audio.tag = "AudioManager";
+            foreach (string tag in new[] { "AnswerPreview", "YesButton", "NoButton", "ManualButton", "CameraPreviewInGame", "PreviewCamera", "NextButton" })
+            {
+                GameObject go = Go(tag);
+                go.AddComponent<Image>();
+                go.AddComponent<TextMeshProUGUI>();
+                go.tag = tag;
+            }
+            var timer = Add<Categories.Timer>();
+            timer.tag = "Timer";
+            timer.timerReadOut = Add<TextMeshProUGUI>(Go("Readout", timer.gameObject));
+            Wire(timer);
+            GameObject tile = Go("Tile");
+            tile.AddComponent<MeshRenderer>();
+            Add<SpriteRenderer>(tile);
+            var button = tile.AddComponent<BoardButtonScript>();
+            button.Score = 200;
+            button.PageIndex = 1;
+            var manager = Add<GameplayManager>();
+            manager.playSound = audio;
+            var theme = Add<JeoThemeSetter>();
+            theme.themeFolderNames = new[] { "Classic" };
+            Set(manager, "themeSetter", Wire(theme));
+            Wire(manager);
+            manager.overlays = Many<OverlayColorChangerScript>(5).Select(o => Wire(o)).ToArray();
+            manager.TeamScoreLabels = Many<TextMeshProUGUI>(5).Select(l => Wire(l.gameObject.AddComponent<ScoreBoardChangeLabel>())).ToArray();
+            manager.ScoreGlows = Many<ScoreGlowScript>(5);
+            Start();
+            manager.Initialize();
+            manager.PdfDocument = GeneralGameData.Instance.ThisPDF;
+            JeoGameData.Instance.BoardButtons = new[] { tile };
+            for (int i = 0; i < 5; i++) manager.ScoreGlows[i].Assign(i);
+
+            manager.ChooseStartingTeam(0);
+            Assert.Equal(1, manager.GamePhase);
+            button.SelectPiece();
+            Assert.Equal(200, manager.CurrentPoints);
+            Assert.Equal(2, manager.GamePhase);
+            manager.AdvancePhase(3);
+            manager.RingInTeam(1);
+            Assert.Equal((int)TeamRingInStates.ringInButWaiting, manager.TeamRingIn[1]);
+            manager.RingInTeamAfterWait(1);
+            Assert.Equal(4, manager.GamePhase);
+            manager.CorrectAnswer();
+            Assert.Equal(200, manager.Teams[1].Score);
+            Assert.Equal("200", manager.TeamScoreLabels[1].GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal((int)TeamRingInStates.answered, manager.TeamRingIn[1]);
+        }
     }
 }

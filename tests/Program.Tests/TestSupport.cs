@@ -200,13 +200,17 @@ namespace Program.Tests
     public static class TestPdf
     {
         // One 960 x 540 point page per entry; a page whose entry is null has no barcode.
-        public static void Write(string path, params string[] barcodes)
+        public static void Write(string path, params string[] barcodes) { Write(path, barcodes, new string[barcodes.Length]); }
+
+        // The same, with more drawing operators (PDF content) on each page.
+        public static void Write(string path, string[] barcodes, string[] drawings)
         {
+            int page = 0;
             var objects = new List<string> { "<< /Type /Catalog /Pages 2 0 R >>", null };
             var kids = new List<string>();
             foreach (string code in barcodes)
             {
-                var content = new StringBuilder("1 1 1 rg 0 0 960 540 re f 0 0 0 rg\n");
+                var content = new StringBuilder("1 1 1 rg 0 0 960 540 re f " + drawings[page++] + " 0 0 0 rg\n");
                 if (code != null)
                 {
                     BitMatrix matrix = new MultiFormatWriter().encode(code, BarcodeFormat.CODE_128, 0, 0);

@@ -13,17 +13,6 @@ namespace Program.Tests
     {
         static string TemplatePdf { get { return Path.Combine(Application.streamingAssetsPath, "PDFs", "Categories Template.pdf"); } }
 
-        ErrorLog Errors()
-        {
-            GameObject go = Go("ErrorLog");
-            go.SetActive(false);
-            var log = go.AddComponent<ErrorLog>();
-            log.textMessage = Add<TextMeshProUGUI>(go);
-            Set(log, "_contentPanel", Go("Content", go));
-            go.SetActive(true);
-            return log;
-        }
-
         JeoBackendPreviewButton PreviewTile(GameObject go)
         {
             go.AddComponent<Button>();
@@ -166,21 +155,6 @@ namespace Program.Tests
         }
     
         static string Example { get { return Path.Combine(Application.streamingAssetsPath, "ExampleGames", "Categories Tutorial Game-cat.gsp"); } }
-
-        AudioManagerScript Audio()
-        {
-            AudioClip clip = Resources.Load<AudioClip>("Audio Themes/1 Energetic/Timer_loop");
-            GameObject go = Go("Audio");
-            go.SetActive(false);
-            go.AddComponent<AudioSource>();
-            var audio = go.AddComponent<AudioManagerScript>();
-            audio.audioThemes = new[] { new AudioTheme { correctClips = new[] { clip }, incorrectClips = new[] { clip } }, new AudioTheme { correctClips = new[] { clip }, incorrectClips = new[] { clip } } };
-            audio.buzzClip = new[] { clip, clip, clip, clip, clip };
-            audio.teamIntroClip = audio.buzzClip;
-            audio.teamWinClip = audio.buzzClip;
-            go.SetActive(true);
-            return audio;
-        }
 
         // The Categories show scene around a copy of the given package.
         JeoGameManager Show(string package = null)

@@ -88,5 +88,151 @@ namespace Program.Tests
             Assert.False(questions[1].Active);
             Assert.Equal(35, questions[0].AnswerScores[1]);
         }
+
+        static string Example { get { return Path.Combine(Application.streamingAssetsPath, "ExampleGames", "Feud Tutorial Game-cf.gsp"); } }
+
+        // Answer tiles: a group of eight boxes, each with its cover, laid out as the scene's bounds give.
+        FeudAnswerGroupScript AnswerGroup(bool oneColumn, bool threeRows, GameObject dim)
+        {
+            var group = Add<FeudAnswerGroupScript>();
+            group.gameObject.AddComponent<HorizontalLayoutGroup>();
+            group.gameObject.AddComponent<Outline>();
+            group.answerBoxes = Enumerable.Range(0, 8).Select(i =>
+            {
+                var box = Add<Image>(group.gameObject);
+                Go("Cover", box.gameObject).SetActive(false);
+                box.gameObject.AddComponent<FeudAnswerBoxScript>().blocker = Go("Blocker", box.gameObject);
+                return box;
+            }).ToArray();
+            group.oneColumn = oneColumn;
+            group.threeRows = threeRows;
+            group.answerBounds = new ImageBounds[(oneColumn ? 1 : 2) * (threeRows ? 3 : 4)];
+            typeof(FeudAnswerGroupScript).GetMethod("CalculateBounds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(group, null);
+            group.dimPrefab = dim;
+            return group;
+        }
+
+        // The Feud show scene around a copy of the example package: control and audience answer
+        // groups, score displays, strikes, the answer timer and the lights on both sides.
+        FeudGameManager Show()
+        {
+            string copy = Path.Combine(Dir, "Show-cf.gsp");
+            File.Copy(Example, copy, true);
+            PlayerPrefs.SetString("FileName", copy);
+            Add<UnityEngine.EventSystems.EventSystem>();
+            Errors();
+            Audio();
+            Wire(Add<Soundboard.SoundboardPlayPanel>());
+            GameObject dim = Prefab("Dim");
+            dim.AddComponent<DimBoxScript>();
+            var layouts = new[] { (true, true), (true, false), (false, true), (false, false) };
+            var groups = layouts.Select(l =>
+            {
+                var control = AnswerGroup(l.Item1, l.Item2, dim);
+                control.controlGroup = true;
+                control.otherScreenGroup = AnswerGroup(l.Item1, l.Item2, dim);
+                return control;
+            }).ToArray();
+            var lights = Add<FeudLightControl>();
+            foreach (string side in new[] { "left", "right" })
+            {
+                GameObject parent = Go(side, lights.gameObject);
+                var holders = new System.Collections.Generic.List<Holder>();
+                for (int i = 0; i < 3; i++)
+                {
+                    GameObject holder = Go("Holder", parent);
+                    Go("Bulb", holder).AddComponent<Image>().gameObject.AddComponent<FeudLightFade>().fadeRate = 4;
+                    holders.Add(new Holder { grouping = new System.Collections.Generic.List<FeudLightFade>() });
+                }
+                if (side == "left") { lights.leftSideParent = parent; lights.leftLights = holders; }
+                else { lights.rightSideParent = parent; lights.rightLights = holders; }
+            }
+            lights.pulseSpeed = 0.1f;
+            GameObject gameObject = Go("Game");
+            gameObject.SetActive(false);
+            var game = gameObject.AddComponent<FeudGameManager>();
+            game.lightControl = lights;
+            game.questionBounds = new ImageBounds(0, 1024, 0, 150, 1024, 576);
+            Set(game, "questionAnswerGroups", groups);
+            Set(game, "scoreDisplays", Many<ScoreDisplayGeneralScript>(2).Select(d =>
+            {
+                Wire(d);
+                d.overlay.gameObject.AddComponent<BothActive>();
+                return d;
+            }).ToArray());
+            Set(game, "scoreRingInButtons", Many<Outline>(2));
+            Set(game, "defaultTeamImages", new[] { new Texture2D(4, 4), new Texture2D(4, 4) });
+            Wire(game);
+            Field<FeudStrikesPanel>(game, "strikePanel").strikeImages = new[] { Go("X"), Go("X"), Go("X") };
+            gameObject.SetActive(true);
+            return game;
+        }
+
+        [Fact]
+        public void WholeShowRunsFromTheIntroToTheEnd()
+        {
+            FeudGameManager game = Show();
+            Start();
+            Engine.Frame(3);
+            var nextLabel = Field<TextMeshProUGUI>(Field<ChangeButtonText>(game, "nextButton"), "_textBox");
+            Assert.Equal("Show Team 1", nextLabel.text);
+            game.NextButton();
+            game.NextButton();
+            Assert.Equal("Introduce Round", nextLabel.text);
+            game.NextButton();
+            Assert.Equal(10, game.GameState);
+            Assert.Equal("1", Field<RoundNumberPanelScript>(game, "roundCard").roundNumberTextBox.text);
+            game.NextButton();
+            Assert.Equal(25, game.GameState);
+
+            FeudLightFade leftBulb = game.lightControl.leftLights[2].grouping[0];
+            Input.Press(KeyCode.Alpha1);
+            Engine.Frame();
+            Assert.Equal(30, game.GameState);
+            Assert.Equal(2, game.teams[0].RingInState);
+            Assert.False(leftBulb.powered);
+            Run(() => leftBulb.powered);
+
+            var groups = Field<FeudAnswerGroupScript[]>(game, "questionAnswerGroups");
+            Assert.True(groups[0].gameObject.activeSelf);
+            Assert.Equal(new[] { true, true, true, false }, groups[0].answerBoxes.Take(4).Select(b => b.gameObject.activeSelf));
+            Texture2D tile = groups[0].answerBoxes[2].sprite.texture;
+            Assert.All(new[] { tile.GetPixel(2, 2), tile.GetPixel(tile.width - 3, tile.height - 3) }, c => Assert.InRange(c.r, 0.55f, 0.65f));
+            Assert.Equal(groups[0].answerBoxes[1].sprite.texture.height, groups[0].otherScreenGroup.answerBoxes[1].sprite.texture.height);
+
+            game.CorrectAnswer(0);
+            Run(() => game.GameState == 45);
+            Assert.Equal(50, game.currentQuestionPoints);
+            Assert.NotNull(groups[0].answerBoxes[0].GetComponentInChildren<DimBoxScript>());
+            game.ControlScreenRing(0);
+            Assert.Equal(50, game.GameState);
+            game.WrongButton();
+            Assert.Equal(1, game.strikes);
+            game.CorrectAnswer(1);
+            Run(() => !game.waiting && game.GameState == 50);
+            Assert.Equal(80, game.currentQuestionPoints);
+            game.WrongButton();
+            game.WrongButton();
+            Run(() => game.GameState == 200);
+            Assert.Equal(1, game.activeTeam);
+            game.WrongButton();
+            Assert.Equal(300, game.GameState);
+            Run(() => !game.waiting);
+            Assert.Equal(80, game.teams[0].Score);
+            Assert.Equal(0, game.teams[1].Score);
+
+            game.CorrectAnswer(2);
+            Assert.Equal(310, game.GameState);
+            game.NextButton();
+            Assert.Equal(15, game.GameState);
+            Assert.Equal(1, game.activeQuestionNumber);
+            Assert.True(groups[1].gameObject.activeSelf);
+            game.SkipToQuestion(1);
+            Assert.Equal(2, game.activeQuestionNumber);
+            game.SkipToQuestion(2);
+            Assert.Equal(500, game.GameState);
+            game.NextButton();
+            Assert.True(Field<GameObject>(game, "gameOverPanel").activeSelf);
+        }
     }
 }

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Text;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -122,6 +123,32 @@ namespace Program.Tests
                 if (f != null) { f.SetValue(target, value); return; }
             }
             throw new ArgumentException(field);
+        }
+
+        protected ErrorLog Errors()
+        {
+            GameObject go = Go("ErrorLog");
+            go.SetActive(false);
+            var log = go.AddComponent<ErrorLog>();
+            log.textMessage = Add<TextMeshProUGUI>(go);
+            Set(log, "_contentPanel", Go("Content", go));
+            go.SetActive(true);
+            return log;
+        }
+
+        protected AudioManagerScript Audio()
+        {
+            AudioClip clip = Resources.Load<AudioClip>("Audio Themes/1 Energetic/Timer_loop");
+            GameObject go = Go("Audio");
+            go.SetActive(false);
+            go.AddComponent<AudioSource>();
+            var audio = go.AddComponent<AudioManagerScript>();
+            audio.audioThemes = new[] { new AudioTheme { correctClips = new[] { clip }, incorrectClips = new[] { clip } }, new AudioTheme { correctClips = new[] { clip }, incorrectClips = new[] { clip } } };
+            audio.buzzClip = new[] { clip, clip, clip, clip, clip };
+            audio.teamIntroClip = audio.buzzClip;
+            audio.teamWinClip = audio.buzzClip;
+            go.SetActive(true);
+            return audio;
         }
 
         protected void Start() { Root.SetActive(true); Engine.Frame(); }

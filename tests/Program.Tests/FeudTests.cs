@@ -234,5 +234,71 @@ namespace Program.Tests
             game.NextButton();
             Assert.True(Field<GameObject>(game, "gameOverPanel").activeSelf);
         }
+
+        // Intro, round card, then team 1 rings in with its key.
+        static void RingInFirstTeam(FeudGameManager game)
+        {
+            for (int i = 0; i < 4; i++) game.NextButton();
+            Input.Press(KeyCode.Alpha1);
+            Engine.Frame();
+        }
+
+        [Fact]
+        public void AnswerTimerEndsTheAnswerTimeAndScoresCanBeEdited()
+        {
+            FeudGameManager game = Show();
+            Start();
+            AudioClip over = AudioManagerScript.Instance.buzzClip[4];
+            AudioManagerScript.Instance.answerTimerOverClip = over;
+            Engine.Frame(3);
+            RingInFirstTeam(game);
+            var timer = Field<GenericTimer>(game, "timerObject");
+            game.TimerButton();
+            Assert.True(timer.display.activeSelf);
+            Assert.Equal("5", timer.readout.text);
+            Engine.Frame(40);
+            Assert.Equal("3", timer.readout.text);
+            Run(() => !timer.timerOn);
+            Assert.Same(over, AudioManagerScript.Instance.player.clip);
+            game.TimerButton();
+            game.TimerButton();
+            Assert.False(timer.display.activeSelf);
+
+            game.ReplaceScore(1, 120);
+            Assert.Equal(120, game.teams[1].Score);
+            Assert.Equal("120", Field<ScoreDisplayGeneralScript[]>(game, "scoreDisplays")[1].scoreTextBox.GetComponent<TextMeshProUGUI>().text);
+        }
+
+        [Fact]
+        public void OnlineShowRingsInThePlayersTeam()
+        {
+            _ = QuizServerHost.Url;
+            FeudGameManager game = Show();
+            game.webMethods._messageLog = ErrorLog.Instance;
+            Start();
+            Engine.Frame(3);
+            game.webMethods.CreateRoom();
+            Run(() => game.webMethods.connectedToRoom);
+            string code = game.gameRoom.access_code;
+            Run(() => game.gameRoom.teams.Length == 2);
+            string joined = QuizServerHost.Post($"rooms/{code}/players.json", "{\"player\":{\"name\":\"Ann\",\"team_name\":\"Team 2\"}}");
+            int ann = JsonUtility.FromJson<ActionQuiz.ResponseObjects.Player>(joined).id;
+            Run(() => game.players.Count == 1);
+            Assert.True(game.StartGameOnline());
+            Assert.Same(game.teams[1], game.players[0].team);
+
+            for (int i = 0; i < 4; i++) game.NextButton();
+            Engine.Frame(2);
+            Assert.True(game.gameRoom.game_data.question_open);
+            QuizServerHost.Post($"rooms/{code}/answers.json", "{\"answer\":{\"player_id\":" + ann + ",\"question_no\":0,\"choice\":\"buzz\"}}");
+            Run(() => game.GameState == 30);
+            Assert.Equal(1, game.activeTeam);
+
+            for (int i = 0; i < 3; i++) game.SkipToQuestion(i);
+            Assert.Equal(500, game.GameState);
+            game.NextButton();
+            Engine.Frame(2);
+            Assert.False(string.IsNullOrEmpty((string)QuizServerHost.Store.Rooms.Single(r => (string)r["access_code"] == code)["ended_at"]));
+        }
     }
 }

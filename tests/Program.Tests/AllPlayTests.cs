@@ -86,5 +86,118 @@ namespace Program.Tests
             Assert.Equal((KeypadLogin)1, data.loginType);
             Assert.False(data.numericTimer);
         }
+
+        static string Example { get { return Path.Combine(Application.streamingAssetsPath, "ExampleGames", "AllPlay Tutorial Game-ap.gsp"); } }
+
+        // The AllPlay show scene around a copy of the example package: question panels, the team
+        // scoreboard, leaderboards, the host's table, raffle, timer, theme and skip panel.
+        AllPlayGameManager Show()
+        {
+            string copy = Path.Combine(Dir, "Show-ap.gsp");
+            File.Copy(Example, copy, true);
+            PlayerPrefs.SetString("FileName", copy);
+            Add<UnityEngine.EventSystems.EventSystem>();
+            Errors();
+            Audio();
+            Wire(Add<Soundboard.SoundboardPlayPanel>());
+            var cards = Many<DynamicScorecard>(5).Select(c => Wire(c)).ToArray();
+            var scoreboard = Go("Scoreboard");
+            scoreboard.SetActive(false);
+            scoreboard.AddComponent<AudioSource>();
+            Set(Wire(scoreboard.AddComponent<DynamicScoreboard>()), "cards", cards);
+            var teamBoard = Add<TeamLeaderboard>();
+            Set(teamBoard, "_scoreCards", Many<TeamScoreCard>(5).Select(c => Wire(c)).ToArray());
+            var playerBoard = Add<PlayerLeaderboard>();
+            Set(playerBoard, "_scoreCards", Many<PlayerScoreCard>(4).Select(c => Wire(c)).ToArray());
+            var skip = Wire(Add<SkipToQuestionPanelAP>());
+            GameObject thumb = Prefab("Thumb");
+            thumb.AddComponent<Button>();
+            Set(skip, "_thumbnailPrefab", Wire(thumb.AddComponent<SkipToQuestionButtonAP>()).gameObject);
+            GameObject gameObject = Go("Game");
+            gameObject.SetActive(false);
+            var game = gameObject.AddComponent<AllPlayGameManager>();
+            Set(game, "_teamLeaderboard", teamBoard);
+            Set(game, "_playerLeaderboard", playerBoard);
+            Set(game, "_responeCounters", Many<ResponseCounts>(4).Select((c, i) => { c.answerIndex = i; return Wire(c); }).ToArray());
+            Wire(game);
+            var table = Field<ScoreBoardPanel>(game, "_playerScoreBoard");
+            GameObject playerCard = Prefab("PlayerCard");
+            Wire(playerCard.AddComponent<PlayerScoreCard>());
+            GameObject teamCard = Prefab("TeamCard");
+            Wire(teamCard.AddComponent<TeamScoreCard>());
+            Set(table, "playerPrefab", playerCard);
+            Set(table, "teamPrefab", teamCard);
+            var theme = Add<AllPlayThemeSetter>();
+            theme.themeFolderNames = new[] { "Classic" };
+            theme.thisGameType = GameTypes.AllPlay;
+            theme.scoreCards = cards;
+            theme.timer = Field<SimpleTimer>(game, "_answerTimer");
+            theme.rafflePanel = Field<RafflePanel>(game, "_rafflePanel");
+            Wire(theme);
+            scoreboard.SetActive(true);
+            gameObject.SetActive(true);
+            return game;
+        }
+
+        [Fact]
+        public void OfflineShowWithSimulatedPlayers()
+        {
+            AllPlayGameManager game = Show();
+            Start();
+            Engine.Frame(3);
+            game.RandomlyGeneratePlayersOffline(Go());
+            Assert.Equal(10, game.players.Count);
+            game.AdvanceState();
+            Engine.Frame(3);
+            Assert.Equal(AllPlaySequenceType.Info, game.activeQuestion.SequenceType);
+            game.NextQuestion();
+            Engine.Frame(3);
+            Assert.Equal(AllPlaySequenceType.Question, game.activeQuestion.SequenceType);
+            game.ToggleVoting();
+            Assert.True(Play.StateManager.ContainsState(Play.State.Answer));
+            Run(() => !Play.StateManager.ContainsState(Play.State.Answer), 400);
+            Assert.All(game.players, p => Assert.False(string.IsNullOrEmpty(p.GetCurrentAnswer())));
+            int correct = game.GetRawCorrect();
+            Assert.InRange(correct, 6, 10);
+            game.ShowNextSlide();
+            Engine.Frame(3);
+            Assert.True(Play.StateManager.ContainsState(Play.State.LockIn));
+            float[] percents = game.teams.Select(t => t.thisQuestionPercent).ToArray();
+            Assert.Equal((float)correct / game.players.Count, percents.Average(), 3);
+
+            game.ChangeMultiplier(1);
+            DynamicScoreboard.Instance.ChangeMultiplier(1);
+            game.ChangeState(Play.State.Scoreboard);
+            DynamicScoreboard.Instance.ShowScores();
+            DynamicScoreboard.Instance.ShowResults();
+            Run(() => !Play.StateManager.ContainsState(Play.State.Wait));
+            DynamicScoreboard.Instance.BankPoints();
+            Run(() => DynamicScoreboard.Instance.scoreboardResolved);
+            Assert.Equal(percents.Select(p => (int)(p * 200)), game.teams.Select(t => t.Score));
+            Assert.True(Play.StateManager.ContainsState(Play.State.PostScore));
+
+            game.LeaderboardButton();
+            var board = Field<PlayerLeaderboard>(game, "_playerLeaderboard");
+            board.SetScoreCards();
+            var cards = Field<PlayerScoreCard[]>(board, "_scoreCards");
+            Assert.True(cards[0].player.playerScore >= cards[1].player.playerScore);
+            game.LeaderboardButton();
+
+            game.NextQuestion();
+            Engine.Frame(3);
+            Assert.Equal(AllPlaySequenceType.Survey, game.activeQuestion.SequenceType);
+            game.ToggleVoting();
+            Engine.Frame(3);
+            game.ToggleVoting();
+            Assert.True(Play.StateManager.ContainsState(Play.State.PostSurvey));
+            game.ShowPollResponse();
+            Engine.Frame();
+            Assert.Equal(game.players.Count, Field<ResponseCounts[]>(game, "_responeCounters").Sum(c => c.count));
+            Assert.True(Play.StateManager.ContainsState(Play.State.PrePostGame));
+            game.EndGame();
+            string csv = File.ReadAllText(Path.Combine(Utility.GSPGamesFolder(), "GSPResults", "Show-ap-OFFLINE.csv"));
+            Assert.All(game.players, p => Assert.Contains(p.GetDisplayName(), csv));
+            Assert.True(Play.StateManager.ContainsState(Play.State.PostGame));
+        }
     }
 }

@@ -124,6 +124,7 @@ namespace Program.Tests
             GameObject playerCard = Prefab("PlayerCard");
             Wire(playerCard.AddComponent<PlayerScoreCard>());
             GameObject teamCard = Prefab("TeamCard");
+            teamCard.AddComponent<Button>();
             Wire(teamCard.AddComponent<TeamScoreCard>());
             Set(table, "playerPrefab", playerCard);
             Set(table, "teamPrefab", teamCard);
@@ -198,6 +199,66 @@ namespace Program.Tests
             string csv = File.ReadAllText(Path.Combine(Utility.GSPGamesFolder(), "GSPResults", "Show-ap-OFFLINE.csv"));
             Assert.All(game.players, p => Assert.Contains(p.GetDisplayName(), csv));
             Assert.True(Play.StateManager.ContainsState(Play.State.PostGame));
+        }
+
+        [Fact]
+        public void RaffleDrawsAWinnerFromThePool()
+        {
+            AllPlayGameManager game = Show();
+            Start();
+            Engine.Frame(3);
+            game.RandomlyGeneratePlayersOffline(Go());
+            var raffle = Field<RafflePanel>(game, "_rafflePanel");
+            game.RaffleButton();
+            Assert.True(Play.StateManager.ContainsState(Play.State.Raffle));
+            game.SetRafflePlayers(false);
+            Assert.True(Play.StateManager.ContainsState(Play.State.RaffleRandom));
+            Engine.Frame();
+            Assert.False(string.IsNullOrEmpty(raffle.nameLabel.text));
+            game.RaffleButton();
+            Assert.Contains(raffle.winner, game.players);
+            Assert.Equal(raffle.winner.GetDisplayName(), raffle.nameLabel.text);
+            Assert.True(Play.StateManager.ContainsState(Play.State.RaffleOver));
+
+            game.SetRafflePlayers(true);
+            Assert.True(Play.StateManager.ContainsState(Play.State.RaffleOver));
+            game.SetTeamRaffleGroup(2);
+            game.RaffleButton();
+            Assert.Same(game.teams[1], raffle.winner.team);
+            game.RaffleButton();
+            Assert.False(Play.StateManager.ContainsState(Play.State.Raffle));
+        }
+
+        [Fact]
+        public void HostTableListsSortsAndEditsTeams()
+        {
+            AllPlayGameManager game = Show();
+            Start();
+            Engine.Frame(3);
+            game.RandomlyGeneratePlayersOffline(Go());
+            var table = Field<ScoreBoardPanel>(game, "_playerScoreBoard");
+            Assert.Equal("10", Field<TextMeshProUGUI>(table, "playerCountLabel").text);
+            table.ChangeSortMode((int)ScoreBoardPanel.ScoreboardSortOptions.Name);
+            var rows = Field<System.Collections.Generic.List<PlayerScoreCard>>(table, "playerScoreboards");
+            var names = rows.OrderBy(r => r.transform.GetSiblingIndex()).Select(r => r.player.GetDisplayName()).ToList();
+            Assert.Equal(names.OrderBy(n => n, System.StringComparer.Ordinal), names);
+            table.ChangeSortMode((int)ScoreBoardPanel.ScoreboardSortOptions.Team);
+            Assert.Equal(new[] { 0, 0, 1, 1 }, rows.OrderBy(r => r.transform.GetSiblingIndex()).Take(4).Select(r => r.player.playerTeam));
+
+            var cards = Field<System.Collections.Generic.List<TeamScoreCard>>(table, "teamScoreboards");
+            Assert.Equal(5, cards.Count);
+            table.PointEditMode(true);
+            cards[2].ChangeTeamPoints("150");
+            cards[2].ChangeTeamCorrectPercent("40");
+            table.ConfirmEdit();
+            Engine.Frame();
+            Assert.Equal(150, game.teams[2].Score);
+            Assert.Equal("150", cards[2].scoreLabel.text);
+            Assert.Equal(0.4f, game.teams[2].GetPercent(true), 3);
+            table.PointEditMode(false);
+            cards[2].ChangeTeamPoints("90");
+            cards[2].ResolveChange(false);
+            Assert.Equal(150, game.teams[2].Score);
         }
     }
 }

@@ -407,6 +407,7 @@ namespace AllPlay
                         foreach (PlayerClass p in players)
                         {
                             p.SetQuestionPercentValue((int)percent, (int)pointMultiplier);
+                            p.ResolveQuestion(p.currentAnswerCorrect);
                         }
 
                         thisPercent = 0;

@@ -257,9 +257,10 @@ namespace UnityEngine
                 if (t == typeof(string)) f.SetValue(target, "");
                 else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
-                else if (t.IsClass && t.IsSerializable && t.Assembly != s_Engine && t.GetConstructor(Type.EmptyTypes) != null)
+                else if (t.IsClass && !t.IsArray && t.IsSerializable && t.Assembly != s_Engine && (t.GetConstructor(Type.EmptyTypes) != null || t.Assembly != typeof(object).Assembly))
                 {
-                    object value = Activator.CreateInstance(t);
+                    // Like Unity, a class without a parameterless constructor is made without one.
+                    object value = t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
                     InitSerializedFields(value, depth + 1);
                     f.SetValue(target, value);
                 }

@@ -106,12 +106,14 @@ namespace Program.Tests
             scoreboard.AddComponent<AudioSource>();
             Set(Wire(scoreboard.AddComponent<DynamicScoreboard>()), "cards", cards);
             var teamBoard = Add<TeamLeaderboard>();
-            Set(teamBoard, "_scoreCards", Many<TeamScoreCard>(5).Select(c => Wire(c)).ToArray());
+            teamBoard.gameObject.SetActive(false);
+            Set(teamBoard, "_scoreCards", Enumerable.Range(0, 5).Select(i => Wire(Add<TeamScoreCard>(teamBoard.gameObject))).ToArray());
             var playerBoard = Add<PlayerLeaderboard>();
             Set(playerBoard, "_scoreCards", Many<PlayerScoreCard>(4).Select(c => Wire(c)).ToArray());
             var skip = Wire(Add<SkipToQuestionPanelAP>());
             GameObject thumb = Prefab("Thumb");
             thumb.AddComponent<Button>();
+            Set(skip, "_layoutGroup", Add<GridLayoutGroup>().transform);
             Set(skip, "_thumbnailPrefab", Wire(thumb.AddComponent<SkipToQuestionButtonAP>()).gameObject);
             GameObject gameObject = Go("Game");
             gameObject.SetActive(false);
@@ -259,6 +261,71 @@ namespace Program.Tests
             cards[2].ChangeTeamPoints("90");
             cards[2].ResolveChange(false);
             Assert.Equal(150, game.teams[2].Score);
+        }
+
+        [Fact]
+        public void OnlineShowCollectsAndScoresThePlayersAnswers()
+        {
+            _ = QuizServerHost.Url;
+            AllPlayGameManager game = Show();
+            game.webMethods._messageLog = ErrorLog.Instance;
+            Start();
+            Engine.Frame(3);
+            game.webMethods.CreateRoom();
+            Run(() => game.webMethods.connectedToRoom);
+            string code = game.gameRoom.access_code;
+            Run(() => game.gameRoom.teams.Length == 5);
+            var ids = new[] { "Ann", "Bob" }.Select(name => JsonUtility.FromJson<ActionQuiz.ResponseObjects.Player>(
+                QuizServerHost.Post($"rooms/{code}/players.json", "{\"player\":{\"name\":\"" + name + "\",\"team_name\":\"" + (name == "Ann" ? "Team 2" : "") + "\"}}")).id).ToArray();
+            Run(() => game.players.Count == 2);
+            game.StartGame();
+            Assert.False(string.IsNullOrEmpty(game.gameRoom.started_at));
+            Assert.Same(game.teams[1], game.players.Single(p => p.playerID == ids[0]).team);
+            Engine.Frame(2);
+
+            game.NextQuestion();
+            Engine.Frame(3);
+            game.ToggleVoting();
+            Engine.Frame(2);
+            Assert.True((bool)QuizServerHost.Store.Rooms.Single(r => (string)r["access_code"] == code)["game_data"]["question_open"]);
+            int question = game.gameRoom.game_data.question_no;
+            QuizServerHost.Post($"rooms/{code}/answers.json", "{\"answer\":{\"player_id\":" + ids[0] + ",\"question_no\":" + question + ",\"choice\":\"B\"}}");
+            QuizServerHost.Post($"rooms/{code}/answers.json", "{\"answer\":{\"player_id\":" + ids[1] + ",\"question_no\":" + question + ",\"choice\":\"C\"}}");
+            Run(() => game.players.All(p => !string.IsNullOrEmpty(p.GetCurrentAnswer())));
+            game.ToggleVoting();
+            game.ShowNextSlide();
+            Assert.Equal(new[] { 1, 0 }, ids.Select(id => game.players.Single(p => p.playerID == id).playerScore));
+
+            Engine.Frame(2);
+            game.EndGame();
+            Engine.Frame(2);
+            Assert.False(string.IsNullOrEmpty((string)QuizServerHost.Store.Rooms.Single(r => (string)r["access_code"] == code)["ended_at"]));
+        }
+
+        [Fact]
+        public void EachScoringModeScoresACorrectAnswer()
+        {
+            var data = GeneralGameData.Instance = new AllPlayGameData();
+            var player = new PlayerClass(-1, 0, "Ann", 0, true);
+            int question = 0;
+            void Answer(bool correct)
+            {
+                player.NewQuestion(question++, "A");
+                player.SetQuestionPercentValue(30, 2);
+                player.ResolveQuestion(correct);
+            }
+            Answer(true);
+            Assert.Equal(2, player.playerScore);
+            data.scoringMode = ScoringMode.Combo;
+            Answer(true);
+            Answer(true);
+            Assert.Equal(2 + 4 + 6, player.playerScore);
+            Answer(false);
+            Answer(true);
+            Assert.Equal(14, player.playerScore);
+            data.scoringMode = ScoringMode.Competitive;
+            Answer(true);
+            Assert.Equal(14 + 140, player.playerScore);
         }
     }
 }

@@ -398,6 +398,7 @@ namespace Program.Tests
             game.StartGameOnline();
             Assert.Same(game.teams[1], game.players[0].team);
             Assert.False(string.IsNullOrEmpty(game.gameRoom.started_at));
+            Engine.Frame(2);
 
             game.NextScreen(); game.NextScreen(); game.NextScreen(); game.NextScreen();
             game.TeamSelectDropDown(1);
@@ -411,6 +412,7 @@ namespace Program.Tests
             Assert.Equal(2, game.teams[1].RingInState);
             Assert.Equal("Ann", Field<PlayAreaScoreScript[]>(game, "playAreaScores")[1].teamName.GetComponent<TextMeshProUGUI>().text);
 
+            Engine.Frame(2);
             game.ShowCongrats();
             Engine.Frame(2);
             Assert.False(string.IsNullOrEmpty((string)QuizServerHost.Store.Rooms.Single(r => (string)r["access_code"] == code)["ended_at"]));

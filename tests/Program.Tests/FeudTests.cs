@@ -286,6 +286,7 @@ namespace Program.Tests
             Run(() => game.players.Count == 1);
             Assert.True(game.StartGameOnline());
             Assert.Same(game.teams[1], game.players[0].team);
+            Engine.Frame(2);
 
             for (int i = 0; i < 4; i++) game.NextButton();
             Engine.Frame(2);
@@ -294,6 +295,7 @@ namespace Program.Tests
             Run(() => game.GameState == 30);
             Assert.Equal(1, game.activeTeam);
 
+            Engine.Frame(2);
             for (int i = 0; i < 3; i++) game.SkipToQuestion(i);
             Assert.Equal(500, game.GameState);
             game.NextButton();

@@ -327,5 +327,43 @@ namespace Program.Tests
             Answer(true);
             Assert.Equal(14 + 140, player.playerScore);
         }
+
+        [Fact]
+        public void SkipPauseThemeAndResultsExport()
+        {
+            AllPlayGameManager game = Show();
+            GameObject confirmObject = Go("Confirm");
+            confirmObject.SetActive(false);
+            var confirm = Wire(confirmObject.AddComponent<ConfirmSkipQuestionPanel>());
+            Start();
+            Engine.Frame(3);
+            Assert.Equal("10 background", ((AllPlayThemeSetter)PlayThemeSetter.Instance).background10.sprite.name);
+            game.RandomlyGeneratePlayersOffline(Go());
+            game.AdvanceState();
+            game.TogglePause();
+            Assert.Equal(Play.State.Paused, game.CurrentState);
+            game.TogglePause();
+            Assert.False(Play.StateManager.ContainsState(Play.State.Paused));
+
+            var thumbs = Field<RectTransform>(SkipToQuestionPanel.Instance, "_layoutGroup").GetComponentsInChildren<SkipToQuestionButtonAP>(true);
+            Assert.Equal(3, thumbs.Length);
+            thumbs[2].ButtonClicked();
+            Assert.True(Play.StateManager.ContainsState(Play.State.ConfirmSkipPanel));
+            confirmObject.SetActive(true);
+            confirm.Confirm();
+            Assert.Equal(AllPlaySequenceType.Survey, game.activeQuestion.SequenceType);
+
+            game.ToggleVoting();
+            Engine.Frame(3);
+            game.ToggleVoting();
+            string path = Path.Combine(Dir, "results.csv");
+            SFB.StandaloneFileBrowser.QueueAnswer(path);
+            Field<CSVExport>(game, "_csvExportButton").ButtonClick();
+            string[] lines = File.ReadAllLines(path);
+            Assert.Equal("Session number:OFFLINE", lines[2]);
+            Assert.Equal("Participants:,Team,Percent Correct,Final Score,Q1,S1,", lines[4]);
+            Assert.All(lines.Skip(5).Take(10), row => Assert.Equal(6, row.Split(',').Length - 1));
+            Assert.Contains("TOTAL CORRECT BY QUESTION,,,,0%,0%,", lines);
+        }
     }
 }

@@ -91,10 +91,10 @@ namespace Program.Tests
 
         // The AllPlay show scene around a copy of the example package: question panels, the team
         // scoreboard, leaderboards, the host's table, raffle, timer, theme and skip panel.
-        AllPlayGameManager Show()
+        AllPlayGameManager Show(string package = null)
         {
             string copy = Path.Combine(Dir, "Show-ap.gsp");
-            File.Copy(Example, copy, true);
+            File.Copy(package ?? Example, copy, true);
             PlayerPrefs.SetString("FileName", copy);
             Add<UnityEngine.EventSystems.EventSystem>();
             Errors();
@@ -364,6 +364,55 @@ namespace Program.Tests
             Assert.Equal("Participants:,Team,Percent Correct,Final Score,Q1,S1,", lines[4]);
             Assert.All(lines.Skip(5).Take(10), row => Assert.Equal(6, row.Split(',').Length - 1));
             Assert.Contains("TOTAL CORRECT BY QUESTION,,,,0%,0%,", lines);
+        }
+
+        [Fact]
+        public void VideoSlidePlaysTheVideoBesideThePackageAndScrubs()
+        {
+            string package = Path.Combine(Dir, "Video-ap.gsp");
+            PlayerPrefs.SetString("FileName", package);
+            PlayerPrefs.SetString("currentversion", "1.0.00");
+            string pdf = Path.Combine(Dir, "video.pdf");
+            TestPdf.Write(pdf, "2|1|5|clip|0.25,0.5,0.5,0.25", "2|2|2|2|1");
+            AllPlayBackendManager backend = Editor();
+            Start();
+            SFB.StandaloneFileBrowser.QueueAnswer(pdf);
+            backend.mainImportButton.SelectPathAndInitializeBoard();
+            Run(() => !backend.loadingImages, 1000);
+            Assert.Equal(AllPlaySequenceType.VideoInfo, AllPlayGameData.Instance.Questions[0].SequenceType);
+            Assert.Contains("- clip (Slide 1)", ErrorLog.Instance.textMessage.text);
+            backend.SaveButton();
+
+            NextScene();
+            File.WriteAllBytes(Path.Combine(Dir, "clip.mp4"), new byte[16]);
+            GameObject screen = Go("Screen");
+            ((RectTransform)screen.transform).sizeDelta = new Vector2(1920, 1080);
+            GameObject videoObject = Go("Video", screen);
+            var video = videoObject.AddComponent<VideoSlide>();
+            video.videoPlayer = videoObject.AddComponent<UnityEngine.Video.VideoPlayer>();
+            video.videoRect = (RectTransform)videoObject.transform;
+            var bar = Add<VideoScrubBar>();
+            bar.scrubImage = Add<Image>(bar.gameObject);
+            bar.scrubImage.rectTransform.sizeDelta = new Vector2(400, 20);
+            bar.videoWindow = video;
+            AllPlayGameManager game = Show(package);
+            Start();
+            Engine.Frame(3);
+            game.RandomlyGeneratePlayersOffline(Go());
+            game.AdvanceState();
+            Engine.Frame(2);
+            Assert.True(Play.StateManager.ContainsState(Play.State.VideoSlide));
+            Assert.EndsWith("clip.mp4", video.videoPlayer.url);
+            Assert.True(video.videoPlayer.isPlaying);
+            Assert.Equal(new Vector2(960, 270), video.videoRect.sizeDelta);
+            Assert.Equal(new Vector2(480, -540), video.videoRect.anchoredPosition);
+
+            video.videoPlayer.length = 20;
+            bar.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(100, 0) });
+            Assert.True(video.scrubbing);
+            Assert.Equal(15, video.videoPlayer.time, 3);
+            bar.OnPointerUp(null);
+            Assert.False(video.scrubbing);
         }
     }
 }

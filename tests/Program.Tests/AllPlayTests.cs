@@ -414,5 +414,36 @@ namespace Program.Tests
             bar.OnPointerUp(null);
             Assert.False(video.scrubbing);
         }
+
+        [Fact]
+        public void DebugPanelChangesTheShowOptionsAndTheViewsToggle()
+        {
+            AllPlayGameManager game = Show();
+            var debug = Wire(Add<AllPlayDebug>());
+            Start();
+            Engine.Frame(3);
+            debug.timerObject = Field<SimpleTimer>(game, "_answerTimer");
+            debug.gameObject.SetActive(true);
+            Assert.True(debug.numericToggle.isOn);
+            debug.SetScoreMode(2);
+            debug.SetSlidesMode((int)AllPlayBuildOption.Together);
+            debug.SetScoreBoardRiseTime(2);
+            var scoreBoard = Field<DynamicScoreboard>(debug, "scoreBoard");
+            Assert.Equal(2, scoreBoard.animationOption);
+            Assert.Equal(AllPlayScoreBoard.Instant, AllPlayGameData.Instance.scoreBoardOption);
+            Assert.Equal(3, scoreBoard.animationTime);
+
+            game.RandomlyGeneratePlayersOffline(Go());
+            game.AdvanceState();
+            game.NextQuestion();
+            Engine.Frame(2);
+            Assert.True(Play.StateManager.ContainsState(Play.State.QuestionLast));
+            game.ShowRightWrong();
+            Assert.True(Play.StateManager.ContainsState(Play.State.RightWrongPercent));
+            game.ShowRightWrong();
+            Assert.False(Play.StateManager.ContainsState(Play.State.RightWrongPercent));
+            game.ShowPollResponse();
+            Assert.True(Play.StateManager.ContainsState(Play.State.ShowingPollResults));
+        }
     }
 }

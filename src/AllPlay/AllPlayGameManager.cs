@@ -278,7 +278,7 @@ namespace AllPlay
                     newPlayer.playerTeam = SetPlayerTeam(thisPlayer);//Game controls team number now
 
                     
-
+                    players.Add(newPlayer);
                     _playerScoreBoard.AddPlayer(newPlayer);
                     _playerLeaderboard.AddPlayer(newPlayer);
 
@@ -290,8 +290,6 @@ namespace AllPlay
                         newPlayer.answerString = thisAnswer;
                         newPlayer.AssignTeam(teams[newPlayer.playerTeam]);
                     }
-
-                    players.Add(newPlayer);
                 }
             }
 

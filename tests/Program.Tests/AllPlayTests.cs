@@ -278,6 +278,10 @@ namespace Program.Tests
             var ids = new[] { "Ann", "Bob" }.Select(name => JsonUtility.FromJson<ActionQuiz.ResponseObjects.Player>(
                 QuizServerHost.Post($"rooms/{code}/players.json", "{\"player\":{\"name\":\"" + name + "\",\"team_name\":\"" + (name == "Ann" ? "Team 2" : "") + "\"}}")).id).ToArray();
             Run(() => game.players.Count == 2);
+            var table = Field<ScoreBoardPanel>(game, "_playerScoreBoard");
+            table.RefreshPlayersClick();
+            Engine.Frame(2);
+            Assert.Equal("2", Field<TextMeshProUGUI>(table, "playerCountLabel").text);
             game.StartGame();
             Assert.False(string.IsNullOrEmpty(game.gameRoom.started_at));
             Assert.Same(game.teams[1], game.players.Single(p => p.playerID == ids[0]).team);

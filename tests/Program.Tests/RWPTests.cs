@@ -71,5 +71,51 @@ namespace Program.Tests
             Assert.False(RWPGameData.Instance.Questions[0].IsUsed);
             Assert.True(backend.rwpBoardSquaresPreviews[0].Hidden);
         }
+
+        [Fact]
+        public void ScoringPresetsAreStoredSavedAndDiscarded()
+        {
+            PlayerPrefs.SetString("FileName", Path.Combine(Dir, "Quiz-rwp.gsp"));
+            PlayerPrefs.SetString("currentversion", "1.0.00");
+            RWPBackendManager backend = Editor();
+            GameObject panelObject = Go("ScorePanel");
+            panelObject.SetActive(false);
+            var panel = panelObject.AddComponent<RWPBackendScorePanel>();
+            var sets = Enumerable.Range(0, 5).Select(i =>
+            {
+                var set = Wire(Add<RWPBackendScoreSetObject>(panelObject));
+                Set(set, "index", i);
+                return set;
+            }).ToArray();
+            Set(panel, "_scoreSetObjects", sets);
+            Wire(panel);
+            Start();
+            SFB.StandaloneFileBrowser.QueueAnswer(TemplatePdf);
+            backend.mainImportButton.SelectPathAndInitializeBoard();
+            Run(() => !backend.loadingImages, 1000);
+            panelObject.SetActive(true);
+            Assert.All(sets, s => Assert.True(s.gameObject.activeSelf));
+            panel.SetScoringSetCount(1);
+            Assert.Equal(new[] { true, true, false, false, false }, sets.Select(s => s.gameObject.activeSelf));
+
+            sets[1].SetSetName("Final");
+            sets[1].SetRight("250");
+            sets[1].SetWrong("-50");
+            sets[1].SetPass("5");
+            sets[1].SetTimer("30");
+            var right = Field<TMPro.TMP_InputField>(sets[1], "_rightField");
+            right.text = "999";
+            sets[1].DiscardChanges();
+            Assert.Equal("250", right.text);
+            backend.SaveButton();
+
+            NextScene();
+            PlayerPrefs.SetInt("EditingInProgressGame", 1);
+            Editor();
+            Start();
+            Assert.Equal(1, RWPGameData.Instance.activeScoreSets);
+            var preset = RWPGameData.Instance.ScoreSets[1];
+            Assert.Equal(("Final", 250, -50, 5, 30, false), (preset.name, preset.rightPoints, preset.wrongPoints, preset.passPoints, preset.time, preset.wager));
+        }
     }
 }

@@ -117,5 +117,96 @@ namespace Program.Tests
             var preset = RWPGameData.Instance.ScoreSets[1];
             Assert.Equal(("Final", 250, -50, 5, 30, false), (preset.name, preset.rightPoints, preset.wrongPoints, preset.passPoints, preset.time, preset.wager));
         }
+
+        static string Example { get { return Path.Combine(Application.streamingAssetsPath, "ExampleGames", "Right-Wrong-Pass Tutorial Game-rwp.gsp"); } }
+
+        // The RWP show scene around a copy of the example package: the preset panel, a row of
+        // right / wrong / pass buttons per team, the score boxes, timer, next-question and skip panels.
+        RWPGameManager Show()
+        {
+            string copy = Path.Combine(Dir, "Show-rwp.gsp");
+            File.Copy(Example, copy, true);
+            PlayerPrefs.SetString("FileName", copy);
+            Add<UnityEngine.EventSystems.EventSystem>();
+            Errors();
+            Audio();
+            Wire(Add<Soundboard.SoundboardPlayPanel>());
+            Wire(Add<NextQuestionPanel>());
+            var skip = Wire(Add<SkipToQuestionPanel>());
+            GameObject thumb = Prefab("Thumb");
+            Wire(thumb.AddComponent<SkipToQuestionButton>());
+            Set(skip, "_thumbnailPrefab", thumb);
+            var timer = Add<Categories.Timer>();
+            timer.timerReadOut = Add<TMPro.TextMeshProUGUI>(Go("Readout", timer.gameObject));
+            Wire(timer);
+            GameObject gameObject = Go("Game");
+            gameObject.SetActive(false);
+            var game = Wire(gameObject.AddComponent<RWPGameManager>());
+            var theme = Add<RWPThemeSetter>();
+            theme.themeFolderNames = new[] { "Classic" };
+            theme.thisGameType = GameTypes.RWP;
+            theme.scoreBoxes = Enumerable.Range(0, 4).Select(i => { var box = Wire(Add<RWPPlayScreenScoreBox>()); Set(box, "_index", i); return box; }).ToArray();
+            Wire(theme);
+            gameObject.SetActive(true);
+            GameObject presets = Go("Presets");
+            presets.SetActive(false);
+            GameObject preset = Prefab("Preset");
+            preset.AddComponent<Button>();
+            Wire(preset.AddComponent<RWPScorePresetButton>());
+            Set(presets.AddComponent<RWPScoringSetPanel>(), "_presetPrefab", preset);
+            Wire(presets.GetComponent<RWPScoringSetPanel>());
+            presets.SetActive(true);
+            for (int i = 0; i < 4; i++)
+            {
+                var row = Add<RWPTeamButtons>();
+                row.index = i;
+                GameObject buttons = Go("Buttons", row.gameObject);
+                var group = buttons.AddComponent<ToggleGroupWithInactiveImages>();
+                for (int j = 0; j < 3; j++) { var toggle = Add<Toggle>(buttons); toggle.image = toggle.gameObject.AddComponent<Image>(); toggle.group = group; }
+                Set(row, "_answerButtonsPanel", buttons);
+                Set(row, "_toggleGroup", group);
+                Wire(row);
+            }
+            return game;
+        }
+
+        [Fact]
+        public void WholeShowJudgesTeamsAndBanksThePresetsPoints()
+        {
+            RWPGameManager game = Show();
+            Start();
+            Engine.Frame(3);
+            Assert.Equal("Scoring Set 1", game.activeScoreSet.name);
+            game.SetupQuestion(-1, -1);
+            Assert.Equal(SlideType.Info, ActiveQuestionSequence.CurrentSequence.SequenceType);
+            Assert.True(Play.StateManager.ContainsState(Play.State.NextQuestion));
+            game.NextQuestionButton();
+            Assert.Equal(SlideType.Question, ActiveQuestionSequence.CurrentSequence.SequenceType);
+            Assert.True(Play.StateManager.ContainsState(Play.State.QuestionLast));
+
+            game.RingInOpen();
+            Assert.True(Play.PlayTimer.Instance.TimerOn);
+            Run(() => Play.StateManager.ContainsState(Play.State.AnswerRecieved), 400);
+            game.OpenJudging();
+            Engine.Frame();
+            Assert.True(Play.StateManager.ContainsState(Play.State.WaitingForAnswers));
+            var rows = Object.FindObjectsOfType<RWPTeamButtons>().OrderBy(r => r.index).ToArray();
+            Toggle Button(int row, int i) { return rows[row].GetComponentsInChildren<Toggle>(true)[i]; }
+            rows[0].RightButton(Button(0, 0));
+            rows[1].WrongButton(Button(1, 1));
+            rows[2].PassButton(Button(2, 2));
+            Assert.False(Play.StateManager.ContainsState(Play.State.WaitingForAnswers));
+            Assert.Equal(new[] { 100, -100, 0 }, game.teams.Take(3).Select(t => t.TempScore));
+            Engine.Frame();
+            Assert.True(Object.FindObjectOfType<RWPScoringSetPanel>().PauseSelect);
+            game.ShowNextSlide();
+            Assert.True(Play.StateManager.ContainsState(Play.State.LockIn));
+            game.NextQuestionButton();
+            Assert.Equal(new[] { 100, -100, 0 }, game.teams.Take(3).Select(t => t.Score));
+            Assert.Equal("Scoring Set 1", RWPGameData.Instance.Questions[1].scoreSetName);
+            Assert.Same(RWPGameData.Instance.Questions[2], ActiveQuestionSequence.CurrentSequence);
+            game.ShowNextSlide();
+            Assert.True(Play.StateManager.ContainsState(Play.State.PrePostGame));
+        }
     }
 }

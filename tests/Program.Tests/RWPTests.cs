@@ -177,6 +177,7 @@ namespace Program.Tests
             Start();
             Engine.Frame(3);
             Assert.Equal("Scoring Set 1", game.activeScoreSet.name);
+            Assert.Equal("00 scoreBackground", ((RWPThemeSetter)PlayThemeSetter.Instance).scoreBackground00.sprite.name);
             game.SetupQuestion(-1, -1);
             Assert.Equal(SlideType.Info, ActiveQuestionSequence.CurrentSequence.SequenceType);
             Assert.True(Play.StateManager.ContainsState(Play.State.NextQuestion));
@@ -207,6 +208,29 @@ namespace Program.Tests
             Assert.Same(RWPGameData.Instance.Questions[2], ActiveQuestionSequence.CurrentSequence);
             game.ShowNextSlide();
             Assert.True(Play.StateManager.ContainsState(Play.State.PrePostGame));
+
+            var results = Wire(Add<RWPResults>());
+            results.webMethods = game.webMethods;
+            string path = Path.Combine(Dir, "results.csv");
+            SFB.StandaloneFileBrowser.QueueAnswer(path);
+            results.ButtonClick();
+            string[] lines = File.ReadAllLines(path);
+            Assert.Equal("Ques #,Team 1,Team 2,Team 3,Team 4,Team 5,Total Right, Total Wrong, Total Pass, Score Set Name", lines[3]);
+            Assert.Equal("1,Right,Wrong,Pass,,,1,1,1,Scoring Set 1", lines[4]);
+            Assert.Equal("Score,100,-100,0,0,0,", lines[5]);
+        }
+
+        [Fact]
+        public void SkippingToAQuestionSetsItUp()
+        {
+            RWPGameManager game = Show();
+            Start();
+            Engine.Frame(3);
+            game.SetupQuestion(-1, -1);
+            Assert.False(game.CheckQuestionAvailable(0));
+            game.SkipToQuestion(2);
+            Assert.Same(RWPGameData.Instance.Questions[2], ActiveQuestionSequence.CurrentSequence);
+            Assert.True(Play.StateManager.ContainsState(Play.State.QuestionLast));
         }
     }
 }

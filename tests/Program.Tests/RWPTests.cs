@@ -174,6 +174,13 @@ namespace Program.Tests
         public void WholeShowJudgesTeamsAndBanksThePresetsPoints()
         {
             RWPGameManager game = Show();
+            var screens = new[] { false, true }.Select(control =>
+            {
+                var panel = Add<Play.QuestionPanel>();
+                panel.gameObject.AddComponent<Image>();
+                Set(panel, "_controlScreen", control);
+                return panel;
+            }).ToArray();
             Start();
             Engine.Frame(3);
             Assert.Equal("Scoring Set 1", game.activeScoreSet.name);
@@ -184,6 +191,10 @@ namespace Program.Tests
             game.NextQuestionButton();
             Assert.Equal(SlideType.Question, ActiveQuestionSequence.CurrentSequence.SequenceType);
             Assert.True(Play.StateManager.ContainsState(Play.State.QuestionLast));
+            Engine.Frame();
+            var sequence = ActiveQuestionSequence.CurrentSequence;
+            Assert.Same(sequence.SequencePages[0].GetTexture(), screens[0].GetComponent<Image>().sprite.texture);
+            Assert.Same(sequence.GetAnswerSlide().GetTexture(), screens[1].GetComponent<Image>().sprite.texture);
 
             game.RingInOpen();
             Assert.True(Play.PlayTimer.Instance.TimerOn);
@@ -200,6 +211,9 @@ namespace Program.Tests
             Assert.Equal(new[] { 100, -100, 0 }, game.teams.Take(3).Select(t => t.TempScore));
             Engine.Frame();
             Assert.True(Object.FindObjectOfType<RWPScoringSetPanel>().PauseSelect);
+            var box = ((RWPThemeSetter)PlayThemeSetter.Instance).scoreBoxes[1];
+            Assert.Equal("-100", Field<TMPro.TextMeshProUGUI>(box, "_10scoreText").text);
+            Assert.True(Field<GameObject>(box, "_16wrongStamp").activeSelf);
             game.ShowNextSlide();
             Assert.True(Play.StateManager.ContainsState(Play.State.LockIn));
             game.NextQuestionButton();

@@ -16,25 +16,13 @@ namespace Program.Tests
         // The AllPlay editor scene: tiles from the tile prefab, the option dropdowns, the replace panel.
         AllPlayBackendManager Editor()
         {
-            Add<Backend.ObjectStateManagerBackend>();
-            Errors();
-            GameObject go = Go("Backend");
-            var backend = go.AddComponent<AllPlayBackendManager>();
-            backend.targetGameType = GameTypes.AllPlay;
-            backend.boardSquaresPreviewHolder = Add<GridLayoutGroup>();
-            GameObject tile = Prefab("Tile");
-            tile.AddComponent<Button>();
-            Set(backend, "_boardTilePrefab", Wire(tile.AddComponent<AllPlayBackendPreviewButton>()));
-            Set(backend, "_tileCount", 6);
-            var replace = Wire(Add<AllPlayBackendReplacePanel>());
-            replace.questionDropDown.onValueChanged.AddListener(replace.ChangeQuestionNumber);
-            replace.questionActiveToggle.onValueChanged.AddListener(replace.ToggleQuestionEnabled);
-            backend.updateQuestionPanel = replace;
-            Wire(backend);
-            backend.mainImportButton.examplePDFName = "AllPlay Template.pdf";
-            Set(backend.mainImportButton, "_minPageCount", 1);
-            backend.missingTexture = new Texture2D(4, 4);
-            return backend;
+            return Editor<AllPlayBackendManager, AllPlayBackendReplacePanel>(GameTypes.AllPlay, "AllPlay Template.pdf", r => r.ChangeQuestionNumber, backend =>
+            {
+                GameObject tile = Prefab("Tile");
+                tile.AddComponent<Button>();
+                Set(backend, "_boardTilePrefab", Wire(tile.AddComponent<AllPlayBackendPreviewButton>()));
+                Set(backend, "_tileCount", 6);
+            });
         }
 
         [Fact]
@@ -93,13 +81,7 @@ namespace Program.Tests
         // scoreboard, leaderboards, the host's table, raffle, timer, theme and skip panel.
         AllPlayGameManager Show(string package = null)
         {
-            string copy = Path.Combine(Dir, "Show-ap.gsp");
-            File.Copy(package ?? Example, copy, true);
-            PlayerPrefs.SetString("FileName", copy);
-            Add<UnityEngine.EventSystems.EventSystem>();
-            Errors();
-            Audio();
-            Wire(Add<Soundboard.SoundboardPlayPanel>());
+            ShowScene(package ?? Example, "Show-ap.gsp");
             var cards = Many<DynamicScorecard>(5).Select(c => Wire(c)).ToArray();
             var scoreboard = Go("Scoreboard");
             scoreboard.SetActive(false);
@@ -271,12 +253,8 @@ namespace Program.Tests
             game.webMethods._messageLog = ErrorLog.Instance;
             Start();
             Engine.Frame(3);
-            game.webMethods.CreateRoom();
-            Run(() => game.webMethods.connectedToRoom);
-            string code = game.gameRoom.access_code;
-            Run(() => game.gameRoom.teams.Length == 5);
-            var ids = new[] { "Ann", "Bob" }.Select(name => JsonUtility.FromJson<ActionQuiz.ResponseObjects.Player>(
-                QuizServerHost.Post($"rooms/{code}/players.json", "{\"player\":{\"name\":\"" + name + "\",\"team_name\":\"" + (name == "Ann" ? "Team 2" : "") + "\"}}")).id).ToArray();
+            string code = OpenRoom(game, 5);
+            var ids = new[] { Join(code, "Ann", "Team 2"), Join(code, "Bob", "") };
             Run(() => game.players.Count == 2);
             var table = Field<ScoreBoardPanel>(game, "_playerScoreBoard");
             table.RefreshPlayersClick();

@@ -159,13 +159,7 @@ namespace Program.Tests
         // The Categories show scene around a copy of the given package.
         JeoGameManager Show(string package = null)
         {
-            string copy = Path.Combine(Dir, "Show-cat.gsp");
-            File.Copy(package ?? Example, copy, true);
-            PlayerPrefs.SetString("FileName", copy);
-            Add<UnityEngine.EventSystems.EventSystem>();
-            Errors();
-            Audio();
-            Wire(Add<Soundboard.SoundboardPlayPanel>());
+            ShowScene(package ?? Example, "Show-cat.gsp");
             var timer = Add<Categories.Timer>();
             timer.timerReadOut = Add<TextMeshProUGUI>(Go("Readout", timer.gameObject));
             Wire(timer);
@@ -386,14 +380,10 @@ namespace Program.Tests
             game.webMethods._messageLog = ErrorLog.Instance;
             Start();
             Engine.Frame(3);
-            game.webMethods.CreateRoom();
-            Run(() => game.webMethods.connectedToRoom);
-            string code = game.gameRoom.access_code;
-            Run(() => game.gameRoom.teams.Length == 3);
+            string code = OpenRoom(game, 3);
             Assert.Equal(new[] { "Team 1", "Team 2", "Team 3" }, game.gameRoom.teams.OrderBy(t => t.sort).Select(t => t.name));
 
-            string joined = QuizServerHost.Post($"rooms/{code}/players.json", "{\"player\":{\"name\":\"Ann\",\"team_name\":\"Team 2\"}}");
-            int ann = JsonUtility.FromJson<ActionQuiz.ResponseObjects.Player>(joined).id;
+            int ann = Join(code, "Ann", "Team 2");
             Run(() => game.players.Count == 1);
             game.StartGameOnline();
             Assert.Same(game.teams[1], game.players[0].team);

@@ -14,32 +14,17 @@ namespace Program.Tests
         // The Feud editor scene: six question tiles, two team panels, the replace panel and the import button.
         FeudBackendManager Editor()
         {
-            Add<Backend.ObjectStateManagerBackend>();
-            GameObject errors = Go("ErrorLog");
-            errors.SetActive(false);
-            Wire(errors.AddComponent<ErrorLog>());
-            errors.SetActive(true);
-            GameObject go = Go("Backend");
-            var backend = go.AddComponent<FeudBackendManager>();
-            backend.targetGameType = GameTypes.Feud;
-            backend.boardSquaresPreviewHolder = Add<GridLayoutGroup>();
-            for (int i = 0; i < 6; i++)
+            return Editor<FeudBackendManager, FeudBackendReplacePanel>(GameTypes.Feud, "Feud Template.pdf", r => r.ChangeQuestionNumber, backend =>
             {
-                GameObject tile = Go("Tile", backend.boardSquaresPreviewHolder.gameObject);
-                tile.AddComponent<Button>();
-                Wire(tile.AddComponent<FeudBackendPreviewButton>()).pairedQuestionIndex = i;
-            }
-            backend.teamInfoPanels = Many<BackendTeamManager>(2).Select(t => Wire(t)).ToArray();
-            foreach (BackendTeamManager team in backend.teamInfoPanels) team.teamImage.fieldToChange = "TeamImages";
-            var replace = Wire(Add<FeudBackendReplacePanel>());
-            replace.questionDropDown.onValueChanged.AddListener(replace.ChangeQuestionNumber);
-            replace.questionActiveToggle.onValueChanged.AddListener(replace.ToggleQuestionEnabled);
-            backend.updateQuestionPanel = replace;
-            Wire(backend);
-            backend.mainImportButton.examplePDFName = "Feud Template.pdf";
-            Set(backend.mainImportButton, "_minPageCount", 1);
-            backend.missingTexture = new Texture2D(4, 4);
-            return backend;
+                for (int i = 0; i < 6; i++)
+                {
+                    GameObject tile = Go("Tile", backend.boardSquaresPreviewHolder.gameObject);
+                    tile.AddComponent<Button>();
+                    Wire(tile.AddComponent<FeudBackendPreviewButton>()).pairedQuestionIndex = i;
+                }
+                backend.teamInfoPanels = Many<BackendTeamManager>(2).Select(t => Wire(t)).ToArray();
+                foreach (BackendTeamManager team in backend.teamInfoPanels) team.teamImage.fieldToChange = "TeamImages";
+            });
         }
 
         [Fact]
@@ -116,13 +101,7 @@ namespace Program.Tests
         // groups, score displays, strikes, the answer timer and the lights on both sides.
         FeudGameManager Show()
         {
-            string copy = Path.Combine(Dir, "Show-cf.gsp");
-            File.Copy(Example, copy, true);
-            PlayerPrefs.SetString("FileName", copy);
-            Add<UnityEngine.EventSystems.EventSystem>();
-            Errors();
-            Audio();
-            Wire(Add<Soundboard.SoundboardPlayPanel>());
+            ShowScene(Example, "Show-cf.gsp");
             GameObject dim = Prefab("Dim");
             dim.AddComponent<DimBoxScript>();
             var layouts = new[] { (true, true), (true, false), (false, true), (false, false) };
@@ -277,12 +256,8 @@ namespace Program.Tests
             game.webMethods._messageLog = ErrorLog.Instance;
             Start();
             Engine.Frame(3);
-            game.webMethods.CreateRoom();
-            Run(() => game.webMethods.connectedToRoom);
-            string code = game.gameRoom.access_code;
-            Run(() => game.gameRoom.teams.Length == 2);
-            string joined = QuizServerHost.Post($"rooms/{code}/players.json", "{\"player\":{\"name\":\"Ann\",\"team_name\":\"Team 2\"}}");
-            int ann = JsonUtility.FromJson<ActionQuiz.ResponseObjects.Player>(joined).id;
+            string code = OpenRoom(game, 2);
+            int ann = Join(code, "Ann", "Team 2");
             Run(() => game.players.Count == 1);
             Assert.True(game.StartGameOnline());
             Assert.Same(game.teams[1], game.players[0].team);

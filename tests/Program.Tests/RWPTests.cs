@@ -15,25 +15,13 @@ namespace Program.Tests
         // The RWP editor scene: tiles from the tile prefab and the replace panel.
         RWPBackendManager Editor()
         {
-            Add<Backend.ObjectStateManagerBackend>();
-            Errors();
-            GameObject go = Go("Backend");
-            var backend = go.AddComponent<RWPBackendManager>();
-            backend.targetGameType = GameTypes.RWP;
-            backend.boardSquaresPreviewHolder = Add<GridLayoutGroup>();
-            GameObject tile = Prefab("Tile");
-            tile.AddComponent<Button>();
-            Set(backend, "_boardTilePrefab", Wire(tile.AddComponent<RWPBackendPreviewButton>()));
-            Set(backend, "_tileCount", 6);
-            var replace = Wire(Add<RWPBackendReplacePanel>());
-            replace.questionDropDown.onValueChanged.AddListener(replace.ChangeQuestionNumber);
-            replace.questionActiveToggle.onValueChanged.AddListener(replace.ToggleQuestionEnabled);
-            backend.updateQuestionPanel = replace;
-            Wire(backend);
-            backend.mainImportButton.examplePDFName = "RWP Template.pdf";
-            Set(backend.mainImportButton, "_minPageCount", 1);
-            backend.missingTexture = new Texture2D(4, 4);
-            return backend;
+            return Editor<RWPBackendManager, RWPBackendReplacePanel>(GameTypes.RWP, "RWP Template.pdf", r => r.ChangeQuestionNumber, backend =>
+            {
+                GameObject tile = Prefab("Tile");
+                tile.AddComponent<Button>();
+                Set(backend, "_boardTilePrefab", Wire(tile.AddComponent<RWPBackendPreviewButton>()));
+                Set(backend, "_tileCount", 6);
+            });
         }
 
         [Fact]
@@ -124,13 +112,7 @@ namespace Program.Tests
         // right / wrong / pass buttons per team, the score boxes, timer, next-question and skip panels.
         RWPGameManager Show()
         {
-            string copy = Path.Combine(Dir, "Show-rwp.gsp");
-            File.Copy(Example, copy, true);
-            PlayerPrefs.SetString("FileName", copy);
-            Add<UnityEngine.EventSystems.EventSystem>();
-            Errors();
-            Audio();
-            Wire(Add<Soundboard.SoundboardPlayPanel>());
+            ShowScene(Example, "Show-rwp.gsp");
             Wire(Add<NextQuestionPanel>());
             var skip = Wire(Add<SkipToQuestionPanel>());
             GameObject thumb = Prefab("Thumb");

@@ -151,6 +151,55 @@ namespace Program.Tests
             return audio;
         }
 
+        // An editor scene: the backend with its preview holder (filled by tiles), the replace panel and
+        // the import button offering the placeholder PDF.
+        protected TBackend Editor<TBackend, TReplace>(GameTypes type, string examplePdf, Func<TReplace, UnityEngine.Events.UnityAction<int>> changeNumber, Action<TBackend> tiles)
+            where TBackend : Backend.BackendManager where TReplace : BackendReplacePanel
+        {
+            Add<Backend.ObjectStateManagerBackend>();
+            Errors();
+            var backend = Go("Backend").AddComponent<TBackend>();
+            backend.targetGameType = type;
+            backend.boardSquaresPreviewHolder = Add<GridLayoutGroup>();
+            tiles(backend);
+            var replace = Wire(Add<TReplace>());
+            replace.questionDropDown.onValueChanged.AddListener(changeNumber(replace));
+            replace.questionActiveToggle.onValueChanged.AddListener(replace.ToggleQuestionEnabled);
+            backend.updateQuestionPanel = replace;
+            Wire(backend);
+            backend.mainImportButton.examplePDFName = examplePdf;
+            Set(backend.mainImportButton, "_minPageCount", 1);
+            backend.missingTexture = new Texture2D(4, 4);
+            return backend;
+        }
+
+        // A show scene's shared parts around a copy of the package: event system, error log, audio and soundboard.
+        protected void ShowScene(string package, string copyName)
+        {
+            string copy = Path.Combine(Dir, copyName);
+            File.Copy(package, copy, true);
+            PlayerPrefs.SetString("FileName", copy);
+            Add<UnityEngine.EventSystems.EventSystem>();
+            Errors();
+            Audio();
+            Wire(Add<Soundboard.SoundboardPlayPanel>());
+        }
+
+        // Opens the show's room on the quiz stand-in and waits for its teams; returns the access code.
+        protected static string OpenRoom(GeneralGameplayManager game, int teams)
+        {
+            game.webMethods.CreateRoom();
+            Run(() => game.webMethods.connectedToRoom);
+            Run(() => game.gameRoom.teams.Length == teams);
+            return game.gameRoom.access_code;
+        }
+
+        // A player's browser joins the room; returns the player's id.
+        protected static int Join(string code, string name, string team)
+        {
+            return JsonUtility.FromJson<ActionQuiz.ResponseObjects.Player>(QuizServerHost.Post($"rooms/{code}/players.json", "{\"player\":{\"name\":\"" + name + "\",\"team_name\":\"" + team + "\"}}")).id;
+        }
+
         protected void Start() { Root.SetActive(true); Engine.Frame(); }
 
         // Loads another scene: the objects built so far are gone and the next ones make the new scene.

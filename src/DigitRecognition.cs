@@ -278,9 +278,9 @@ public class DigitRecognition : MonoBehaviour
     Color32[] ReorderArray(Color32[] arrayToFlip, int width, int height)
     {
         Color32[] returnColors = new Color32[width * height];
-        for (int j = 0; j < height; j++)
+        for (int j = 0; j < width; j++)
         {
-            for (int i = 0; i < width; i++)
+            for (int i = 0; i < height; i++)
             {
                 int oldX = (height - 1) - i;
                 int newIndex = (oldX * width) + j;

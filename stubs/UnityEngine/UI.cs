@@ -504,7 +504,12 @@ namespace UnityEngine.UI
 
     public class GraphicRaycaster : BaseRaycaster
     {
-        // Nothing is drawn, so no graphic lies under the pointer.
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) { }
+        // The active graphics under the canvas whose rect holds the point, placed at their stored positions.
+        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        {
+            foreach (Graphic g in GetComponentsInChildren<Graphic>())
+                if (g.raycastTarget && g.isActiveAndEnabled && RectTransformUtility.ScreenPointToLocalPointInRectangle(g.rectTransform, eventData.position, null, out Vector2 p) && g.rectTransform.rect.Contains(p))
+                    resultAppendList.Add(new RaycastResult { gameObject = g.gameObject });
+        }
     }
 }

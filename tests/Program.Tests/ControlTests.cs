@@ -46,5 +46,36 @@ namespace Program.Tests
             Assert.All(toggles, t => Assert.Same(t.spriteState.selectedSprite, t.image.sprite));
             Assert.All(toggles, t => Assert.False(t.isOn));
         }
+
+        [Fact]
+        public void ButtonOnDownRaisesOnDownWhenPressed()
+        {
+            var button = Add<ButtonOnDown>();
+            int downs = 0, clicks = 0;
+            button.onDown.AddListener(() => downs++);
+            button.onClick.AddListener(() => clicks++);
+            Start();
+            button.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null));
+            Assert.Equal((1, 0), (downs, clicks));
+            button.interactable = false;
+            button.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null));
+            Assert.Equal(1, downs);
+        }
+
+        [Fact]
+        public void HVLayoutGroupStacksAlongItsAxis()
+        {
+            var layout = Add<HVLayoutGroup>();
+            RectTransform[] children = { (RectTransform)Go("A", layout.gameObject).transform, (RectTransform)Go("B", layout.gameObject).transform };
+            foreach (RectTransform child in children) child.sizeDelta = new Vector2(100, 50);
+            Start();
+            LayoutRebuilder.ForceRebuildLayoutImmediate(layout.rectTransform);
+            Assert.Equal(new Vector2(0, -50), children[1].anchoredPosition);
+            Assert.Equal(100f, layout.preferredHeight);
+            layout.isVertical = false;
+            LayoutRebuilder.ForceRebuildLayoutImmediate(layout.rectTransform);
+            Assert.Equal(new Vector2(100, 0), children[1].anchoredPosition);
+            Assert.Equal(200f, layout.preferredWidth);
+        }
     }
 }

@@ -5,6 +5,12 @@ namespace UnityEngine.UI
 {
     public class ButtonOnDown : Button
     {
-        public ButtonClickedEvent onDown { get; set; }
+        public ButtonClickedEvent onDown { get; set; } = new ButtonClickedEvent();
+
+        public override void OnPointerDown(EventSystems.PointerEventData eventData)
+        {
+            base.OnPointerDown(eventData);
+            if (IsActive() && IsInteractable()) onDown.Invoke();
+        }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -73,7 +72,6 @@ namespace Program.Tests
                 canvas.gameObject.AddComponent<EventSystem>();
                 canvas.gameObject.AddComponent<GraphicRaycasterRaycasterExample>();
                 Add<Image>(canvas.gameObject).transform.localPosition = new Vector3(100, 100);
-                Add<BuildNumberUpdater>();
                 Start();
                 Assert.Equal("2", display.textmesh.text);
                 Assert.Equal("Detected Displays: 2", extended.debugText.text);

@@ -10,4 +10,4 @@ server=$!
 trap 'kill $server 2>/dev/null || true' EXIT
 export QUIZ_API_URL="${QUIZ_API_URL:-http://127.0.0.1:$port/}"
 export QUIZ_UPDATE_URL="${QUIZ_UPDATE_URL:-http://127.0.0.1:$port/appversion.json}"
-dotnet host/bin/Debug/net10.0/Host.dll
+dotnet host/bin/Debug/net10.0/Host.dll "$@"

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using AllPlay;
+using Host;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,17 +14,7 @@ namespace Program.Tests
     {
         static string TemplatePdf { get { return Path.Combine(Application.streamingAssetsPath, "PDFs", "AllPlay Template.pdf"); } }
 
-        // The AllPlay editor scene: tiles from the tile prefab, the option dropdowns, the replace panel.
-        AllPlayBackendManager Editor()
-        {
-            return Editor<AllPlayBackendManager, AllPlayBackendReplacePanel>(GameTypes.AllPlay, "AllPlay Template.pdf", r => r.ChangeQuestionNumber, backend =>
-            {
-                GameObject tile = Prefab("Tile");
-                tile.AddComponent<Button>();
-                Set(backend, "_boardTilePrefab", Wire(tile.AddComponent<AllPlayBackendPreviewButton>()));
-                Set(backend, "_tileCount", 6);
-            });
-        }
+        static AllPlayBackendManager Editor() { return Load<AllPlayBackendManager>(Utility.allPlayBackendSceneName); }
 
         [Fact]
         public void ImportGroupsPagesIntoSequencesAndTheOptionsAreSaved()
@@ -32,7 +23,6 @@ namespace Program.Tests
             PlayerPrefs.SetString("FileName", package);
             PlayerPrefs.SetString("currentversion", "1.0.00");
             AllPlayBackendManager backend = Editor();
-            Start();
             SFB.StandaloneFileBrowser.QueueAnswer(TemplatePdf);
             backend.mainImportButton.SelectPathAndInitializeBoard();
             Run(() => !backend.loadingImages, 1000);
@@ -59,10 +49,8 @@ namespace Program.Tests
             backend.SetNumericTimer(1);
             backend.SaveButton();
 
-            NextScene();
             PlayerPrefs.SetInt("EditingInProgressGame", 1);
             backend = Editor();
-            Start();
             Run(() => !backend.loadingImages, 1000);
             var data = AllPlayGameData.Instance;
             Assert.Equal(new[] { 1, 2, 0 }, data.Questions.Select(q => q.CurrentSequenceOrderInGame));
@@ -77,60 +65,14 @@ namespace Program.Tests
 
         static string Example { get { return Path.Combine(Application.streamingAssetsPath, "ExampleGames", "AllPlay Tutorial Game-ap.gsp"); } }
 
-        // The AllPlay show scene around a copy of the example package: question panels, the team
-        // scoreboard, leaderboards, the host's table, raffle, timer, theme and skip panel.
-        AllPlayGameManager Show(string package = null)
-        {
-            ShowScene(package ?? Example, "Show-ap.gsp");
-            var cards = Many<DynamicScorecard>(5).Select(c => Wire(c)).ToArray();
-            var scoreboard = Go("Scoreboard");
-            scoreboard.SetActive(false);
-            scoreboard.AddComponent<AudioSource>();
-            Set(Wire(scoreboard.AddComponent<DynamicScoreboard>()), "cards", cards);
-            var teamBoard = Add<TeamLeaderboard>();
-            teamBoard.gameObject.SetActive(false);
-            Set(teamBoard, "_scoreCards", Enumerable.Range(0, 5).Select(i => Wire(Add<TeamScoreCard>(teamBoard.gameObject))).ToArray());
-            var playerBoard = Add<PlayerLeaderboard>();
-            Set(playerBoard, "_scoreCards", Many<PlayerScoreCard>(4).Select(c => Wire(c)).ToArray());
-            var skip = Wire(Add<SkipToQuestionPanelAP>());
-            GameObject thumb = Prefab("Thumb");
-            thumb.AddComponent<Button>();
-            Set(skip, "_layoutGroup", Add<GridLayoutGroup>().transform);
-            Set(skip, "_thumbnailPrefab", Wire(thumb.AddComponent<SkipToQuestionButtonAP>()).gameObject);
-            GameObject gameObject = Go("Game");
-            gameObject.SetActive(false);
-            var game = gameObject.AddComponent<AllPlayGameManager>();
-            Set(game, "_teamLeaderboard", teamBoard);
-            Set(game, "_playerLeaderboard", playerBoard);
-            Set(game, "_responeCounters", Many<ResponseCounts>(4).Select((c, i) => { c.answerIndex = i; return Wire(c); }).ToArray());
-            Wire(game);
-            var table = Field<ScoreBoardPanel>(game, "_playerScoreBoard");
-            GameObject playerCard = Prefab("PlayerCard");
-            Wire(playerCard.AddComponent<PlayerScoreCard>());
-            GameObject teamCard = Prefab("TeamCard");
-            teamCard.AddComponent<Button>();
-            Wire(teamCard.AddComponent<TeamScoreCard>());
-            Set(table, "playerPrefab", playerCard);
-            Set(table, "teamPrefab", teamCard);
-            var theme = Add<AllPlayThemeSetter>();
-            theme.themeFolderNames = new[] { "Classic" };
-            theme.thisGameType = GameTypes.AllPlay;
-            theme.scoreCards = cards;
-            theme.timer = Field<SimpleTimer>(game, "_answerTimer");
-            theme.rafflePanel = Field<RafflePanel>(game, "_rafflePanel");
-            Wire(theme);
-            scoreboard.SetActive(true);
-            gameObject.SetActive(true);
-            return game;
-        }
+        AllPlayGameManager Show(string package = null) { return Show<AllPlayGameManager>(Utility.allPlaySceneName, package ?? Example, "Show-ap.gsp"); }
 
         [Fact]
         public void OfflineShowWithSimulatedPlayers()
         {
             AllPlayGameManager game = Show();
-            Start();
             Engine.Frame(3);
-            game.RandomlyGeneratePlayersOffline(Go());
+            game.RandomlyGeneratePlayersOffline(GameObject.Find("SimulatePlayers"));
             Assert.Equal(10, game.players.Count);
             game.AdvanceState();
             Engine.Frame(3);
@@ -189,9 +131,8 @@ namespace Program.Tests
         public void RaffleDrawsAWinnerFromThePool()
         {
             AllPlayGameManager game = Show();
-            Start();
             Engine.Frame(3);
-            game.RandomlyGeneratePlayersOffline(Go());
+            game.RandomlyGeneratePlayersOffline(GameObject.Find("SimulatePlayers"));
             var raffle = Field<RafflePanel>(game, "_rafflePanel");
             game.RaffleButton();
             Assert.True(Play.StateManager.ContainsState(Play.State.Raffle));
@@ -217,9 +158,8 @@ namespace Program.Tests
         public void HostTableListsSortsAndEditsTeams()
         {
             AllPlayGameManager game = Show();
-            Start();
             Engine.Frame(3);
-            game.RandomlyGeneratePlayersOffline(Go());
+            game.RandomlyGeneratePlayersOffline(GameObject.Find("SimulatePlayers"));
             var table = Field<ScoreBoardPanel>(game, "_playerScoreBoard");
             Assert.Equal("10", Field<TextMeshProUGUI>(table, "playerCountLabel").text);
             table.ChangeSortMode((int)ScoreBoardPanel.ScoreboardSortOptions.Name);
@@ -250,8 +190,6 @@ namespace Program.Tests
         {
             _ = QuizServerHost.Url;
             AllPlayGameManager game = Show();
-            game.webMethods._messageLog = ErrorLog.Instance;
-            Start();
             Engine.Frame(3);
             string code = OpenRoom(game, 5);
             var ids = new[] { Join(code, "Ann", "Team 2"), Join(code, "Bob", "") };
@@ -314,13 +252,10 @@ namespace Program.Tests
         public void SkipPauseThemeAndResultsExport()
         {
             AllPlayGameManager game = Show();
-            GameObject confirmObject = Go("Confirm");
-            confirmObject.SetActive(false);
-            var confirm = Wire(confirmObject.AddComponent<ConfirmSkipQuestionPanel>());
-            Start();
+            var confirm = Scenes.Root.GetComponentInChildren<ConfirmSkipQuestionPanel>(true);
             Engine.Frame(3);
             Assert.Equal("10 background", ((AllPlayThemeSetter)PlayThemeSetter.Instance).background10.sprite.name);
-            game.RandomlyGeneratePlayersOffline(Go());
+            game.RandomlyGeneratePlayersOffline(GameObject.Find("SimulatePlayers"));
             game.AdvanceState();
             game.TogglePause();
             Assert.Equal(Play.State.Paused, game.CurrentState);
@@ -331,7 +266,7 @@ namespace Program.Tests
             Assert.Equal(3, thumbs.Length);
             thumbs[2].ButtonClicked();
             Assert.True(Play.StateManager.ContainsState(Play.State.ConfirmSkipPanel));
-            confirmObject.SetActive(true);
+            confirm.gameObject.SetActive(true);
             confirm.Confirm();
             Assert.Equal(AllPlaySequenceType.Survey, game.activeQuestion.SequenceType);
 
@@ -357,7 +292,6 @@ namespace Program.Tests
             string pdf = Path.Combine(Dir, "video.pdf");
             TestPdf.Write(pdf, "2|1|5|clip|0.25,0.5,0.5,0.25", "2|2|2|2|1");
             AllPlayBackendManager backend = Editor();
-            Start();
             SFB.StandaloneFileBrowser.QueueAnswer(pdf);
             backend.mainImportButton.SelectPathAndInitializeBoard();
             Run(() => !backend.loadingImages, 1000);
@@ -365,22 +299,12 @@ namespace Program.Tests
             Assert.Contains("- clip (Slide 1)", ErrorLog.Instance.textMessage.text);
             backend.SaveButton();
 
-            NextScene();
             File.WriteAllBytes(Path.Combine(Dir, "clip.mp4"), new byte[16]);
-            GameObject screen = Go("Screen");
-            ((RectTransform)screen.transform).sizeDelta = new Vector2(1920, 1080);
-            GameObject videoObject = Go("Video", screen);
-            var video = videoObject.AddComponent<VideoSlide>();
-            video.videoPlayer = videoObject.AddComponent<UnityEngine.Video.VideoPlayer>();
-            video.videoRect = (RectTransform)videoObject.transform;
-            var bar = Add<VideoScrubBar>();
-            bar.scrubImage = Add<Image>(bar.gameObject);
-            bar.scrubImage.rectTransform.sizeDelta = new Vector2(400, 20);
-            bar.videoWindow = video;
             AllPlayGameManager game = Show(package);
-            Start();
+            var video = Object.FindObjectOfType<VideoSlide>();
+            var bar = Object.FindObjectOfType<VideoScrubBar>();
             Engine.Frame(3);
-            game.RandomlyGeneratePlayersOffline(Go());
+            game.RandomlyGeneratePlayersOffline(GameObject.Find("SimulatePlayers"));
             game.AdvanceState();
             Engine.Frame(2);
             Assert.True(Play.StateManager.ContainsState(Play.State.VideoSlide));
@@ -401,10 +325,8 @@ namespace Program.Tests
         public void DebugPanelChangesTheShowOptionsAndTheViewsToggle()
         {
             AllPlayGameManager game = Show();
-            var debug = Wire(Add<AllPlayDebug>());
-            Start();
+            var debug = Scenes.Root.GetComponentInChildren<AllPlayDebug>(true);
             Engine.Frame(3);
-            debug.timerObject = Field<SimpleTimer>(game, "_answerTimer");
             debug.gameObject.SetActive(true);
             Assert.True(debug.numericToggle.isOn);
             debug.SetScoreMode(2);
@@ -415,7 +337,7 @@ namespace Program.Tests
             Assert.Equal(AllPlayScoreBoard.Instant, AllPlayGameData.Instance.scoreBoardOption);
             Assert.Equal(3, scoreBoard.animationTime);
 
-            game.RandomlyGeneratePlayersOffline(Go());
+            game.RandomlyGeneratePlayersOffline(GameObject.Find("SimulatePlayers"));
             game.AdvanceState();
             game.NextQuestion();
             Engine.Frame(2);

@@ -13,69 +13,7 @@ namespace Program.Tests
     {
         static string TemplatePdf { get { return Path.Combine(Application.streamingAssetsPath, "PDFs", "Categories Template.pdf"); } }
 
-        JeoBackendPreviewButton PreviewTile(GameObject go)
-        {
-            go.AddComponent<Button>();
-            var tile = go.AddComponent<JeoBackendPreviewButton>();
-            tile.highlight = Add<Image>(go); tile.questionImage = Add<Image>(go); tile.disabledOverlay = Add<Image>(go);
-            tile.questionMask = Add<RectMask2D>(go); tile.infoIndicator = Go("Info", go); tile.wagerHighlight = Add<Image>(go);
-            tile.pointLabel = Add<TextMeshProUGUI>(go);
-            return tile;
-        }
-
-        // The Categories editor scene: the board preview, category and value fields, wager panel
-        // and import button. The scene wakes with Start.
-        JeoBackendManager Editor()
-        {
-            Add<Backend.ObjectStateManagerBackend>();
-            Errors();
-            GameObject go = Go("Backend");
-            var backend = go.AddComponent<JeoBackendManager>();
-            backend.targetGameType = GameTypes.Jeopardy;
-            backend.importProgressPanel = Add<ImportPanel>();
-            Set(backend.importProgressPanel, "_importProgressBar", Add<Image>());
-            Set(backend.importProgressPanel, "_importMessage", Add<TextMeshProUGUI>());
-            Set(backend.importProgressPanel, "_quitButton", Go());
-            backend.mainImportButton = Add<ImportQuestions>();
-            backend.mainImportButton.examplePDFName = "Categories Template.pdf";
-            Set(backend.mainImportButton, "_minPageCount", 58);
-            backend.missingTexture = new Texture2D(4, 4);
-            var board = backend.previewBoard = Add<JeoBackendBoard>();
-            board.rowGroups = Enumerable.Range(0, 5).Select(i => Add<HorizontalLayoutGroup>(board.gameObject)).ToArray();
-            board.prefabObject = PreviewTile(Prefab("Tile"));
-            var wager = board.wagerPanel = Add<JeoWagerPanel>();
-            wager.slideImage = Add<Image>(wager.gameObject); wager.wagerToggle = Add<Toggle>(wager.gameObject);
-            wager.barcodeMask = Add<RectMask2D>(wager.gameObject);
-            Set(wager, "showInfoSlide", Add<Button>(wager.gameObject));
-            wager.wagerToggle.onValueChanged.AddListener(wager.SetWager);
-            backend.finalQuestion = PreviewTile(Go("Final"));
-            backend.finalCategory = Add<TMP_InputField>();
-            backend.categories = board.categoryGroup = Add<JeoCatManager>();
-            backend.categories.board = board;
-            backend.categories.catDropDown = Add<TMP_Dropdown>();
-            backend.categories.catDropDown.AddOptions(new System.Collections.Generic.List<string> { "3", "4", "5" });
-            backend.categories.catDropDown.onValueChanged.AddListener(backend.categories.SetNumberOfCats);
-            backend.categories.categories = Enumerable.Range(0, 5).Select(i =>
-            {
-                var field = Add<JeoCatField>();
-                field.catNumber = i;
-                field.textField = Add<TMP_InputField>(field.gameObject);
-                return field;
-            }).ToArray();
-            backend.columns = board.columnGroup = Add<JeoColumnManager>();
-            backend.columns.board = board;
-            backend.columns.columnDropDown = Add<TMP_Dropdown>();
-            backend.columns.columnDropDown.AddOptions(new System.Collections.Generic.List<string> { "3", "4", "5" });
-            backend.columns.columnDropDown.onValueChanged.AddListener(backend.columns.SetNumberOfColumns);
-            backend.columns.columns = Enumerable.Range(0, 5).Select(i =>
-            {
-                var field = Add<JeoColumnScore>();
-                field.catNumber = i;
-                field.textField = Add<TMP_InputField>(field.gameObject);
-                return field;
-            }).ToArray();
-            return backend;
-        }
+        static JeoBackendManager Editor() { return Load<JeoBackendManager>(Utility.categoriesBackendSceneName); }
 
         [Fact]
         public void ImportBuildsThePreviewBoardFromTheBarcodes()
@@ -85,7 +23,6 @@ namespace Program.Tests
             string tooShort = Path.Combine(Dir, "short.pdf");
             TestPdf.Write(tooShort, "1|1|0|$$Animals$$", "1|1|1");
             JeoBackendManager backend = Editor();
-            Start();
 
             SFB.StandaloneFileBrowser.QueueAnswer(feud);
             backend.mainImportButton.SelectPathAndInitializeBoard();
@@ -113,9 +50,7 @@ namespace Program.Tests
             PlayerPrefs.SetString("FileName", package);
             PlayerPrefs.SetString("currentversion", "1.0.00");
             JeoBackendManager backend = Editor();
-            var orientation = Add<BoardOrientationToggle>();
-            orientation.background = Add<Image>(); orientation.leftActiveGroup = Go(); orientation.rightActiveGroup = Go();
-            Start();
+            var orientation = Object.FindObjectOfType<BoardOrientationToggle>();
             backend.mainImportButton.PlaceHolderPDFSelected();
             Run(() => !backend.loadingImages, 1000);
 
@@ -135,10 +70,8 @@ namespace Program.Tests
             backend.SaveButton();
             Assert.True(File.Exists(package));
 
-            NextScene();
             PlayerPrefs.SetInt("EditingInProgressGame", 1);
             backend = Editor();
-            Start();
             Run(() => !backend.loadingImages && JeoGameData.Instance.Questions[0, 0].GetDisplayTexture() != null, 1000);
             Engine.Frame(2);
             JeoGameData data = JeoGameData.Instance;
@@ -156,59 +89,13 @@ namespace Program.Tests
     
         static string Example { get { return Path.Combine(Application.streamingAssetsPath, "ExampleGames", "Categories Tutorial Game-cat.gsp"); } }
 
-        // The Categories show scene around a copy of the given package.
-        JeoGameManager Show(string package = null)
-        {
-            ShowScene(package ?? Example, "Show-cat.gsp");
-            var timer = Add<Categories.Timer>();
-            timer.timerReadOut = Add<TextMeshProUGUI>(Go("Readout", timer.gameObject));
-            Wire(timer);
-            GameObject boardObject = Go("Board");
-            var board = boardObject.AddComponent<JeoGameBoard>();
-            board.layout = boardObject.AddComponent<HVLayoutGroup>();
-            board.categories = Enumerable.Range(0, 5).Select(i =>
-            {
-                var category = Add<JeoCategoryScript>(boardObject);
-                category.boardSize = boardObject;
-                category.layoutGroup = category.gameObject.AddComponent<HVLayoutGroup>();
-                category.boardButtons = Enumerable.Range(0, 5).Select(j =>
-                {
-                    GameObject tile = Go("Tile", category.gameObject);
-                    tile.AddComponent<Button>();
-                    return Wire(tile.AddComponent<JeoBoardButtonScript>());
-                }).ToArray();
-                return Wire(category);
-            }).ToArray();
-            var scores = Enumerable.Range(0, 5).Select(i => Wire(Add<PlayAreaScoreScript>())).ToArray();
-            GameObject gameObject = Go("Game");
-            gameObject.SetActive(false);
-            var game = gameObject.AddComponent<JeoGameManager>();
-            Set(game, "boardObject", board);
-            Set(game, "playAreaScores", scores);
-            Set(game, "controlAreaScores", Enumerable.Range(0, 5).Select(i => Wire(Add<ContolTeamSetupScript>())).ToArray());
-            Set(game, "saveTeamsObject", new GameObject("Teams").AddComponent<NewBoardScript>());
-            Set(game, "defaultTeamImages", Enumerable.Range(0, 5).Select(i => new Texture2D(4, 4)).ToArray());
-            GameObject wager = Go("Wager");
-            wager.AddComponent<InputField>();
-            var wagerField = Wire(wager.AddComponent<WagerFieldScript>());
-            wager.AddComponent<WagerEnter>().wagerField = wagerField;
-            Set(game, "WagerField", wager);
-            Wire(game);
-            var theme = Add<JeoThemeSetter>();
-            theme.themeFolderNames = new[] { "Classic" };
-            theme.thisGameType = GameTypes.Jeopardy;
-            Set(theme, "categoryHeaderObjects", board.categories);
-            Set(theme, "scoreBoxes", scores);
-            Wire(theme);
-            gameObject.SetActive(true);
-            return game;
-        }
+        // The Categories show around a copy of the given package.
+        JeoGameManager Show(string package = null) { return Show<JeoGameManager>(Utility.categoriesPlaySceneName, package ?? Example, "Show-cat.gsp"); }
 
         [Fact]
         public void WholeShowRunsFromTheIntroToTheWinner()
         {
             JeoGameManager game = Show();
-            Start();
             Engine.Frame(3);
             Assert.Equal(new[] { "Team 1", "Team 2", "Team 3" }, game.teams.Select(t => t.TeamName));
             var logo = ((JeoThemeSetter)PlayThemeSetter.Instance).teamLogoObject;
@@ -279,7 +166,7 @@ namespace Program.Tests
             Assert.Equal((int)JeoGameManager.Phase.finalQuestion, game.GamePhase);
             game.Pass();
             Run(() => game.GamePhase == (int)JeoGameManager.Phase.wager, 600);
-            var next = Add<AnswerButtonScript>();
+            var next = Object.FindObjectOfType<AnswerButtonScript>();
             int[] wagers = { 0, 50, 300 };
             for (int i = 0; i < 3; i++)
             {
@@ -321,13 +208,9 @@ namespace Program.Tests
                 data.playerBuzzers[1, 0] = "p";
             });
             JeoGameManager game = Show(package);
-            var test = Add<TestRingIn>();
-            test.playSceneOverlay = Go();
-            var scoreFields = Add<ScoreFieldScript>();
-            scoreFields.teamFields = Enumerable.Range(0, 5).Select(i => Wire(Add<EditPointsTeam>())).ToArray();
-            var export = Add<JeoResultsExport>();
-            export.webMethods = game.webMethods;
-            Start();
+            var test = Object.FindObjectOfType<TestRingIn>();
+            var scoreFields = Object.FindObjectOfType<ScoreFieldScript>();
+            var export = Object.FindObjectOfType<JeoResultsExport>();
             Engine.Frame(3);
             Assert.Equal(12, game.players.Count);
             var scores = Field<PlayAreaScoreScript[]>(game, "playAreaScores");
@@ -377,8 +260,6 @@ namespace Program.Tests
         {
             _ = QuizServerHost.Url;
             JeoGameManager game = Show();
-            game.webMethods._messageLog = ErrorLog.Instance;
-            Start();
             Engine.Frame(3);
             string code = OpenRoom(game, 3);
             Assert.Equal(new[] { "Team 1", "Team 2", "Team 3" }, game.gameRoom.teams.OrderBy(t => t.sort).Select(t => t.name));
@@ -414,43 +295,29 @@ namespace Program.Tests
             string second = Package(data => data.categoryNames[0] = "Birds");
             File.Move(second, Path.Combine(Dir, "Second-cat.gsp"));
             second = Path.Combine(Dir, "Second-cat.gsp");
-            JeoGameManager next = null;
-            UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> build = (scene, mode) =>
-            {
-                if (scene.name != Utility.categoriesPlaySceneName) return;
-                next = Show(second);
-                Root.SetActive(true);
-            };
-            UnityEngine.SceneManagement.SceneManager.sceneLoaded += build;
-            try
-            {
-                JeoGameManager game = Show();
-                Start();
-                Engine.Frame(3);
-                game.teams[2].Score = 400;
-                TeamClass third = game.teams[2];
+            JeoGameManager game = Show();
+            Engine.Frame(3);
+            game.teams[2].Score = 400;
+            TeamClass third = game.teams[2];
 
-                SFB.StandaloneFileBrowser.QueueAnswer(second);
-                game.LoadNewBoard();
-                Engine.Frame(3);
-                Assert.NotNull(next);
-                Assert.Same(third, next.teams[2]);
-                Assert.Equal(400, next.teams[2].Score);
-                Assert.Equal("Birds", JeoGameData.Instance.categoryNames[0]);
-                Assert.Equal("400", Field<PlayAreaScoreScript[]>(next, "playAreaScores")[2].teamScore.GetComponent<TextMeshProUGUI>().text);
-            }
-            finally { UnityEngine.SceneManagement.SceneManager.sceneLoaded -= build; }
+            SFB.StandaloneFileBrowser.QueueAnswer(second);
+            game.LoadNewBoard();
+            Engine.Frame(3);
+            var next = Object.FindObjectOfType<JeoGameManager>();
+            Assert.NotSame(game, next);
+            Assert.Same(third, next.teams[2]);
+            Assert.Equal(400, next.teams[2].Score);
+            Assert.Equal("Birds", JeoGameData.Instance.categoryNames[0]);
+            Assert.Equal("400", Field<PlayAreaScoreScript[]>(next, "playAreaScores")[2].teamScore.GetComponent<TextMeshProUGUI>().text);
         }
     
         [Fact]
         public void EditorShowsTheChosenThemesThumbnail()
         {
-            JeoGameData.Instance = new JeoGameData { themeIndex = 0 };
-            var theme = Add<JeoThemeBackend>();
-            theme.parentThemeFolder = "Visual Themes/Categories";
-            theme.themeFolderNames = new[] { "Classic" };
-            Wire(theme);
-            Start();
+            Editor();
+            GameObject.Find("VisualsButton").GetComponent<Backend.BackendReviewButtons>().ChangeState();
+            Engine.Frame();
+            var theme = Object.FindObjectOfType<JeoThemeBackend>();
             Assert.Equal("01 Thumbnail", Field<Image>(theme, "thumbnailDisplay").sprite.name);
             Assert.False(JeoGameData.Instance.verticalBoard);
         }
@@ -519,7 +386,7 @@ namespace Program.Tests
             GeneralGameData.Instance = new JeoGameData();
             GeneralGameData.Instance.Load(Example, Add<ResetPrefs>());
             Add<UnityEngine.EventSystems.EventSystem>();
-            AudioManagerScript audio = Audio();
+            AudioManagerScript audio = Host.Scenes.Audio();
             audio.tag = "AudioManager";
             foreach (string tag in new[] { "AnswerPreview", "YesButton", "NoButton", "ManualButton", "CameraPreviewInGame", "PreviewCamera", "NextButton" })
             {

@@ -107,8 +107,8 @@ namespace Program.Tests
             var quit = Add<QuitGame>();
             Start();
             string package = Path.Combine(Dir, "Trivia-cat.gsp");
-            SavedGame(quit, package);
-            GeneralGameData.Instance.SavePath = package;
+            GeneralGameData show = SavedGame(quit, package);
+            show.SavePath = package;
             bool quitting = false;
             System.Action onQuit = () => quitting = true;
             Application.quitting += onQuit;
@@ -119,6 +119,7 @@ namespace Program.Tests
             Assert.Equal(1, PlayerPrefs.GetInt("EditingInProgressGame"));
             Assert.Equal(package, PlayerPrefs.GetString("FileName"));
 
+            GeneralGameData.Instance = show;
             File.Delete(package);
             quit = Add<QuitGame>();
             quit.SaveReturnToTitle();

@@ -11,13 +11,6 @@ namespace Program.Tests
     // scoring, room name and timers.
     public class EditorTests : EngineTest
     {
-        RadioButtons Radio()
-        {
-            var radio = Add<RadioButtons>();
-            radio.Toggles = new System.Collections.Generic.List<Toggle> { Add<Toggle>(), Add<Toggle>() };
-            return radio;
-        }
-
         static void CustomTheme(string name, int images)
         {
             string folder = Path.Combine(Utility.GetCustomThemePath() + "Categories", name);
@@ -31,30 +24,11 @@ namespace Program.Tests
         {
             CustomTheme("Neon", 35);
             CustomTheme("Broken", 3);
-            GameObject backendObject = Go();
-            backendObject.SetActive(false);
-            var backend = backendObject.AddComponent<Categories.JeoBackendManager>();
-            backend.targetGameType = GameTypes.Jeopardy;
-            Backend.BackendManager.Instance = backend;
-            Add<Backend.ObjectStateManagerBackend>();
-
-            GameObject prefabObject = Prefab("Theme Button");
-            var prefab = prefabObject.AddComponent<ThemeSelectorButton>();
-            prefab.thumbnailImage = Add<Image>(prefabObject);
-            prefab.nameLabel = Add<TextMeshProUGUI>(prefabObject);
-            Set(prefab, "_selectedBorder", Add<Image>(prefabObject));
-            var panel = Add<VisualThemeSelectorPanel>();
-            Set(panel, "sourceToggleGroup", Radio());
-            Set(panel, "themeButtonPrefab", prefab);
-            Set(panel, "_customButtonPanel", (RectTransform)Go("Custom", panel.gameObject).transform);
-            Set(panel, "_builtInButtonPanel", (RectTransform)Go("Built-in", panel.gameObject).transform);
-            panel.themeFolderNames = new[] { "Classic" };
-            var thumbnail = Add<BackendThemeSetter>();
-            thumbnail.parentThemeFolder = "Visual Themes/Categories";
-            thumbnail.themeFolderNames = new[] { "Classic" };
-            var display = Add<Image>();
-            Set(thumbnail, "thumbnailDisplay", display);
-            Start();
+            Load<Categories.JeoBackendManager>(Utility.categoriesBackendSceneName);
+            Backend.StateManager.PushState(Backend.State.VisualsPanel);
+            Engine.Frame();
+            var panel = Object.FindObjectOfType<VisualThemeSelectorPanel>();
+            var display = Field<Image>(Object.FindObjectOfType<BackendThemeSetter>(), "thumbnailDisplay");
             panel.Initialize(panel);
             Engine.Frame(5);
 
@@ -74,21 +48,12 @@ namespace Program.Tests
         [Fact]
         public void TitleImageAndTeamLogoAreChosenAndReset()
         {
-            GameObject title = Go();
-            title.SetActive(false);
-            title.AddComponent<Image>();
-            var titleImage = title.AddComponent<ChangeBackendImageScript>();
-            titleImage.fieldToChange = "TitleImage";
-            titleImage.resetImageButton = Add<Button>();
-            GameObject logo = Go();
-            logo.SetActive(false);
-            logo.AddComponent<Image>();
-            var teamLogo = logo.AddComponent<ChangeBackendImageScript>();
-            teamLogo.fieldToChange = "TeamImages";
-            teamLogo.indexNumber = 2;
-            Start();
-            title.SetActive(true);
-            logo.SetActive(true);
+            Load<Categories.JeoBackendManager>(Utility.categoriesBackendSceneName);
+            Object.FindObjectOfType<TeamPanelScript>().logoModeDropdown.value = 1;
+            Assert.True(GeneralGameData.Instance.customTeamLogo);
+            var images = Object.FindObjectsOfType<ChangeBackendImageScript>();
+            ChangeBackendImageScript titleImage = images.Single(i => i.name == "TitleImage"), teamLogo = images.Single(i => i.name == "TeamLogo3");
+            GameObject title = titleImage.gameObject, logo = teamLogo.gameObject;
 
             string picture = TestFiles.Png(Path.Combine(Dir, "stage.png"));
             SFB.StandaloneFileBrowser.QueueAnswer(picture);
@@ -109,49 +74,13 @@ namespace Program.Tests
         [Fact]
         public void TeamsPlayersKeysScoringAndRoomNameAreStored()
         {
-            var teams = Add<TeamPanelScript>();
-            teams.numberOfTeamsSelector = Add<TMP_Dropdown>();
-            teams.numberOfTeamsSelector.AddOptions(new System.Collections.Generic.List<string> { "0", "1", "2", "3", "4", "5" });
-            teams.logoModeDropdown = Add<TMP_Dropdown>();
-            teams.teamFieldsHeaders = new[] { Go(), Go() };
-            teams.teamInfoPanels = Enumerable.Range(0, 5).Select(i =>
-            {
-                var team = Add<BackendTeamManager>();
-                Set(team, "_teamColorButton", Add<Image>(team.gameObject));
-                Set(team, "_colorOutline", Add<Image>(team.gameObject));
-                team.teamNameField = Add<TMP_InputField>(team.gameObject);
-                team.teamImage = Add<ChangeBackendImageScript>(team.gameObject);
-                team.teamImage.fieldToChange = "TeamImages";
-                return team;
-            }).ToArray();
-            teams.numberOfTeamsSelector.onValueChanged.AddListener(teams.ChangeNumberOfTeams);
-            var colors = Add<SetupColorPicker>();
-            colors.teamPanel = teams;
-            colors.picker = Add<ColorPicker>();
-            Add<Backend.ObjectStateManagerBackend>();
-
-            var ringIns = Add<BackendRingInPanelScript>();
-            ringIns.ringInInputFields = Enumerable.Range(0, 5).Select(i =>
-            {
-                var field = Add<TeamRingInInputFieldScript>();
-                field._ringInField = Add<TMP_InputField>(field.gameObject);
-                field._teamNameField = Add<TextMeshProUGUI>(field.gameObject);
-                return field;
-            }).ToArray();
-            ringIns.playerRingIns = Add<PlayerTeamRingInPanelScript>();
-            ringIns.playerRingIns.playerRingInPanels = Enumerable.Range(0, 4).Select(i =>
-            {
-                var player = Add<PlayerRingInPanelScript>();
-                player.nameField = Add<TMP_InputField>(player.gameObject);
-                player.buzzerField = Add<TMP_InputField>(player.gameObject);
-                return player;
-            }).ToArray();
-            var scoring = Add<ScoringModeSelector>();
-            Set(scoring, "dropdownSelctor", Add<TMP_Dropdown>());
-            var roomName = Add<SetRoomName>();
-            Set(roomName, "roomNameInput", Add<TMP_InputField>());
             PlayerPrefs.SetString("FileName", "/games/Friday Quiz-cat.gsp");
-            Start();
+            Load<AllPlay.AllPlayBackendManager>(Utility.allPlayBackendSceneName);
+            var teams = Object.FindObjectOfType<TeamPanelScript>();
+            var colors = Object.FindObjectOfType<SetupColorPicker>();
+            var ringIns = Object.FindObjectOfType<BackendRingInPanelScript>();
+            var scoring = Object.FindObjectOfType<ScoringModeSelector>();
+            var roomName = Object.FindObjectOfType<SetRoomName>();
 
             Assert.Equal("Friday Quiz-cat", ((TMP_InputField)typeof(SetRoomName).GetField("roomNameInput", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(roomName)).text);
             roomName.SetDisplayName("Friday Night");
@@ -210,21 +139,10 @@ namespace Program.Tests
         [Fact]
         public void TimersAreReadFromAndStoredInTheGameData()
         {
-            BackendTimerScript Timer(TimerTypes type)
-            {
-                GameObject go = Go();
-                go.SetActive(false);
-                var dropdown = go.AddComponent<TMP_Dropdown>();
-                dropdown.AddOptions(new System.Collections.Generic.List<string> { "5 Seconds", "10 Seconds", "20 Seconds", "Manual" });
-                var timer = go.AddComponent<BackendTimerScript>();
-                timer.thisTimerType = type;
-                dropdown.onValueChanged.AddListener(timer.TimeChanged);
-                go.SetActive(true);
-                return timer;
-            }
-            Start();
-            BackendTimerScript read = Timer(TimerTypes.Read), ring = Timer(TimerTypes.Ring), answer = Timer(TimerTypes.Answer);
-            Assert.Equal(0, read.thisDropDown.value);
+            Load<Categories.JeoBackendManager>(Utility.categoriesBackendSceneName);
+            var timers = Object.FindObjectsOfType<BackendTimerScript>();
+            BackendTimerScript read = timers[0], ring = timers[1], answer = timers[2];
+            Assert.Equal("Manual", read.thisDropDown.options[read.thisDropDown.value].text);
             Assert.Equal(1, ring.thisDropDown.value);
 
             answer.thisDropDown.value = 2;

@@ -11,21 +11,7 @@ namespace Program.Tests
     // Feud: the editor and the show.
     public class FeudTests : EngineTest
     {
-        // The Feud editor scene: six question tiles, two team panels, the replace panel and the import button.
-        FeudBackendManager Editor()
-        {
-            return Editor<FeudBackendManager, FeudBackendReplacePanel>(GameTypes.Feud, "Feud Template.pdf", r => r.ChangeQuestionNumber, backend =>
-            {
-                for (int i = 0; i < 6; i++)
-                {
-                    GameObject tile = Go("Tile", backend.boardSquaresPreviewHolder.gameObject);
-                    tile.AddComponent<Button>();
-                    Wire(tile.AddComponent<FeudBackendPreviewButton>()).pairedQuestionIndex = i;
-                }
-                backend.teamInfoPanels = Many<BackendTeamManager>(2).Select(t => Wire(t)).ToArray();
-                foreach (BackendTeamManager team in backend.teamInfoPanels) team.teamImage.fieldToChange = "TeamImages";
-            });
-        }
+        static FeudBackendManager Editor() { return Load<FeudBackendManager>(Utility.feudBackendSceneName); }
 
         [Fact]
         public void ImportReadsEachPagesAnswersAndTheEditedOrderIsSaved()
@@ -36,7 +22,6 @@ namespace Program.Tests
             string categories = Path.Combine(Dir, "cat.pdf");
             TestPdf.Write(categories, "1|1|0|$$Animals$$");
             FeudBackendManager backend = Editor();
-            Start();
             SFB.StandaloneFileBrowser.QueueAnswer(categories);
             backend.mainImportButton.SelectPathAndInitializeBoard();
             Assert.StartsWith("Ooops... This is a Categories Question File and we were expecting one for Feud.", ErrorLog.Instance.textMessage.text);
@@ -63,10 +48,8 @@ namespace Program.Tests
             backend.UpdatePointValue(0, 1, 35);
             backend.SaveButton();
 
-            NextScene();
             PlayerPrefs.SetInt("EditingInProgressGame", 1);
             backend = Editor();
-            Start();
             Run(() => !backend.loadingImages, 1000);
             questions = FeudGameData.Instance.Questions;
             Assert.Equal(new[] { 1, 2, 0 }, questions.Select(q => q.QuestionIndex));
@@ -76,82 +59,12 @@ namespace Program.Tests
 
         static string Example { get { return Path.Combine(Application.streamingAssetsPath, "ExampleGames", "Feud Tutorial Game-cf.gsp"); } }
 
-        // Answer tiles: a group of eight boxes, each with its cover, laid out as the scene's bounds give.
-        FeudAnswerGroupScript AnswerGroup(bool oneColumn, bool threeRows, GameObject dim)
-        {
-            var group = Add<FeudAnswerGroupScript>();
-            group.gameObject.AddComponent<HorizontalLayoutGroup>();
-            group.gameObject.AddComponent<Outline>();
-            group.answerBoxes = Enumerable.Range(0, 8).Select(i =>
-            {
-                var box = Add<Image>(group.gameObject);
-                Go("Cover", box.gameObject).SetActive(false);
-                box.gameObject.AddComponent<FeudAnswerBoxScript>().blocker = Go("Blocker", box.gameObject);
-                return box;
-            }).ToArray();
-            group.oneColumn = oneColumn;
-            group.threeRows = threeRows;
-            group.answerBounds = new ImageBounds[(oneColumn ? 1 : 2) * (threeRows ? 3 : 4)];
-            typeof(FeudAnswerGroupScript).GetMethod("CalculateBounds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(group, null);
-            group.dimPrefab = dim;
-            return group;
-        }
-
-        // The Feud show scene around a copy of the example package: control and audience answer
-        // groups, score displays, strikes, the answer timer and the lights on both sides.
-        FeudGameManager Show()
-        {
-            ShowScene(Example, "Show-cf.gsp");
-            GameObject dim = Prefab("Dim");
-            dim.AddComponent<DimBoxScript>();
-            var layouts = new[] { (true, true), (true, false), (false, true), (false, false) };
-            var groups = layouts.Select(l =>
-            {
-                var control = AnswerGroup(l.Item1, l.Item2, dim);
-                control.controlGroup = true;
-                control.otherScreenGroup = AnswerGroup(l.Item1, l.Item2, dim);
-                return control;
-            }).ToArray();
-            var lights = Add<FeudLightControl>();
-            foreach (string side in new[] { "left", "right" })
-            {
-                GameObject parent = Go(side, lights.gameObject);
-                var holders = new System.Collections.Generic.List<Holder>();
-                for (int i = 0; i < 3; i++)
-                {
-                    GameObject holder = Go("Holder", parent);
-                    Go("Bulb", holder).AddComponent<Image>().gameObject.AddComponent<FeudLightFade>().fadeRate = 4;
-                    holders.Add(new Holder { grouping = new System.Collections.Generic.List<FeudLightFade>() });
-                }
-                if (side == "left") { lights.leftSideParent = parent; lights.leftLights = holders; }
-                else { lights.rightSideParent = parent; lights.rightLights = holders; }
-            }
-            lights.pulseSpeed = 0.1f;
-            GameObject gameObject = Go("Game");
-            gameObject.SetActive(false);
-            var game = gameObject.AddComponent<FeudGameManager>();
-            game.lightControl = lights;
-            game.questionBounds = new ImageBounds(0, 1024, 0, 150, 1024, 576);
-            Set(game, "questionAnswerGroups", groups);
-            Set(game, "scoreDisplays", Many<ScoreDisplayGeneralScript>(2).Select(d =>
-            {
-                Wire(d);
-                d.overlay.gameObject.AddComponent<BothActive>();
-                return d;
-            }).ToArray());
-            Set(game, "scoreRingInButtons", Many<Outline>(2));
-            Set(game, "defaultTeamImages", new[] { new Texture2D(4, 4), new Texture2D(4, 4) });
-            Wire(game);
-            Field<FeudStrikesPanel>(game, "strikePanel").strikeImages = new[] { Go("X"), Go("X"), Go("X") };
-            gameObject.SetActive(true);
-            return game;
-        }
+        FeudGameManager Show() { return Show<FeudGameManager>(Utility.feudPlaySceneName, Example, "Show-cf.gsp"); }
 
         [Fact]
         public void WholeShowRunsFromTheIntroToTheEnd()
         {
             FeudGameManager game = Show();
-            Start();
             Engine.Frame(3);
             var nextLabel = Field<TextMeshProUGUI>(Field<ChangeButtonText>(game, "nextButton"), "_textBox");
             Assert.Equal("Show Team 1", nextLabel.text);
@@ -226,7 +139,6 @@ namespace Program.Tests
         public void AnswerTimerEndsTheAnswerTimeAndScoresCanBeEdited()
         {
             FeudGameManager game = Show();
-            Start();
             AudioClip over = AudioManagerScript.Instance.buzzClip[4];
             AudioManagerScript.Instance.answerTimerOverClip = over;
             Engine.Frame(3);
@@ -253,8 +165,6 @@ namespace Program.Tests
         {
             _ = QuizServerHost.Url;
             FeudGameManager game = Show();
-            game.webMethods._messageLog = ErrorLog.Instance;
-            Start();
             Engine.Frame(3);
             string code = OpenRoom(game, 2);
             int ann = Join(code, "Ann", "Team 2");

@@ -12,17 +12,7 @@ namespace Program.Tests
     {
         static string TemplatePdf { get { return Path.Combine(Application.streamingAssetsPath, "PDFs", "RWP Template.pdf"); } }
 
-        // The RWP editor scene: tiles from the tile prefab and the replace panel.
-        RWPBackendManager Editor()
-        {
-            return Editor<RWPBackendManager, RWPBackendReplacePanel>(GameTypes.RWP, "RWP Template.pdf", r => r.ChangeQuestionNumber, backend =>
-            {
-                GameObject tile = Prefab("Tile");
-                tile.AddComponent<Button>();
-                Set(backend, "_boardTilePrefab", Wire(tile.AddComponent<RWPBackendPreviewButton>()));
-                Set(backend, "_tileCount", 6);
-            });
-        }
+        static RWPBackendManager Editor() { return Load<RWPBackendManager>(Utility.rwpBackendSceneName); }
 
         [Fact]
         public void ImportGroupsPagesIntoSequencesAndTheEditIsSaved()
@@ -30,7 +20,6 @@ namespace Program.Tests
             PlayerPrefs.SetString("FileName", Path.Combine(Dir, "Quiz-rwp.gsp"));
             PlayerPrefs.SetString("currentversion", "1.0.00");
             RWPBackendManager backend = Editor();
-            Start();
             SFB.StandaloneFileBrowser.QueueAnswer(TemplatePdf);
             backend.mainImportButton.SelectPathAndInitializeBoard();
             Run(() => !backend.loadingImages, 1000);
@@ -50,10 +39,8 @@ namespace Program.Tests
             replace.FinishEdit();
             backend.SaveButton();
 
-            NextScene();
             PlayerPrefs.SetInt("EditingInProgressGame", 1);
             backend = Editor();
-            Start();
             Run(() => !backend.loadingImages, 1000);
             Assert.Equal(new[] { 1, 2, 0 }, RWPGameData.Instance.Questions.Select(q => q.CurrentSequenceOrderInGame));
             Assert.False(RWPGameData.Instance.Questions[0].IsUsed);
@@ -66,22 +53,13 @@ namespace Program.Tests
             PlayerPrefs.SetString("FileName", Path.Combine(Dir, "Quiz-rwp.gsp"));
             PlayerPrefs.SetString("currentversion", "1.0.00");
             RWPBackendManager backend = Editor();
-            GameObject panelObject = Go("ScorePanel");
-            panelObject.SetActive(false);
-            var panel = panelObject.AddComponent<RWPBackendScorePanel>();
-            var sets = Enumerable.Range(0, 5).Select(i =>
-            {
-                var set = Wire(Add<RWPBackendScoreSetObject>(panelObject));
-                Set(set, "index", i);
-                return set;
-            }).ToArray();
-            Set(panel, "_scoreSetObjects", sets);
-            Wire(panel);
-            Start();
+            var panel = Object.FindObjectOfType<RWPBackendScorePanel>();
+            var sets = Field<RWPBackendScoreSetObject[]>(panel, "_scoreSetObjects");
+            panel.gameObject.SetActive(false);
             SFB.StandaloneFileBrowser.QueueAnswer(TemplatePdf);
             backend.mainImportButton.SelectPathAndInitializeBoard();
             Run(() => !backend.loadingImages, 1000);
-            panelObject.SetActive(true);
+            panel.gameObject.SetActive(true);
             Assert.All(sets, s => Assert.True(s.gameObject.activeSelf));
             panel.SetScoringSetCount(1);
             Assert.Equal(new[] { true, true, false, false, false }, sets.Select(s => s.gameObject.activeSelf));
@@ -97,10 +75,8 @@ namespace Program.Tests
             Assert.Equal("250", right.text);
             backend.SaveButton();
 
-            NextScene();
             PlayerPrefs.SetInt("EditingInProgressGame", 1);
             Editor();
-            Start();
             Assert.Equal(1, RWPGameData.Instance.activeScoreSets);
             var preset = RWPGameData.Instance.ScoreSets[1];
             Assert.Equal(("Final", 250, -50, 5, 30, false), (preset.name, preset.rightPoints, preset.wrongPoints, preset.passPoints, preset.time, preset.wager));
@@ -108,62 +84,13 @@ namespace Program.Tests
 
         static string Example { get { return Path.Combine(Application.streamingAssetsPath, "ExampleGames", "Right-Wrong-Pass Tutorial Game-rwp.gsp"); } }
 
-        // The RWP show scene around a copy of the example package: the preset panel, a row of
-        // right / wrong / pass buttons per team, the score boxes, timer, next-question and skip panels.
-        RWPGameManager Show()
-        {
-            ShowScene(Example, "Show-rwp.gsp");
-            Wire(Add<NextQuestionPanel>());
-            var skip = Wire(Add<SkipToQuestionPanel>());
-            GameObject thumb = Prefab("Thumb");
-            Wire(thumb.AddComponent<SkipToQuestionButton>());
-            Set(skip, "_thumbnailPrefab", thumb);
-            var timer = Add<Categories.Timer>();
-            timer.timerReadOut = Add<TMPro.TextMeshProUGUI>(Go("Readout", timer.gameObject));
-            Wire(timer);
-            GameObject gameObject = Go("Game");
-            gameObject.SetActive(false);
-            var game = Wire(gameObject.AddComponent<RWPGameManager>());
-            var theme = Add<RWPThemeSetter>();
-            theme.themeFolderNames = new[] { "Classic" };
-            theme.thisGameType = GameTypes.RWP;
-            theme.scoreBoxes = Enumerable.Range(0, 4).Select(i => { var box = Wire(Add<RWPPlayScreenScoreBox>()); Set(box, "_index", i); return box; }).ToArray();
-            Wire(theme);
-            gameObject.SetActive(true);
-            GameObject presets = Go("Presets");
-            presets.SetActive(false);
-            GameObject preset = Prefab("Preset");
-            preset.AddComponent<Button>();
-            Wire(preset.AddComponent<RWPScorePresetButton>());
-            Set(presets.AddComponent<RWPScoringSetPanel>(), "_presetPrefab", preset);
-            Wire(presets.GetComponent<RWPScoringSetPanel>());
-            presets.SetActive(true);
-            for (int i = 0; i < 4; i++)
-            {
-                var row = Add<RWPTeamButtons>();
-                row.index = i;
-                GameObject buttons = Go("Buttons", row.gameObject);
-                var group = buttons.AddComponent<ToggleGroupWithInactiveImages>();
-                for (int j = 0; j < 3; j++) { var toggle = Add<Toggle>(buttons); toggle.image = toggle.gameObject.AddComponent<Image>(); toggle.group = group; }
-                Set(row, "_answerButtonsPanel", buttons);
-                Set(row, "_toggleGroup", group);
-                Wire(row);
-            }
-            return game;
-        }
+        RWPGameManager Show() { return Show<RWPGameManager>(Utility.rwpPlaySceneName, Example, "Show-rwp.gsp"); }
 
         [Fact]
         public void WholeShowJudgesTeamsAndBanksThePresetsPoints()
         {
             RWPGameManager game = Show();
-            var screens = new[] { false, true }.Select(control =>
-            {
-                var panel = Add<Play.QuestionPanel>();
-                panel.gameObject.AddComponent<Image>();
-                Set(panel, "_controlScreen", control);
-                return panel;
-            }).ToArray();
-            Start();
+            var screens = Object.FindObjectsOfType<Play.QuestionPanel>();
             Engine.Frame(3);
             Assert.Equal("Scoring Set 1", game.activeScoreSet.name);
             Assert.Equal("00 scoreBackground", ((RWPThemeSetter)PlayThemeSetter.Instance).scoreBackground00.sprite.name);
@@ -205,8 +132,7 @@ namespace Program.Tests
             game.ShowNextSlide();
             Assert.True(Play.StateManager.ContainsState(Play.State.PrePostGame));
 
-            var results = Wire(Add<RWPResults>());
-            results.webMethods = game.webMethods;
+            var results = Object.FindObjectOfType<RWPResults>();
             string path = Path.Combine(Dir, "results.csv");
             SFB.StandaloneFileBrowser.QueueAnswer(path);
             results.ButtonClick();
@@ -220,7 +146,6 @@ namespace Program.Tests
         public void SkippingToAQuestionSetsItUp()
         {
             RWPGameManager game = Show();
-            Start();
             Engine.Frame(3);
             game.SetupQuestion(-1, -1);
             Assert.False(game.CheckQuestionAvailable(0));

@@ -1,17 +1,15 @@
-// Helpers the tests share: a fresh folder per test with the engine's paths pointed into it, a
-// scene root to build a screen's objects under, the quiz server stand-in started once on a free
-// loopback port, and a writer of small PDFs whose pages carry Code 128 barcodes drawn as filled
-// rectangles.
+// Helpers the tests share: a fresh folder per test with the engine's paths pointed into it, the
+// start's scene builders (scenes are loaded as the program loads them; a test's own objects go
+// under a root of their own), the quiz server stand-in started once on a free loopback port, and
+// a writer of small PDFs whose pages carry Code 128 barcodes drawn as filled rectangles.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using System.Text;
-using TMPro;
+using Host;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using ZXing;
 using ZXing.Common;
@@ -23,14 +21,13 @@ namespace Program.Tests
     public abstract class EngineTest : IDisposable
     {
         protected readonly string Dir = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
-        // The scene's objects are built under this inactive root; Start wakes them as a scene load does.
-        GameObject m_Root;
-        protected GameObject Root
+        // A test's own objects are built under this inactive root; Start wakes them as a scene load does.
+        protected static GameObject Root
         {
             get
             {
-                if (m_Root == null) { m_Root = new GameObject("Scene"); m_Root.SetActive(false); }
-                return m_Root;
+                if (Scenes.Root == null) { Scenes.Root = new GameObject("Scene"); Scenes.Root.SetActive(false); }
+                return Scenes.Root;
             }
         }
         protected readonly List<string> Log = new List<string>();
@@ -42,147 +39,33 @@ namespace Program.Tests
             Application.logMessageReceived += OnLog;
             GeneralGameData.Instance = new GeneralGameData();
             Soundboard.SoundboardManager.Instance.Reset();
+            Scenes.Attach();
         }
 
         void OnLog(string text, string trace, LogType type) { Log.Add(type == LogType.Log ? text : type + ": " + text); }
 
-        protected GameObject Go(string name = "Object", GameObject parent = null)
+        protected static GameObject Go(string name = "Object", GameObject parent = null) { return Scenes.Go(name, parent ?? Root); }
+        protected static T Add<T>(GameObject parent = null) where T : Component { return Scenes.Add<T>(parent ?? Root); }
+        protected static T[] Many<T>(int count) where T : Component { return Scenes.Many<T>(count, null, Root); }
+        protected static T Wire<T>(T target) where T : Component { return Scenes.Wire(target); }
+        protected static T Field<T>(object target, string field) { return Scenes.Field<T>(target, field); }
+        protected static void Set(object target, string field, object value) { Scenes.Set(target, field, value); }
+
+        // Loads a scene as the program does (the start builds it) and returns its first component of the kind.
+        protected static T Load<T>(string scene) where T : Component
         {
-            var go = new GameObject(name);
-            go.transform.SetParent((parent ?? Root).transform, false);
-            return go;
+            UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+            Engine.Frame();
+            return Scenes.Root.GetComponentInChildren<T>(true);
         }
 
-        protected T Add<T>(GameObject parent = null) where T : Component { return Go(typeof(T).Name, parent).AddComponent<T>(); }
-
-        // Several components of a kind, each on its own object with an image beside it.
-        protected T[] Many<T>(int count) where T : Component
-        {
-            return Enumerable.Range(0, count).Select(i => { GameObject go = Go(typeof(T).Name + i); go.AddComponent<Image>(); return go.GetComponent<T>() ?? go.AddComponent<T>(); }).ToArray();
-        }
-
-        // A prefab: kept under an inactive holder, so it takes no part in the scene; its copies are active.
-        protected GameObject Prefab(string name = "Prefab")
-        {
-            GameObject holder = Root.transform.Find("Prefabs")?.gameObject ?? Go("Prefabs");
-            holder.SetActive(false);
-            return Go(name, holder);
-        }
-
-        // Gives every empty object reference of the component a new object of its type under it, as
-        // the scene's inspector would, and wires those in turn down to the given depth. Arrays are
-        // left to the test.
-        protected T Wire<T>(T target, int depth = 2) where T : Component
-        {
-            for (Type t = target.GetType(); t != null && t.Assembly == typeof(GeneralGameData).Assembly; t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsInitOnly || (UnityEngine.Object)(f.GetValue(target) as UnityEngine.Object) != null) continue;
-                    if (f.FieldType == typeof(GameObject)) f.SetValue(target, Companions(Go(f.Name, target.gameObject)));
-                    else if (f.FieldType == typeof(Texture2D)) f.SetValue(target, new Texture2D(4, 4));
-                    else if (f.FieldType == typeof(RectTransform) || f.FieldType == typeof(Transform)) f.SetValue(target, Go(f.Name, target.gameObject).transform);
-                    else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
-                    {
-                        GameObject go = Go(f.Name, target.gameObject);
-                        if (f.FieldType.Assembly == typeof(GeneralGameData).Assembly) Companions(go);
-                        Component c = go.GetComponent(f.FieldType) ?? go.AddComponent(f.FieldType);
-                        f.SetValue(target, c);
-                        if (depth > 0) Wire(c, depth - 1);
-                    }
-                }
-            return target;
-        }
-
-        // What the scene's objects carry beside their own component: an image, a label and a
-        // shown/hidden pair.
-        static GameObject Companions(GameObject go)
-        {
-            go.AddComponent<Image>();
-            go.AddComponent<TMPro.TextMeshProUGUI>();
-            go.AddComponent<BothActive>();
-            return go;
-        }
-
-        // Reads a serialized field, private ones included.
-        protected static T Field<T>(object target, string field)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return (T)f.GetValue(target);
-            }
-            throw new ArgumentException(field);
-        }
-
-        // Sets a serialized field as the inspector would, private ones included.
-        protected static void Set(object target, string field, object value)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return; }
-            }
-            throw new ArgumentException(field);
-        }
-
-        protected ErrorLog Errors()
-        {
-            GameObject go = Go("ErrorLog");
-            go.SetActive(false);
-            var log = go.AddComponent<ErrorLog>();
-            log.textMessage = Add<TextMeshProUGUI>(go);
-            Set(log, "_contentPanel", Go("Content", go));
-            go.SetActive(true);
-            return log;
-        }
-
-        protected AudioManagerScript Audio()
-        {
-            AudioClip clip = Resources.Load<AudioClip>("Audio Themes/1 Energetic/Timer_loop");
-            GameObject go = Go("Audio");
-            go.SetActive(false);
-            go.AddComponent<AudioSource>();
-            var audio = go.AddComponent<AudioManagerScript>();
-            audio.audioThemes = new[] { new AudioTheme { correctClips = new[] { clip }, incorrectClips = new[] { clip } }, new AudioTheme { correctClips = new[] { clip }, incorrectClips = new[] { clip } } };
-            audio.buzzClip = new[] { clip, clip, clip, clip, clip };
-            audio.teamIntroClip = audio.buzzClip;
-            audio.teamWinClip = audio.buzzClip;
-            go.SetActive(true);
-            return audio;
-        }
-
-        // An editor scene: the backend with its preview holder (filled by tiles), the replace panel and
-        // the import button offering the placeholder PDF.
-        protected TBackend Editor<TBackend, TReplace>(GameTypes type, string examplePdf, Func<TReplace, UnityEngine.Events.UnityAction<int>> changeNumber, Action<TBackend> tiles)
-            where TBackend : Backend.BackendManager where TReplace : BackendReplacePanel
-        {
-            Add<Backend.ObjectStateManagerBackend>();
-            Errors();
-            var backend = Go("Backend").AddComponent<TBackend>();
-            backend.targetGameType = type;
-            backend.boardSquaresPreviewHolder = Add<GridLayoutGroup>();
-            tiles(backend);
-            var replace = Wire(Add<TReplace>());
-            replace.questionDropDown.onValueChanged.AddListener(changeNumber(replace));
-            replace.questionActiveToggle.onValueChanged.AddListener(replace.ToggleQuestionEnabled);
-            backend.updateQuestionPanel = replace;
-            Wire(backend);
-            backend.mainImportButton.examplePDFName = examplePdf;
-            Set(backend.mainImportButton, "_minPageCount", 1);
-            backend.missingTexture = new Texture2D(4, 4);
-            return backend;
-        }
-
-        // A show scene's shared parts around a copy of the package: event system, error log, audio and soundboard.
-        protected void ShowScene(string package, string copyName)
+        // Loads a show scene around a copy of the package.
+        protected T Show<T>(string scene, string package, string copyName) where T : Component
         {
             string copy = Path.Combine(Dir, copyName);
             File.Copy(package, copy, true);
             PlayerPrefs.SetString("FileName", copy);
-            Add<UnityEngine.EventSystems.EventSystem>();
-            Errors();
-            Audio();
-            Wire(Add<Soundboard.SoundboardPlayPanel>());
+            return Load<T>(scene);
         }
 
         // Opens the show's room on the quiz stand-in and waits for its teams; returns the access code.
@@ -200,14 +83,7 @@ namespace Program.Tests
             return JsonUtility.FromJson<ActionQuiz.ResponseObjects.Player>(QuizServerHost.Post($"rooms/{code}/players.json", "{\"player\":{\"name\":\"" + name + "\",\"team_name\":\"" + team + "\"}}")).id;
         }
 
-        protected void Start() { Root.SetActive(true); Engine.Frame(); }
-
-        // Loads another scene: the objects built so far are gone and the next ones make the new scene.
-        protected static void NextScene(string name = "Next")
-        {
-            UnityEngine.SceneManagement.SceneManager.LoadScene(name);
-            Engine.Frame();
-        }
+        protected static void Start() { Root.SetActive(true); Engine.Frame(); }
 
         // Runs frames until the condition holds; fails after maxFrames.
         protected static void Run(Func<bool> until, int maxFrames = 400)

@@ -64,6 +64,7 @@ namespace Host
             Set(game, "_responeCounters", Many<ResponseCounts>(4).Select((c, i) => { c.answerIndex = i; return Wire(c); }).ToArray());
             Wire(game);
             game.webMethods._messageLog = errors;
+            RoomCodes(game.webMethods, true);
             var table = Field<ScoreBoardPanel>(game, "_playerScoreBoard");
             GameObject playerCard = Prefab("PlayerCard");
             Wire(playerCard.AddComponent<PlayerScoreCard>());

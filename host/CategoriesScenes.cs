@@ -116,6 +116,7 @@ namespace Host
             Set(game, "WagerField", wager);
             Wire(game);
             game.webMethods._messageLog = errors;
+            RoomCodes(game.webMethods, true);
             var theme = Add<JeoThemeSetter>();
             theme.themeFolderNames = new[] { "Classic" };
             theme.thisGameType = GameTypes.Jeopardy;

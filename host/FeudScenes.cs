@@ -90,6 +90,7 @@ namespace Host
             Set(game, "defaultTeamImages", new[] { new Texture2D(4, 4), new Texture2D(4, 4) });
             Wire(game);
             game.webMethods._messageLog = errors;
+            RoomCodes(game.webMethods, true);
             Field<FeudStrikesPanel>(game, "strikePanel").strikeImages = new[] { Go("X"), Go("X"), Go("X") };
             gameObject.SetActive(true);
         }

@@ -45,6 +45,7 @@ namespace Host
             gameObject.SetActive(false);
             var game = Wire(gameObject.AddComponent<RWPGameManager>());
             game.webMethods._messageLog = errors;
+            RoomCodes(game.webMethods, true);
             var theme = Add<RWPThemeSetter>();
             theme.themeFolderNames = new[] { "Classic" };
             theme.thisGameType = GameTypes.RWP;

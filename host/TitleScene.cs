@@ -56,22 +56,9 @@ namespace Host
             Add<ResetPrefs>();
             Add<QuitGame>();
 
-            var codes = Add<PersistentCodeManager>();
-            codes.webManager = Add<WebIntegration>();
-            codes.webManager._messageLog = errorLog;
-            codes.qrCodeScript = Add<QRCodeTitleScreen>();
-            codes.qrCodeScript.qrCodeImage = Add<UnityEngine.UI.Image>(codes.qrCodeScript.gameObject);
-            codes.deletePanel = Go("Delete Panel", codes.gameObject);
-            codes.waitingImage = Go("Waiting", codes.gameObject);
-            codes.deleteCodeLabel = Add<TextMeshProUGUI>(codes.gameObject);
-            codes.roomCodeButtons = Enumerable.Range(0, 3).Select(i =>
-            {
-                var button = Add<PersistentCodeButton>(codes.gameObject, "RoomCode" + (i + 1));
-                button.buttonIndex = i;
-                button.label = Add<TextMeshProUGUI>(button.gameObject);
-                button.deleteButton = Go("Delete", button.gameObject);
-                return button;
-            }).ToArray();
+            var web = Add<WebIntegration>();
+            web._messageLog = errorLog;
+            RoomCodes(web, false);
         }
     }
 }

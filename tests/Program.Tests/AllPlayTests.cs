@@ -188,7 +188,6 @@ namespace Program.Tests
         [Fact]
         public void OnlineShowCollectsAndScoresThePlayersAnswers()
         {
-            _ = QuizServerHost.Url;
             AllPlayGameManager game = Show();
             Engine.Frame(3);
             string code = OpenRoom(game, 5);

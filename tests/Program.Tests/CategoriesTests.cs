@@ -258,7 +258,6 @@ namespace Program.Tests
         [Fact]
         public void OnlineShowRingsInThePlayerWhoBuzzes()
         {
-            _ = QuizServerHost.Url;
             JeoGameManager game = Show();
             Engine.Frame(3);
             string code = OpenRoom(game, 3);

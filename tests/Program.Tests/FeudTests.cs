@@ -163,7 +163,6 @@ namespace Program.Tests
         [Fact]
         public void OnlineShowRingsInThePlayersTeam()
         {
-            _ = QuizServerHost.Url;
             FeudGameManager game = Show();
             Engine.Frame(3);
             string code = OpenRoom(game, 2);

@@ -12,34 +12,16 @@ namespace Program.Tests
     // Accounts, the update check, the debug API panel and the API client against the quiz stand-in.
     public class OnlineTests : EngineTest
     {
-        public OnlineTests() { _ = QuizServerHost.Url; }
 
-        TMP_InputField Field(string text = "") { var f = Add<TMP_InputField>(); f.text = text; return f; }
-
-        UserAuthentication Authentication()
-        {
-            var auth = Add<UserAuthentication>();
-            auth.messageLog = Add<ErrorLog>();
-            auth.messageLog.textMessage = Add<TextMeshProUGUI>();
-            Set(auth.messageLog, "_contentPanel", Go());
-            auth.authenticationMessage = Add<TextMeshProUGUI>();
-            auth.organizationText = Add<TextMeshProUGUI>();
-            auth.resetPasswordTextBox = Field();
-            auth.authenticateContinueButton = Go(); auth.authenticateBackButtonToNew = Go(); auth.authenticateBackButtonToExisting = Go();
-            auth.registerButton = Go(); auth.logOutButton = Go(); auth.manageCodesButton = Go(); auth.thirdSCreenText = Go();
-            Set(auth, "_demoModeTips", Go());
-            return auth;
-        }
+        static UserAuthentication Title() { return Load<UserAuthentication>(Utility.titleSceneName); }
 
         [Fact]
         public void RegistrationWithASerialIsRefused()
         {
-            UserAuthentication auth = Authentication();
-            var panel = Add<NewUserSerialPanel>();
-            panel.serialEntryBox1 = Field("ABCD").gameObject; panel.serialEntryBox2 = Field("EFGH").gameObject;
-            panel.emailBox = Field("host@example.org"); panel.passwordBox = Field("secret"); panel.passwordConfirmBox = Field("other");
-            panel.emailEntryBox = panel.emailBox.gameObject;
-            Start();
+            UserAuthentication auth = Title();
+            var panel = Object.FindObjectOfType<NewUserSerialPanel>();
+            panel.serialEntryBox1.GetComponent<TMP_InputField>().text = "ABCD"; panel.serialEntryBox2.GetComponent<TMP_InputField>().text = "EFGH";
+            panel.emailBox.text = "host@example.org"; panel.passwordBox.text = "secret"; panel.passwordConfirmBox.text = "other";
 
             auth.SubmitRegistration(panel);
             Assert.StartsWith("Please check your serial number", auth.authenticationMessage.text);
@@ -60,12 +42,11 @@ namespace Program.Tests
             PlayerPrefs.SetInt("registered", 1);
             PlayerPrefs.SetString("userName", "host@example.org");
             PlayerPrefs.SetString("password", "secret");
-            UserAuthentication auth = Authentication();
-            Start();
+            UserAuthentication auth = Title();
             Run(() => auth.messageLog.textMessage.text.StartsWith("Please check your username"));
 
-            var panel = Add<SignInPanel>();
-            panel.emailBox = Field("host@example.org"); panel.passwordBox = Field("secret");
+            var panel = Object.FindObjectOfType<SignInPanel>();
+            panel.emailBox.text = "host@example.org"; panel.passwordBox.text = "secret";
             auth.SubmitSignIn(panel);
             Run(() => auth.authenticationMessage.text != "");
             Assert.StartsWith("Please check your username", auth.authenticationMessage.text);
@@ -82,9 +63,8 @@ namespace Program.Tests
         [Fact]
         public void PasswordResetAndSignOutReachTheServer()
         {
-            UserAuthentication auth = Authentication();
-            var reset = Add<ResetPrefs>();
-            Start();
+            UserAuthentication auth = Title();
+            var reset = Object.FindObjectOfType<ResetPrefs>();
             auth.resetPasswordTextBox.text = "forgot@example.org";
             auth.ResetPasswordButton();
             Run(() => auth.authenticationMessage.text.StartsWith("Please check your email"));
@@ -97,23 +77,13 @@ namespace Program.Tests
             Assert.False(PlayerPrefs.HasKey("organization"));
         }
 
-        VersionChecker Checker()
-        {
-            var checker = Add<VersionChecker>();
-            checker.versionPanel = Go();
-            checker.versionPanel.SetActive(false);
-            checker.titleVersionText = Add<TextMeshProUGUI>();
-            Set(checker, "_buildDate", Add<TextMeshProUGUI>());
-            checker.versionDownloadURL = "https://downloads.example/latest";
-            return checker;
-        }
+        static VersionChecker Checker() { return Load<VersionChecker>(Utility.titleSceneName); }
 
         [Fact]
         public void UpdateCheckOffersANewerVersionOnce()
         {
             QuizServerHost.Store.LatestVersion = "1.0.00";
             VersionChecker same = Checker();
-            Start();
             Engine.Frame(3);
             Assert.False(same.versionPanel.activeSelf);
 
@@ -122,7 +92,7 @@ namespace Program.Tests
             Run(() => checker.versionPanel.activeSelf);
             Assert.Equal("v1.0.00", checker.titleVersionText.text);
             checker.GetNextVersion();
-            Assert.Contains("Application.OpenURL: https://downloads.example/latest", Log);
+            Assert.Contains("Application.OpenURL: " + checker.versionDownloadURL, Log);
             checker.SkipVersion();
 
             VersionChecker next = Checker();

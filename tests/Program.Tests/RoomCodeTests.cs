@@ -1,39 +1,18 @@
+using System.IO;
 using System.Linq;
-using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Program.Tests
 {
     public class RoomCodeTests : EngineTest
     {
-        public RoomCodeTests() { _ = QuizServerHost.Url; }
 
         [Fact]
         public void RoomCodesAreListedCreatedShownDeletedAndPlayed()
         {
             QuizServerHost.Store.Pointers.Clear();
-            var game = Add<StubGameplayManager>();
-            GeneralGameplayManager.Instance = game;
-            Add<Backend.ObjectStateManagerBackend>();
-            GameObject managerObject = Go();
-            managerObject.SetActive(false);
-            var codes = managerObject.AddComponent<PersistentCodeManager>();
-            codes.deletePanel = Go(); codes.waitingImage = Go(); codes.deleteCodeLabel = Add<TextMeshProUGUI>();
-            codes.webManager = Add<WebIntegration>();
-            codes.qrCodeScript = Add<QRCodeTitleScreen>();
-            codes.qrCodeScript.qrCodeImage = Add<Image>();
-            codes.roomCodeButtons = Enumerable.Range(0, 2).Select(i =>
-            {
-                var button = Add<PersistentCodeButton>();
-                button.buttonIndex = i;
-                button.label = Add<TextMeshProUGUI>(button.gameObject);
-                button.deleteButton = Go();
-                return button;
-            }).ToArray();
-            Start();
-            managerObject.SetActive(true);
+            var codes = Load<PersistentCodeManager>(Utility.titleSceneName);
             Engine.Frame(3);
             Assert.All(codes.roomCodeButtons, b => Assert.Equal("CREATE CODE", b.label.text));
 
@@ -48,8 +27,13 @@ namespace Program.Tests
             var reader = new ZXing.BarcodeReader { Options = new ZXing.Common.DecodingOptions { PossibleFormats = new[] { ZXing.BarcodeFormat.QR_CODE } } };
             Assert.Equal("MATHS", reader.Decode(qr.GetPixels32(), qr.width, qr.height).Text);
 
+            var game = Show<AllPlay.AllPlayGameManager>(Utility.allPlaySceneName, Path.Combine(Application.streamingAssetsPath, "ExampleGames", "AllPlay Tutorial Game-ap.gsp"), "Show-ap.gsp");
+            codes = Object.FindObjectOfType<PersistentCodeManager>();
+            Run(() => codes.roomCodeButtons[0].label.text == "MATHS");
+            Assert.False(codes.roomCodeButtons[1].gameObject.activeSelf);
             codes.roomCodeButtons[0].PlayPressed();
             Run(() => codes.webManager.connectedToRoom);
+            Assert.Same(game.webMethods, codes.webManager);
             Assert.Equal(game.gameRoom.access_code, (string)QuizServerHost.Store.Pointers.Single()["room_access_code"]);
 
             codes.roomCodeButtons[0].DeletePressed();

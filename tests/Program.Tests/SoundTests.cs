@@ -11,52 +11,12 @@ namespace Program.Tests
     // The soundboard in the editor and in a show, and the audio themes.
     public class SoundTests : EngineTest
     {
-        static readonly string[] Letters = Enumerable.Range(0, 15).Select(i => ((char)('a' + i)).ToString()).ToArray();
-
-        TMP_Dropdown Dropdown(params string[] options)
-        {
-            var dropdown = Add<TMP_Dropdown>();
-            dropdown.AddOptions(options.ToList());
-            return dropdown;
-        }
-
-        SoundboardBackendPanel EditorPanel()
-        {
-            var panel = Add<SoundboardBackendPanel>();
-            panel.dimmer = Go();
-            panel.player = Add<AudioSource>();
-            panel.audioDropdown = Dropdown("Standard", "Humorous");
-            panel.editPanel = Add<SoundboardBackendEditPanel>();
-            panel.editPanel.letterDropdown = Dropdown(Letters.Select(l => l.ToUpper()).ToArray());
-            panel.editPanel.loopToggle = Add<Toggle>();
-            panel.editPanel.nameField = Add<TMP_InputField>();
-            panel.editPanel.nameField.onEndEdit.AddListener(panel.editPanel.ChangeFileName);
-            panel.editPanel.loopToggle.onValueChanged.AddListener(panel.editPanel.Toggle);
-            panel.editPanel.letterDropdown.onValueChanged.AddListener(panel.editPanel.LetterDropChange);
-            panel.deletePanel = Add<SoundboardBackendDeletePanel>();
-            panel.buttons = Enumerable.Range(0, 15).Select(i =>
-            {
-                var button = Add<SoundboardBackendEntryButton>();
-                button.index = i;
-                button.panel = panel;
-                Add<TextMeshProUGUI>(button.gameObject);
-                return button;
-            }).ToArray();
-            return panel;
-        }
 
         [Fact]
         public void EditorSoundboardAddsRenamesLoopsMovesDeletesAndExports()
         {
-            SoundboardManager.Instance.Reset();
-            SoundboardBackendPanel panel = EditorPanel();
-            var letters = Add<SoundboardLetterDropdown>();
-            letters.letterDropdown = panel.editPanel.letterDropdown;
-            GameObject template = Go("Template", letters.letterDropdown.gameObject);
-            template.SetActive(false);
-            Add<TextMeshProUGUI>(Add<Toggle>(template).gameObject);
-            letters.letterDropdown.template = (RectTransform)template.transform;
-            Start();
+            var panel = Load<SoundboardBackendPanel>(Utility.categoriesBackendSceneName);
+            var letters = panel.editPanel.letterDropdown.GetComponent<SoundboardLetterDropdown>();
 
             SFB.StandaloneFileBrowser.QueueAnswer(TestFiles.Wav(Path.Combine(Dir, "cheer.wav"), 1));
             panel.buttons[0].ButtonClicked();
@@ -100,35 +60,14 @@ namespace Program.Tests
             Assert.Equal(1f, SoundboardManager.Instance.sounds[3].thisClip.length, 2);
         }
 
-        AudioManagerScript GameAudio()
-        {
-            GameObject go = Go("Audio");
-            go.SetActive(false);
-            go.AddComponent<AudioSource>();
-            var audio = go.AddComponent<AudioManagerScript>();
-            audio.audioThemes = new[] { new AudioTheme(), new AudioTheme() };
-            audio.buzzClip = new AudioClip[5];
-            go.SetActive(true);
-            return audio;
-        }
-
         [Fact]
         public void ShowSoundboardPlaysStopsAndFadesSlots()
         {
-            SoundboardManager.Instance.Reset();
-            var mono = Add<ObjectStateManager>();
-            AudioManagerScript audio = GameAudio();
-            var panel = Add<SoundboardPlayPanel>();
-            var source = Add<AudioSource>();
-            Set(panel, "_audioSource", source);
-            panel.buttons = Enumerable.Range(0, 15).Select(i =>
-            {
-                var button = Add<SoundboardPlayButton>();
-                button.index = i; button.panel = panel; button.key = Letters[i];
-                button.thisLabel = Add<TextMeshProUGUI>(button.gameObject);
-                return button;
-            }).ToArray();
-            Start();
+            var panel = Show<SoundboardPlayPanel>(Utility.categoriesPlaySceneName, Path.Combine(Application.streamingAssetsPath, "ExampleGames", "Categories Tutorial Game-cat.gsp"), "Show-cat.gsp");
+            var source = Field<AudioSource>(panel, "_audioSource");
+            AudioManagerScript audio = AudioManagerScript.Instance;
+            MonoBehaviour mono = panel;
+            Engine.Frame(3);
             SoundboardManager.Instance.AssignSound(0, TestFiles.Wav(Path.Combine(Dir, "drum.wav"), 1), "Drum", mono);
             SoundboardManager.Instance.AssignSound(2, TestFiles.Wav(Path.Combine(Dir, "music.wav"), 1), "Music", mono);
             SoundboardManager.Instance.sounds[2].looped = true;
@@ -179,22 +118,9 @@ namespace Program.Tests
         [Fact]
         public void AudioThemesListStockAndCustomTracksAndLoadTeamSounds()
         {
-            var setter = Add<AudioThemeSetter>();
-            Set(setter, "m_Dropdown", Add<TMP_Dropdown>());
-            Set(setter, "audioPlayer", Add<AudioSource>());
-            Set(setter, "stockPanel", Go());
-            Set(setter, "customPanel", Go());
-            Set(setter, "customTrackLabel", Add<TextMeshProUGUI>());
-            var preset = Add<SoundboardBackendPanel>();
-            var callout = Add<BackendCalloutSelector>();
-            callout.teamIndex = 1;
-            callout.label = Add<TextMeshProUGUI>();
-            callout.resetButton = Add<Button>();
-            callout.playButton = Add<Button>();
-            Add<TextMeshProUGUI>(callout.playButton.gameObject);
-            callout.player = Add<AudioSource>();
-            GeneralGameData.Instance = new GeneralGameData();
-            Start();
+            var setter = Load<AudioThemeSetter>(Utility.categoriesBackendSceneName);
+            var preset = Object.FindObjectOfType<SoundboardBackendPanel>();
+            var callout = Object.FindObjectsOfType<BackendCalloutSelector>().Single(c => c.teamIndex == 1);
             var dropdown = (TMP_Dropdown)typeof(AudioThemeSetter).GetField("m_Dropdown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(setter);
 
             Assert.Equal(new[] { "1 Energetic (Default)", "2 Calm" }, dropdown.options.Select(o => o.text));
@@ -218,9 +144,12 @@ namespace Program.Tests
             Run(() => callout.label.text == "horn");
             Assert.Equal(buzz, GeneralGameData.Instance.TeamCalloutPaths[1]);
 
-            AudioManagerScript audio = GameAudio();
+            GameObject show = Go("Show");
+            show.SetActive(false);
+            AudioManagerScript audio = Host.Scenes.Audio(show);
+            show.SetActive(true);
             audio.SetSaveFileSounds(audio);
-            Run(() => audio.buzzClip[1] != null);
+            Run(() => audio.buzzClip[1].name == "horn");
             var game = Add<StubGameplayManager>();
             game.teams = new System.Collections.Generic.List<TeamClass> { new TeamClass("A", 0), new TeamClass("B", 1) };
             GeneralGameplayManager.Instance = game;

@@ -39,6 +39,7 @@ namespace Program.Tests
             Application.logMessageReceived += OnLog;
             GeneralGameData.Instance = new GeneralGameData();
             Soundboard.SoundboardManager.Instance.Reset();
+            _ = QuizServerHost.Url;
             Scenes.Attach();
         }
 
@@ -101,7 +102,8 @@ namespace Program.Tests
         }
     }
 
-    // The quiz web API stand-in, started once for the whole run; the program's settings point at it.
+    // The quiz web API stand-in, started once for the whole run before any scene; the program's
+    // settings point at it.
     public static class QuizServerHost
     {
         static QuizServer.QuizStore s_Store;

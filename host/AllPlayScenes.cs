@@ -62,9 +62,12 @@ namespace Host
             Set(game, "_teamLeaderboard", teamBoard);
             Set(game, "_playerLeaderboard", playerBoard);
             Set(game, "_responeCounters", Many<ResponseCounts>(4).Select((c, i) => { c.answerIndex = i; return Wire(c); }).ToArray());
-            Wire(game);
-            game.webMethods._messageLog = errors;
+            game.webMethods = Web(errors);
             RoomCodes(game.webMethods, true);
+            var export = Add<CSVExport>();
+            export.webMethods = game.webMethods;
+            Set(game, "_csvExportButton", export);
+            Wire(game);
             var table = Field<ScoreBoardPanel>(game, "_playerScoreBoard");
             GameObject playerCard = Prefab("PlayerCard");
             Wire(playerCard.AddComponent<PlayerScoreCard>());

@@ -114,9 +114,11 @@ namespace Host
             var wagerField = Wire(wager.AddComponent<WagerFieldScript>());
             wager.AddComponent<WagerEnter>().wagerField = wagerField;
             Set(game, "WagerField", wager);
-            Wire(game);
-            game.webMethods._messageLog = errors;
+            game.webMethods = Web(errors);
             RoomCodes(game.webMethods, true);
+            Wire(game);
+            foreach (string button in new[] { "yesButton", "noButton", "manualButton", "answerButton" })
+                Field<GameObject>(game, button).AddComponent<AnswerButtonScript>().thisManual = button == "manualButton";
             var theme = Add<JeoThemeSetter>();
             theme.themeFolderNames = new[] { "Classic" };
             theme.thisGameType = GameTypes.Jeopardy;
@@ -125,7 +127,6 @@ namespace Host
             Wire(theme);
             gameObject.SetActive(true);
 
-            Add<AnswerButtonScript>();
             Add<TestRingIn>().playSceneOverlay = Go("Test Overlay");
             var scoreFields = Add<ScoreFieldScript>();
             scoreFields.teamFields = Enumerable.Range(0, 5).Select(i => Wire(Add<EditPointsTeam>(scoreFields.gameObject, "EditTeam" + (i + 1)))).ToArray();

@@ -88,10 +88,11 @@ namespace Host
             }).ToArray());
             Set(game, "scoreRingInButtons", Many<Outline>(2, "RingIn"));
             Set(game, "defaultTeamImages", new[] { new Texture2D(4, 4), new Texture2D(4, 4) });
-            Wire(game);
-            game.webMethods._messageLog = errors;
+            game.webMethods = Web(errors);
             RoomCodes(game.webMethods, true);
+            Wire(game);
             Field<FeudStrikesPanel>(game, "strikePanel").strikeImages = new[] { Go("X"), Go("X"), Go("X") };
+            Field<GameObject>(game, "gameOverPanel").SetActive(false);
             gameObject.SetActive(true);
         }
     }

@@ -7,6 +7,7 @@
 //                           text, or @<object>: that scene object, or its component that the
 //                           method takes
 //   type <object> [text]    fill the input field on that object, as typing and leaving it
+//   show <object>           print the text shown on that object
 //   key <KeyCode>[+<KeyCode>...]   keys pressed together
 //   file <path>             the answer of the next file dialog
 //   wait <frames>           let frames pass before the next line
@@ -76,6 +77,9 @@ namespace Host
                     case "wait": return int.Parse(words[1]);
                     case "file": SFB.StandaloneFileBrowser.QueueAnswer(line.Trim().Substring(5)); break;
                     case "key": Input.Press(words[1].Split('+').Select(k => Enum.Parse<KeyCode>(k, true)).ToArray()); break;
+                    case "show":
+                        Console.WriteLine(words[1] + ": " + (Named(words[1]).GetComponent<TMP_Text>()?.text ?? Named(words[1]).GetComponent<UnityEngine.UI.Text>()?.text));
+                        break;
                     case "type":
                         string text = line.Trim().Split(' ', 3).ElementAtOrDefault(2) ?? "";
                         GameObject fieldObject = Named(words[1]);
@@ -85,10 +89,11 @@ namespace Host
                     case "call":
                         string[] target = words[1].Split('@');
                         MonoBehaviour component = Components<MonoBehaviour>().First(c => c.GetType().Name == target[0] && (target.Length == 1 || c.name == target[1]));
-                        MethodInfo method = component.GetType().GetMethods().First(m => m.Name == words[2] && m.GetParameters().Length == (words.Length > 3 ? 1 : 0));
-                        method.Invoke(component, words.Length > 3 ? new[] { Argument(words[3], method.GetParameters()[0].ParameterType) } : null);
+                        int given = words.Length > 3 ? 1 : 0;
+                        MethodInfo method = component.GetType().GetMethods().First(m => m.Name == words[2] && m.GetParameters().Length >= given && m.GetParameters().Count(p => !p.IsOptional) <= given);
+                        method.Invoke(component, method.GetParameters().Select((p, i) => i < given ? Argument(words[3], p.ParameterType) : p.DefaultValue).ToArray());
                         break;
-                    default: Console.WriteLine("Commands: call <Component>[@<object>] <Method> [argument], type <object> [text], key <KeyCode>[+...], file <path>, wait <frames>, quit"); break;
+                    default: Console.WriteLine("Commands: call <Component>[@<object>] <Method> [argument], type <object> [text], show <object>, key <KeyCode>[+...], file <path>, wait <frames>, quit"); break;
                 }
             }
             catch (Exception e) { Console.WriteLine("Cannot do '" + line + "': " + (e.InnerException ?? e).Message); }

@@ -43,13 +43,14 @@ namespace Host
             Wire(timer);
             GameObject gameObject = Go("Game");
             gameObject.SetActive(false);
-            var game = Wire(gameObject.AddComponent<RWPGameManager>());
-            game.webMethods._messageLog = errors;
+            var game = gameObject.AddComponent<RWPGameManager>();
+            game.webMethods = Web(errors);
             RoomCodes(game.webMethods, true);
+            Wire(game);
             var theme = Add<RWPThemeSetter>();
             theme.themeFolderNames = new[] { "Classic" };
             theme.thisGameType = GameTypes.RWP;
-            theme.scoreBoxes = Enumerable.Range(0, 4).Select(i => { var box = Wire(Add<RWPPlayScreenScoreBox>()); Set(box, "_index", i); return box; }).ToArray();
+            theme.scoreBoxes = Enumerable.Range(0, 5).Select(i => { var box = Wire(Add<RWPPlayScreenScoreBox>()); Set(box, "_index", i); return box; }).ToArray();
             Wire(theme);
             gameObject.SetActive(true);
             GameObject presets = Go("Presets");
@@ -60,7 +61,7 @@ namespace Host
             Set(presets.AddComponent<RWPScoringSetPanel>(), "_presetPrefab", preset);
             Wire(presets.GetComponent<RWPScoringSetPanel>());
             presets.SetActive(true);
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < 5; i++)
             {
                 var row = Add<RWPTeamButtons>(null, "Team" + (i + 1));
                 row.index = i;

@@ -56,9 +56,7 @@ namespace Host
             Add<ResetPrefs>();
             Add<QuitGame>();
 
-            var web = Add<WebIntegration>();
-            web._messageLog = errorLog;
-            RoomCodes(web, false);
+            RoomCodes(Web(errorLog), false);
         }
     }
 }

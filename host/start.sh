@@ -1,5 +1,6 @@
 #!/usr/bin/env bash
-# Starts the quiz web API stand-in on 127.0.0.1 and the program's title screen, pointed at it.
+# Starts the quiz web API stand-in on 127.0.0.1 and the program, pointed at it; the arguments are
+# the program's command line (a game package to open).
 set -euo pipefail
 cd "$(dirname "$0")/.."
 port="${QUIZ_PORT:-5080}"

@@ -166,7 +166,7 @@ namespace Program.Tests
             Assert.Equal((int)JeoGameManager.Phase.finalQuestion, game.GamePhase);
             game.Pass();
             Run(() => game.GamePhase == (int)JeoGameManager.Phase.wager, 600);
-            var next = Object.FindObjectOfType<AnswerButtonScript>();
+            var next = Field<GameObject>(game, "answerButton").GetComponent<AnswerButtonScript>();
             int[] wagers = { 0, 50, 300 };
             for (int i = 0; i < 3; i++)
             {

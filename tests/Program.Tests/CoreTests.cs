@@ -26,6 +26,16 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TypedLinesFillFieldsAndHandOverSceneObjects()
+        {
+            string input = "wait 2\ntype Serial1 ABCD\ntype Serial2 EFGH\ntype RegisterEmail host@example.org\ntype RegisterPassword secret\n" +
+                "type RegisterConfirmation other\ncall UserAuthentication SubmitRegistration @NewUserSerialPanel\n";
+            Host.Program.Run(new StringReader(input), false);
+            Assert.Equal("ABCD-EFGH", Object.FindObjectOfType<NewUserSerialPanel>().GetSerialKey());
+            Assert.StartsWith("Please check your serial number", Object.FindObjectOfType<UserAuthentication>().authenticationMessage.text);
+        }
+
+        [Fact]
         public void NewGameAsksBeforeReplacingAPackage()
         {
             var menu = Add<MainMenuButtons>();

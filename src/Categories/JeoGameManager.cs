@@ -1865,13 +1865,13 @@ namespace Categories
                     gameRoom.game_data.player_selected = null;
                 }
                 gameRoom.game_data.question_open = value;
+                gameRoom.destroy_answers = value;
                 webMethods.PushToRoom(gameRoom);
             }
             if (value)
             {
                 if (Play.StateManager.ContainsState(Play.State.Connected))
                 {
-                    gameRoom.destroy_answers = true;
                     StartCoroutine(webMethods.CheckAnswers());
                 }
                 Play.StateManager.PushState(Play.State.Answer);

@@ -430,13 +430,13 @@ namespace Feud
                 if (value)
                     gameRoom.game_data.player_selected = null;
                 gameRoom.game_data.question_open = value;
+                gameRoom.destroy_answers = value;
                 webMethods.PushToRoom(gameRoom);
             }
             if (value)
             {
                 if (StateManager.ContainsState(Play.State.Connected))
                 {
-                    gameRoom.destroy_answers = true;
                     StartCoroutine(webMethods.CheckAnswers(null));
                 }
                 StateManager.PushState(Play.State.Answer);

@@ -1,7 +1,7 @@
 // Stand-in for the parts of the Paroxe PDF renderer plug-in that src/Paroxe does not hold:
-// PDFDocument, PDFPage and PDFRenderer render real pages through Docnet.Core (pdfium) onto a white
-// background, at the sizes asked for; the link, bookmark and action types carry what a document
-// gives them.
+// PDFDocument (which reads its file once, when it is opened), PDFPage and PDFRenderer render real
+// pages through Docnet.Core (pdfium) onto a white background, at the sizes asked for; the link,
+// bookmark and action types carry what a document gives them.
 using System;
 using Docnet.Core;
 using Docnet.Core.Models;
@@ -12,16 +12,18 @@ namespace Paroxe.PdfRenderer
 {
     public class PDFDocument : IDisposable
     {
-        readonly string m_Path, m_Password;
+        // The file's bytes, read once when the document is opened; its pages render from them.
+        readonly byte[] m_Bytes;
+        readonly string m_Password;
         readonly Vector2[] m_PageSizes = new Vector2[0];
 
         public PDFDocument(string filePath) : this(filePath, null) { }
         public PDFDocument(string filePath, string password)
         {
-            m_Path = filePath;
             m_Password = password;
             try
             {
+                m_Bytes = System.IO.File.ReadAllBytes(filePath);
                 using IDocReader reader = Open(1.0);
                 m_PageSizes = new Vector2[reader.GetPageCount()];
                 for (int i = 0; i < m_PageSizes.Length; i++)
@@ -33,8 +35,8 @@ namespace Paroxe.PdfRenderer
 
         internal IDocReader Open(double scale)
         {
-            return string.IsNullOrEmpty(m_Password) ? DocLib.Instance.GetDocReader(m_Path, new PageDimensions(scale))
-                : DocLib.Instance.GetDocReader(m_Path, m_Password, new PageDimensions(scale));
+            return string.IsNullOrEmpty(m_Password) ? DocLib.Instance.GetDocReader(m_Bytes, new PageDimensions(scale))
+                : DocLib.Instance.GetDocReader(m_Bytes, m_Password, new PageDimensions(scale));
         }
 
         public bool IsValid { get; private set; }

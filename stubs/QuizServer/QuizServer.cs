@@ -63,6 +63,14 @@ namespace QuizServer
 
         static void Map(WebApplication app, QuizStore store)
         {
+            // One request at a time changes or reads the store.
+            var gate = new System.Threading.SemaphoreSlim(1);
+            app.Use(async (context, next) =>
+            {
+                await gate.WaitAsync();
+                try { await next(context); }
+                finally { gate.Release(); }
+            });
             JsonObject Room(string code) { return store.Rooms.FirstOrDefault(r => (string)r["access_code"] == code); }
 
             app.MapGet("/appversion.json", () => Json(new JsonObject { ["latestversion"] = store.LatestVersion }));
@@ -156,7 +164,7 @@ namespace QuizServer
                 JsonObject player = store.Players.FirstOrDefault(p => (string)p["room_access_code"] == code && (int)p["id"] == ((int?)body?["player_id"] ?? -1));
                 if (player == null) return Error(404, "Player not found");
                 int question = (int?)body["question_no"] ?? 0;
-                JsonObject answer = store.Answers.FirstOrDefault(a => a["player_id"] == player["id"] && (int)a["question_no"] == question);
+                JsonObject answer = store.Answers.FirstOrDefault(a => (int)a["player_id"] == (int)player["id"] && (int)a["question_no"] == question);
                 if (answer == null)
                 {
                     answer = new JsonObject

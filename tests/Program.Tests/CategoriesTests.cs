@@ -204,6 +204,7 @@ namespace Program.Tests
             string package = Package(data =>
             {
                 data.teamRingInActive = false;
+                data.playerBuzzers[0, 0] = "?";
                 data.playerBuzzers[0, 1] = "q";
                 data.playerBuzzers[1, 0] = "p";
             });
@@ -263,10 +264,10 @@ namespace Program.Tests
             string code = OpenRoom(game, 3);
             Assert.Equal(new[] { "Team 1", "Team 2", "Team 3" }, game.gameRoom.teams.OrderBy(t => t.sort).Select(t => t.name));
 
-            int ann = Join(code, "Ann", "Team 2");
-            Run(() => game.players.Count == 1);
+            int ann = Join(code, "Ann", "Team 2"), bob = Join(code, "Bob", "Team 1");
+            Run(() => game.players.Count == 2);
             game.StartGameOnline();
-            Assert.Same(game.teams[1], game.players[0].team);
+            Assert.Same(game.teams[1], game.players.Single(p => p.playerID == ann).team);
             Assert.False(string.IsNullOrEmpty(game.gameRoom.started_at));
             Engine.Frame(2);
 
@@ -281,6 +282,17 @@ namespace Program.Tests
             Run(() => game.GamePhase == (int)JeoGameManager.Phase.answer);
             Assert.Equal(2, game.teams[1].RingInState);
             Assert.Equal("Ann", Field<PlayAreaScoreScript[]>(game, "playAreaScores")[1].teamName.GetComponent<TextMeshProUGUI>().text);
+
+            // Bob buzzed late; after Ann's wrong answer the ring-in opens again with no one rung in until he buzzes again.
+            QuizServerHost.Post($"rooms/{code}/answers.json", "{\"answer\":{\"player_id\":" + bob + ",\"question_no\":0,\"choice\":\"buzz\"}}");
+            Engine.Frame(2);
+            game.WrongAnswer();
+            Engine.Frame(20);
+            Assert.Equal((int)JeoGameManager.Phase.ringIn, game.GamePhase);
+            Assert.Equal(0, game.teams[0].RingInState);
+            QuizServerHost.Post($"rooms/{code}/answers.json", "{\"answer\":{\"player_id\":" + bob + ",\"question_no\":0,\"choice\":\"buzz\"}}");
+            Run(() => game.GamePhase == (int)JeoGameManager.Phase.answer);
+            Assert.Equal(2, game.teams[0].RingInState);
 
             Engine.Frame(2);
             game.ShowCongrats();
@@ -308,6 +320,16 @@ namespace Program.Tests
             Assert.Equal(400, next.teams[2].Score);
             Assert.Equal("Birds", JeoGameData.Instance.categoryNames[0]);
             Assert.Equal("400", Field<PlayAreaScoreScript[]>(next, "playAreaScores")[2].teamScore.GetComponent<TextMeshProUGUI>().text);
+
+            // A board of another game type is refused, and the running show keeps its pages.
+            SFB.StandaloneFileBrowser.QueueAnswer(Path.Combine(Application.streamingAssetsPath, "ExampleGames", "Feud Tutorial Game-cf.gsp"));
+            next.LoadNewBoard();
+            Engine.Frame(2);
+            Assert.Same(next, Object.FindObjectOfType<JeoGameManager>());
+            next.SkipToFinal();
+            next.Pass(); next.Pass(); next.Pass();
+            Assert.Equal((int)JeoGameManager.Phase.finalQuestion, next.GamePhase);
+            Assert.NotNull(Field<FinalCardScript>(next, "FinalCard").finalImage.sprite);
         }
     
         [Fact]

@@ -179,8 +179,18 @@ namespace Program.Tests
             Run(() => game.GameState == 30);
             Assert.Equal(1, game.activeTeam);
 
+            // Round two opens with no team rung in until Ann buzzes again.
+            game.SkipToQuestion(1);
+            Assert.Equal(15, game.GameState);
+            game.NextButton();
+            Engine.Frame(20);
+            Assert.Equal(25, game.GameState);
+            Assert.Equal(0, game.teams[1].RingInState);
+            QuizServerHost.Post($"rooms/{code}/answers.json", "{\"answer\":{\"player_id\":" + ann + ",\"question_no\":0,\"choice\":\"buzz\"}}");
+            Run(() => game.GameState == 30);
+
             Engine.Frame(2);
-            for (int i = 0; i < 3; i++) game.SkipToQuestion(i);
+            for (int i = 0; i < 2; i++) game.SkipToQuestion(i);
             Assert.Equal(500, game.GameState);
             game.NextButton();
             Engine.Frame(2);

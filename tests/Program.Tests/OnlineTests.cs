@@ -160,10 +160,15 @@ namespace Program.Tests
             GeneralGameplayManager.Instance = game;
             Team green = Call<TeamResponse>(cb => ApiAccess.CreateTeam(room.access_code, "Green", cb, 2)).Info;
             Assert.Equal(green.id, game.teams[2].teamID);
+            var client = new System.Net.Http.HttpClient();
+            System.Threading.Tasks.Task.WaitAll(Enumerable.Range(3, 200).Select(i => client.PostAsync(QuizServerHost.Url + $"rooms/{room.access_code}/teams.json",
+                new System.Net.Http.StringContent("{\"team\":{\"name\":\"T" + i + "\",\"sort\":" + i + "}}", System.Text.Encoding.UTF8, "application/json"))).ToArray());
+            Assert.Equal(203, Call<RoomResponse>(cb => ApiAccess.ShowRoom(room.access_code, cb)).Info.teams.Length);
 
             string ann = QuizServerHost.Post($"rooms/{room.access_code}/players.json", "{\"player\":{\"name\":\"Ann\",\"team_name\":\"Red\"}}");
             int annId = JsonUtility.FromJson<Player>(ann).id;
             QuizServerHost.Post($"rooms/{room.access_code}/players.json", "{\"player\":{\"name\":\"Bob\",\"team_name\":\"Green\"}}");
+            QuizServerHost.Post($"rooms/{room.access_code}/answers.json", "{\"answer\":{\"player_id\":" + annId + ",\"question_no\":2,\"choice\":\"A\"}}");
             QuizServerHost.Post($"rooms/{room.access_code}/answers.json", "{\"answer\":{\"player_id\":" + annId + ",\"question_no\":2,\"choice\":\"B\"}}");
             Players players = Call<PlayersResponse>(cb => ApiAccess.GetPlayers(room.access_code, cb)).Info;
             Assert.Equal(new[] { "Ann:Red", "Bob:Green" }, players.PlayerInfos.Select(p => p.name + ":" + p.team_name));

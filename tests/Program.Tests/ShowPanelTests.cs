@@ -25,11 +25,7 @@ namespace Program.Tests
             Set(edit, "_percentInput", Add<TMP_InputField>());
             var points = Add<EditPointsTeam>();
             points.scoreField = Add<TMP_InputField>();
-            GameObject audioObject = Go();
-            audioObject.AddComponent<AudioSource>();
-            var audio = audioObject.AddComponent<AudioManagerScript>();
-            audio.audioThemes = new[] { new AudioTheme() };
-            audio.endFanfare = Resources.Load<AudioClip>("Audio Themes/1 Energetic/Timer_loop");
+            var audio = Host.Scenes.Audio();
             var gameOver = Add<GameOverPanelScript>();
             gameOver.label = Add<TextMeshProUGUI>();
             card.Initialize(team);

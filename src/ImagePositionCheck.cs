@@ -52,7 +52,7 @@ public static class ImagePositionCheck
         {
             startCheck += testTexture.width;
         }
-        int xPosition = System.Array.FindIndex(testPixels, startCheck, testPixels.Length, new System.Predicate<Color32>(CheckForColor)) % testTexture.width;
+        int xPosition = 0;
         int yPosition = 0;
 
         for (int i = testTexture.width - 1; i >= 0; i--)
@@ -62,6 +62,7 @@ public static class ImagePositionCheck
                 int pixelToCheck = (j * testTexture.width) + i;
                 if (CheckForColor(testPixels[pixelToCheck]))
                 {
+                    xPosition = i;
                     yPosition = j;
                     break;
                 }

@@ -239,6 +239,7 @@ public class VisualTheme
         //checks all files with extension png or jpg
         imageFilePaths = Directory.GetFiles(themeFolderPath, "*.*", SearchOption.AllDirectories)
                             .Where(file => imageExtensionTypes.Contains(Path.GetExtension(file)))
+                            .OrderBy(file => Path.GetFileName(file), System.StringComparer.Ordinal)
                             .ToList();
 
         if (imageFilePaths.Count != expectedImageCount[_typeIndex])

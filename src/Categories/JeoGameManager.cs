@@ -1784,7 +1784,8 @@ namespace Categories
         {
             foreach (TeamClass t in teams)
             {
-                t.CheckRingIn();
+                if (GamePhase == (int)Phase.ringIn && t.RingInState == 0 || GamePhase == (int)Phase.testRingIns)
+                    t.CheckRingIn();
             }
 
             #region get new players

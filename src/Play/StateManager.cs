@@ -146,7 +146,7 @@ namespace Play
         }
         public static bool ContainsAllStates(List<State> thisState)
         {
-            return !_gameStack.Except(thisState).Any();
+            return !thisState.Except(_gameStack).Any();
         }
         public static bool ToggleState(State thisState)
         {

@@ -47,8 +47,8 @@ namespace RWP
           
             ScoreSets = new List<global::RWPScoringPreset>();
 
-            // Each preset gives 100 for right, -100 for wrong, 0 for pass and 10 for steal, with
-            // lock-in off. The name is set afterwards, producing Scoring Set 1 through Scoring Set
+            // Each preset gives 100 for right, -100 for wrong and 0 for pass, with a 10 second timer
+            // and no wager. The name is set afterwards, producing Scoring Set 1 through Scoring Set
             // 5.
             for (var i = 0; i < _scoreSetLimit; ++i)
             {

@@ -116,9 +116,14 @@ namespace Program.Tests
             Assert.Equal((int)JeoGameManager.Phase.pickQuestion, game.GamePhase);
 
             var click = new UnityEngine.EventSystems.PointerEventData(null);
+            Input.Press(KeyCode.Alpha1);
+            Engine.Frame();
             board.categories[0].boardButtons[0].button.OnPointerClick(click);
             Assert.Equal("Animals", game.CurrentCategory);
             Assert.Equal(100, game.CurrentPoints);
+            Input.Press(KeyCode.Alpha3);
+            Engine.Frame();
+            Assert.Equal(new[] { 0, 0, 0 }, game.teams.Select(t => t.RingInState));
             game.Manual();
             Assert.Equal((int)JeoGameManager.Phase.ringIn, game.GamePhase);
             Input.Press(KeyCode.Alpha2);
@@ -139,6 +144,9 @@ namespace Program.Tests
             Assert.Equal(-200, game.teams[0].Score);
             Assert.Equal(3, game.teams[0].RingInState);
             Assert.Equal((int)JeoGameManager.Phase.ringIn, game.GamePhase);
+            Input.Press(KeyCode.Alpha1);
+            Engine.Frame();
+            Assert.Equal(3, game.teams[0].RingInState);
             Input.Press(KeyCode.Alpha3);
             Run(() => game.GamePhase == (int)JeoGameManager.Phase.answer);
             game.CancelRingIn();
@@ -228,6 +236,9 @@ namespace Program.Tests
             Assert.True(game.CheckQuestionAvailable(0));
             game.SkipToQuestion(0);
             Assert.Equal("Animals", game.CurrentCategory);
+            Input.Press(KeyCode.Q);
+            Engine.Frame();
+            Assert.Equal(0, game.teams[0].RingInState);
             game.Manual();
             Input.Press(KeyCode.Q);
             Run(() => game.GamePhase == (int)JeoGameManager.Phase.answer);

@@ -17,6 +17,7 @@ namespace Program.Tests
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "info.csv"), name + " Night\n");
             for (int i = 0; i < images; i++) TestFiles.Png(Path.Combine(folder, i.ToString("00") + ".png"));
+            File.WriteAllBytes(Path.Combine(folder, "01.png"), new Texture2D(8, 8).EncodeToPNG());
         }
 
         [Fact]
@@ -36,6 +37,7 @@ namespace Program.Tests
             Assert.Equal(new[] { "Classic", "Neon Night" }, buttons.Select(b => b.nameLabel.text.Trim()));
             Assert.Contains("Error: Error with custom theme", Log);
             Assert.Equal("01 Thumbnail", display.sprite.name);
+            Assert.Equal(8, buttons[1].thumbnailImage.sprite.texture.width);
 
             buttons[1].EditModeThemeButtonClicked();
             Assert.True(GeneralGameData.Instance.customVisualTheme);

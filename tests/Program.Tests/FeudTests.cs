@@ -74,6 +74,8 @@ namespace Program.Tests
             game.NextButton();
             Assert.Equal(10, game.GameState);
             Assert.Equal("1", Field<RoundNumberPanelScript>(game, "roundCard").roundNumberTextBox.text);
+            Input.Press(KeyCode.Alpha2);
+            Engine.Frame();
             game.NextButton();
             Assert.Equal(25, game.GameState);
 
@@ -82,6 +84,9 @@ namespace Program.Tests
             Engine.Frame();
             Assert.Equal(30, game.GameState);
             Assert.Equal(2, game.teams[0].RingInState);
+            Input.Press(KeyCode.Alpha2);
+            Engine.Frame();
+            Assert.Equal(new[] { 0, 30 }, new[] { game.teams[1].RingInState, game.GameState });
             Assert.False(leftBulb.powered);
             Run(() => leftBulb.powered);
 

@@ -35,7 +35,9 @@ namespace Program.Tests
             var dim = Add<Button>().gameObject.AddComponent<ObjectStateHandler>();
             Set(dim, "onlyActiveStates", new List<State> { State.Question });
             Set(dim, "_dimOnInactive", true);
-            manager.objects = new[] { panel, delayed, forced, dim };
+            ObjectStateHandler both = Handler("onlyActiveStates", State.Raffle, State.Scoreboard);
+            Set(both, "_requireAllActiveStates", true);
+            manager.objects = new[] { panel, delayed, forced, dim, both };
             var backendPanel = Add<Backend.ObjectStateHandlerBackend>();
             Set(backendPanel, "onlyInactiveStates", new List<Backend.State> { Backend.State.ConfirmExit });
             Add<Backend.ObjectStateManagerBackend>().objects = new[] { backendPanel };
@@ -89,6 +91,10 @@ namespace Program.Tests
             StateManager.PushState(State.Raffle);
             Engine.Frame();
             Assert.False(raffleOnly.gameObject.activeSelf);
+            Assert.False(both.gameObject.activeSelf);
+            StateManager.PushState(State.Scoreboard);
+            Engine.Frame();
+            Assert.True(both.gameObject.activeSelf);
             pair.gameObject.SetActive(false);
             Assert.False(pair.other.activeSelf);
             pair.gameObject.SetActive(true);

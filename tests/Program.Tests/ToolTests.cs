@@ -44,7 +44,7 @@ namespace Program.Tests
             Texture2D page = new PDFRenderer().RenderPageToTexture(new PDFDocument(pdf).GetPage(0));
             Vector4 bounds = ImagePositionCheck.GetSpriteBounds(page);
             Assert.Equal(new Vector2(200, 100), new Vector2(bounds.x, bounds.y));
-            Assert.Equal(540 - 299, bounds.w);
+            Assert.Equal(new Vector2(399, 540 - 299), new Vector2(bounds.z, bounds.w));
         }
 
         [Fact]

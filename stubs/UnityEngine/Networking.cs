@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.Networking (UnityWebRequest and its Texture and Multimedia variants,
 // download and upload handlers) and UnityEngine.WWW. Requests go through one HttpClient that keeps
 // the session's cookies, or read the file of a file:// address; errors and response codes are
-// reported as Unity reports them. A frame waits for the requests in flight, so they complete in
-// the frame after SendWebRequest.
+// reported as Unity reports them. Requests go out one after another, in the order they were sent;
+// a frame waits for the requests in flight, so they complete in the frame after SendWebRequest.
 using System;
 using System.IO;
 using System.Linq;
@@ -21,6 +21,7 @@ namespace UnityEngine.Networking
         static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), UseCookies = true }) { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
         readonly System.Collections.Generic.Dictionary<string, string> m_Headers = new System.Collections.Generic.Dictionary<string, string>();
         System.Collections.Generic.Dictionary<string, string> m_ResponseHeaders = new System.Collections.Generic.Dictionary<string, string>();
+        static Task s_Previous = Task.CompletedTask;
         Task m_Task;
 
         public UnityWebRequest() { }
@@ -59,7 +60,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             result = Result.InProgress;
-            m_Task = Task.Run(Send);
+            m_Task = s_Previous = s_Previous.ContinueWith(_ => Send()).Unwrap();
             Engine.PendingWork.Add(() => m_Task.IsCompleted);
             return new UnityWebRequestAsyncOperation { webRequest = this, m_IsDone = () => m_Task.IsCompleted };
         }

@@ -62,6 +62,7 @@ namespace Host
             Set(game, "_teamLeaderboard", teamBoard);
             Set(game, "_playerLeaderboard", playerBoard);
             Set(game, "_responeCounters", Many<ResponseCounts>(4).Select((c, i) => { c.answerIndex = i; return Wire(c); }).ToArray());
+            Set(Add<ResponseCountGroup>(), "_responseCounters", Field<ResponseCounts[]>(game, "_responeCounters"));
             game.webMethods = Web(errors);
             RoomCodes(game.webMethods, true);
             var export = Add<CSVExport>();
@@ -94,6 +95,11 @@ namespace Host
             debug.timerObject = theme.timer;
             Wire(debug);
             Add<Button>(null, "SimulatePlayers");
+            Wire(Add<AllPlayQuestionInfoPanel>());
+            // The next button lets a waiting scoreboard go on; the key presses it, or else the slide button.
+            var next = Follows(Go("NextButton"), Play.State.Wait).AddComponent<NextButtonScript>();
+            Add<TextMeshProUGUI>(next.gameObject);
+            Keypress(KeyCode.Return, Clicks(next.gameObject, next.Next), Clicks(Field<ChangeButtonText>(game, "_slideButton").gameObject, game.ShowNextSlide));
         }
     }
 }

@@ -44,7 +44,8 @@ namespace Host
             var wager = board.wagerPanel = Add<JeoWagerPanel>();
             wager.slideImage = Add<Image>(wager.gameObject); wager.wagerToggle = Add<Toggle>(wager.gameObject, "WagerToggle");
             wager.barcodeMask = Add<RectMask2D>(wager.gameObject);
-            Set(wager, "showInfoSlide", Add<Button>(wager.gameObject));
+            Set(wager, "showInfoSlide", Add<Button>(wager.gameObject, "InfoSlide"));
+            Set(Field<Button>(wager, "showInfoSlide").gameObject.AddComponent<PreviewInfoSlide>(), "_wagerPanel", wager);
             wager.wagerToggle.onValueChanged.AddListener(wager.SetWager);
             backend.finalQuestion = PreviewTile(Go("Final"));
             backend.finalCategory = Add<TMP_InputField>(null, "FinalCategory");
@@ -76,6 +77,9 @@ namespace Host
             var orientation = Add<BoardOrientationToggle>();
             orientation.background = Add<Image>(orientation.gameObject); orientation.leftActiveGroup = Go("Left", orientation.gameObject); orientation.rightActiveGroup = Go("Right", orientation.gameObject);
             EditorParts<JeoThemeBackend>("Categories", 5, true, TimerTypes.Read, TimerTypes.Ring, TimerTypes.Answer, TimerTypes.Bonus, TimerTypes.Final);
+            var strict = Add<JeoStrictRingInToggle>(null, "StrictRingIns");
+            strict.thisToggle = strict.gameObject.AddComponent<Toggle>();
+            strict.thisToggle.onValueChanged.AddListener(strict.EnableStrict);
         }
 
         static void CategoriesShow()
@@ -126,6 +130,16 @@ namespace Host
             Set(theme, "scoreBoxes", scores);
             Wire(theme);
             gameObject.SetActive(true);
+            Keypress(KeyCode.Return, Clicks(Field<GameObject>(game, "nextButton"), game.NextScreen));
+
+            // The control screen's question info, the info slide (shown by its button once the answer has one) and skip to final.
+            Follows(Add<TextMeshProUGUI>(null, "QuestionInfo").gameObject, Play.State.Question).AddComponent<CatQuestionInfoBox>();
+            var infoSlide = Follows(Add<Image>(null, "InfoSlide").gameObject, Play.State.InfoSlideActive).AddComponent<JeoInfoSlide>();
+            Set(infoSlide, "imageObject", infoSlide.GetComponent<Image>());
+            var infoButton = Follows(Go("InfoSlideButton"), Play.State.InfoScreenAvailable).AddComponent<ButtonStateToggle>();
+            infoButton.watchedState = Play.State.InfoSlideActive;
+            Clicks(infoButton.gameObject, infoButton.Toggle);
+            Add<DebugFunctions>();
 
             Add<TestRingIn>().playSceneOverlay = Go("Test Overlay");
             var scoreFields = Add<ScoreFieldScript>();

@@ -94,6 +94,7 @@ namespace Host
             Field<FeudStrikesPanel>(game, "strikePanel").strikeImages = new[] { Go("X"), Go("X"), Go("X") };
             Field<GameObject>(game, "gameOverPanel").SetActive(false);
             gameObject.SetActive(true);
+            Keypress(KeyCode.Return, Clicks(Field<ChangeButtonText>(game, "nextButton").gameObject, game.NextButton));
         }
     }
 }

@@ -7,7 +7,9 @@
 //                           text, or @<object>: that scene object, or its component that the
 //                           method takes
 //   type <object> [text]    fill the input field on that object, as typing and leaving it
-//   show <object>           print the text shown on that object
+//   show <object>           print the text shown on that object, or in its input field, and
+//                           whether it is hidden
+//   point <click|down|up|enter|exit> <object>   the mouse on that object (its pointer handlers)
 //   key <KeyCode>[+<KeyCode>...]   keys pressed together
 //   file <path>             the answer of the next file dialog
 //   wait <frames>           let frames pass before the next line
@@ -76,9 +78,15 @@ namespace Host
                     case "quit": Application.Quit(); break;
                     case "wait": return int.Parse(words[1]);
                     case "file": SFB.StandaloneFileBrowser.QueueAnswer(line.Trim().Substring(5)); break;
+                    case "point":
+                        GameObject pointed = Named(line.Trim().Split(' ', 3)[2]);
+                        foreach (Component c in pointed.GetComponents<Component>())
+                            c.GetType().GetInterface("IPointer" + words[1] + "Handler", true)?.GetMethods()[0].Invoke(c, new object[] { new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) });
+                        break;
                     case "key": Input.Press(words[1].Split('+').Select(k => Enum.Parse<KeyCode>(k, true)).ToArray()); break;
                     case "show":
-                        Console.WriteLine(words[1] + ": " + (Named(words[1]).GetComponent<TMP_Text>()?.text ?? Named(words[1]).GetComponent<UnityEngine.UI.Text>()?.text));
+                        GameObject shown = Named(words[1]);
+                        Console.WriteLine(words[1] + ": " + (shown.GetComponent<TMP_Text>()?.text ?? shown.GetComponent<TMP_InputField>()?.text ?? shown.GetComponent<UnityEngine.UI.Text>()?.text) + (shown.activeInHierarchy ? "" : " (hidden)"));
                         break;
                     case "type":
                         string text = line.Trim().Split(' ', 3).ElementAtOrDefault(2) ?? "";
@@ -93,7 +101,7 @@ namespace Host
                         MethodInfo method = component.GetType().GetMethods().First(m => m.Name == words[2] && m.GetParameters().Length >= given && m.GetParameters().Count(p => !p.IsOptional) <= given);
                         method.Invoke(component, method.GetParameters().Select((p, i) => i < given ? Argument(words[3], p.ParameterType) : p.DefaultValue).ToArray());
                         break;
-                    default: Console.WriteLine("Commands: call <Component>[@<object>] <Method> [argument], type <object> [text], show <object>, key <KeyCode>[+...], file <path>, wait <frames>, quit"); break;
+                    default: Console.WriteLine("Commands: call <Component>[@<object>] <Method> [argument], type <object> [text], show <object>, point <click|down|up|enter|exit> <object>, key <KeyCode>[+...], file <path>, wait <frames>, quit"); break;
                 }
             }
             catch (Exception e) { Console.WriteLine("Cannot do '" + line + "': " + (e.InnerException ?? e).Message); }

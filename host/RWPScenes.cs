@@ -78,6 +78,8 @@ namespace Host
                 panel.gameObject.AddComponent<Image>();
                 Set(panel, "_controlScreen", control);
             }
+            Wire(Add<QuestionInfoPanelScript>());
+            Keypress(KeyCode.Return, Clicks(Go("NextQuestion"), game.NextQuestionButton));
             var results = Add<RWPResults>();
             results.webMethods = game.webMethods;
             Wire(results);

@@ -55,6 +55,8 @@ namespace Host
             Add<ResetGameData>();
             Add<ResetPrefs>();
             Add<QuitGame>();
+            Add<QuickstartGuideScript>().quickStartPDF = "Quickstart Guide.pdf";
+            Wire(Add<MenuController>(null, "APIDebug"));
 
             RoomCodes(Web(errorLog), false);
         }

@@ -72,7 +72,13 @@ public class MenuController : MonoBehaviour {
   }
 
   private void OnCreateRoomButtonPress () {
-
+    StartCoroutine(
+      ApiAccess.CreateRoom(
+        RoomNameField.text,
+        OnShowRoomResponse,
+        GeneralGameData.Instance.GameType.ToString()
+      )
+    );
   }
 
   /// <summary>
@@ -96,11 +102,23 @@ public class MenuController : MonoBehaviour {
   }
 
   private void OnUpdateRoomButtonPress () {
-
+    StartCoroutine(ApiAccess.ShowRoom(UpdateRoomAccessCodeField.text, response => OnRoomToChange(response, room => room.name = UpdateRoomNameField.text)));
   }
 
   private void OnStartRoomButtonPress () {
+    StartCoroutine(ApiAccess.ShowRoom(StartRoomAccessCodeField.text, response => OnRoomToChange(response, room => room.started_at = System.DateTime.Now.ToString("o"))));
+  }
 
+  /// <summary>
+  /// Changes the room as the server has it and sends it back; the reply is logged as a shown room.
+  /// </summary>
+  private void OnRoomToChange (RoomResponse response, System.Action<Room> change) {
+    if (response.Successful) {
+      change(response.Info);
+      StartCoroutine(ApiAccess.UpdateRoom(response.Info, OnShowRoomResponse));
+    } else {
+      Debug.Log ("ERRORS:" + response.Errors);
+    }
   }
 
   /// <summary>

@@ -103,6 +103,7 @@ namespace Backend
         public virtual bool SetupFromEdit()
         {
             GeneralGameData.Instance.Load (PlayerPrefs.GetString("FileName"), this.GetComponent<MonoBehaviour> ());
+            GeneralGameData.Instance.CheckLoad();
             GeneralGameData.Instance.pdfFilePathTemp = GeneralGameData.Instance.pdfFilePath;
             Setup();
 

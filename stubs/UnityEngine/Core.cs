@@ -141,7 +141,7 @@ namespace UnityEngine
         public int systemHeight { get; private set; } = 1080;
         public int renderingWidth { get { return systemWidth; } }
         public int renderingHeight { get { return systemHeight; } }
-        public void Activate() { active = true; }
+        public void Activate() { active = true; Debug.Log("Display " + (Array.IndexOf(displays, this) + 1) + " activated"); }
         public void SetParams(int width, int height, int x, int y) { systemWidth = width; systemHeight = height; }
     }
 

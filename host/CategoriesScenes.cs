@@ -130,7 +130,7 @@ namespace Host
             Set(theme, "scoreBoxes", scores);
             Wire(theme);
             gameObject.SetActive(true);
-            Keypress(KeyCode.Return, Clicks(Field<GameObject>(game, "nextButton"), game.NextScreen));
+            Keypress(KeyCode.Return, new[] { "_showCategoryButton", "_showQuestionButton", "_showAnswerButton" }.Select(b => Clicks(Field<Button>(game, b).gameObject, game.Pass)).ToArray());
 
             // The control screen's question info, the info slide (shown by its button once the answer has one) and skip to final.
             Follows(Add<TextMeshProUGUI>(null, "QuestionInfo").gameObject, Play.State.Question).AddComponent<CatQuestionInfoBox>();

@@ -80,6 +80,10 @@ namespace Program.Tests
             game.NextQuestion();
             Engine.Frame(3);
             Assert.Equal(AllPlaySequenceType.Question, game.activeQuestion.SequenceType);
+            var info = Object.FindObjectOfType<AllPlayQuestionInfoPanel>();
+            Assert.Equal("Quiz", Field<TMPro.TextMeshProUGUI>(info, "_typeField").text);
+            Assert.Equal("2 of 3", Field<TMPro.TextMeshProUGUI>(info, "_questionField").text);
+            Assert.Equal(game.activeQuestion.AnswerCount + 1, Field<ResponseCounts[]>(game, "_responeCounters").Count(c => c.gameObject.activeSelf));
             game.ToggleVoting();
             Assert.True(Play.StateManager.ContainsState(Play.State.Answer));
             Run(() => !Play.StateManager.ContainsState(Play.State.Answer), 400);
@@ -97,11 +101,18 @@ namespace Program.Tests
             game.ChangeState(Play.State.Scoreboard);
             DynamicScoreboard.Instance.ShowScores();
             DynamicScoreboard.Instance.ShowResults();
-            Run(() => !Play.StateManager.ContainsState(Play.State.Wait));
+            Run(() => GameObject.Find("NextButton") != null);
+            Input.Press(KeyCode.Return);
+            Engine.Frame();
+            Assert.True(Play.StateManager.ContainsState(Play.State.Next) && !Play.StateManager.ContainsState(Play.State.Wait));
+            Run(() => Play.StateManager.ContainsState(Play.State.ScoreBoardResultsShown));
             DynamicScoreboard.Instance.BankPoints();
             Run(() => DynamicScoreboard.Instance.scoreboardResolved);
             Assert.Equal(percents.Select(p => (int)(p * 200)), game.teams.Select(t => t.Score));
             Assert.True(Play.StateManager.ContainsState(Play.State.PostScore));
+            Object.FindObjectOfType<PreviewWindow>().TogglePreviewWindow();
+            Assert.True(Play.StateManager.ContainsState(Play.State.PreviewWindow));
+            Object.FindObjectOfType<PreviewWindow>().TogglePreviewWindow();
 
             game.LeaderboardButton();
             var board = Field<PlayerLeaderboard>(game, "_playerLeaderboard");

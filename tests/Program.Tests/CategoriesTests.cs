@@ -60,8 +60,22 @@ namespace Program.Tests
             backend.columns.columnDropDown.value = 0;
             Assert.False(backend.previewBoard.rowGroups[4].gameObject.activeSelf);
             Assert.False(backend.previewBoard.previewTiles[3, 0].gameObject.activeSelf);
+            var click = new UnityEngine.EventSystems.PointerEventData(null);
+            backend.previewBoard.previewTiles[0, 0].GetComponent<Button>().OnPointerClick(click);
+            Image slide = backend.previewBoard.wagerPanel.slideImage;
+            Sprite question = slide.sprite;
+            var infoSlide = Object.FindObjectOfType<PreviewInfoSlide>();
+            infoSlide.OnPointerDown(click);
+            Assert.NotSame(question, slide.sprite);
+            Assert.NotNull(slide.sprite);
+            infoSlide.OnPointerUp(click);
+            Assert.Same(question, slide.sprite);
+            var strict = Object.FindObjectOfType<JeoStrictRingInToggle>();
+            Assert.False(strict.thisToggle.isOn);
+            strict.thisToggle.isOn = true;
+            Assert.False(JeoGameData.Instance.strictRingIns);
             JeoBackendPreviewButton tile = backend.previewBoard.previewTiles[2, 1];
-            tile.GetComponent<Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+            tile.GetComponent<Button>().OnPointerClick(click);
             Assert.True(backend.previewBoard.wagerPanel.gameObject.activeSelf);
             backend.previewBoard.wagerPanel.wagerToggle.isOn = true;
             Assert.True(tile.wagerHighlight.gameObject.activeSelf);
@@ -83,6 +97,7 @@ namespace Program.Tests
             Assert.Equal("Robots", data.finalCategoryName);
             Assert.True(data.verticalBoard);
             Assert.Equal("Planets", backend.categories.categories[1].textField.text);
+            Assert.True(Object.FindObjectOfType<JeoStrictRingInToggle>().thisToggle.isOn);
             Assert.False(backend.previewBoard.rowGroups[4].gameObject.activeSelf);
             Assert.True(backend.previewBoard.previewTiles[2, 1].wagerHighlight.gameObject.activeSelf);
         }
@@ -121,6 +136,8 @@ namespace Program.Tests
             board.categories[0].boardButtons[0].button.OnPointerClick(click);
             Assert.Equal("Animals", game.CurrentCategory);
             Assert.Equal(100, game.CurrentPoints);
+            Engine.Frame();
+            Assert.Equal("Animals - 100", GameObject.Find("QuestionInfo").GetComponent<TextMeshProUGUI>().text);
             Input.Press(KeyCode.Alpha3);
             Engine.Frame();
             Assert.Equal(new[] { 0, 0, 0 }, game.teams.Select(t => t.RingInState));
@@ -132,6 +149,10 @@ namespace Program.Tests
             game.CorrectAnswer();
             Assert.Equal(100, game.teams[1].Score);
             Assert.True(Play.StateManager.ContainsState(Play.State.ShowAnswer));
+            Engine.Frame();
+            GameObject.Find("InfoSlideButton").GetComponent<Button>().OnPointerClick(click);
+            Engine.Frame();
+            Assert.NotNull(GameObject.Find("InfoSlide").GetComponent<Image>().sprite);
             game.Pass();
             Assert.True(board.categories[0].boardButtons[0].used);
             Assert.Equal((int)JeoGameManager.Phase.pickQuestion, game.GamePhase);
@@ -166,9 +187,10 @@ namespace Program.Tests
             game.CorrectAnswer();
             Assert.Equal(600, game.teams[1].Score);
 
-            game.SkipToFinal();
+            Object.FindObjectOfType<DebugFunctions>().SkipToFinal();
             game.Pass();
-            game.Pass();
+            Input.Press(KeyCode.Return);
+            Engine.Frame();
             Assert.Equal((int)JeoGameManager.Phase.finalCategory, game.GamePhase);
             game.Pass();
             Assert.Equal((int)JeoGameManager.Phase.finalQuestion, game.GamePhase);
@@ -347,7 +369,10 @@ namespace Program.Tests
         public void EditorShowsTheChosenThemesThumbnail()
         {
             Editor();
-            GameObject.Find("VisualsButton").GetComponent<Backend.BackendReviewButtons>().ChangeState();
+            var review = Object.FindObjectOfType<BackendReviewPanels>();
+            review.SetActiveButton(1);
+            Assert.True(review.buttons[0].interactable && !review.buttons[1].interactable);
+            review.buttons[0].OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
             Engine.Frame();
             var theme = Object.FindObjectOfType<JeoThemeBackend>();
             Assert.Equal("01 Thumbnail", Field<Image>(theme, "thumbnailDisplay").sprite.name);

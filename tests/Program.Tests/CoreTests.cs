@@ -38,13 +38,8 @@ namespace Program.Tests
         [Fact]
         public void NewGameAsksBeforeReplacingAPackage()
         {
-            var menu = Add<MainMenuButtons>();
-            Add<Backend.ObjectStateManagerBackend>();
-            GameObject panel = Go();
-            panel.SetActive(false);
-            menu.overwriteConfirmation = panel.AddComponent<OverwriteConfirmationScript>();
-            menu.overwriteConfirmation.textObject = Add<TextMeshProUGUI>();
-            Start();
+            var menu = Load<MainMenuButtons>(Utility.titleSceneName);
+            GameObject panel = menu.overwriteConfirmation.gameObject;
             string existing = TestFiles.Png(Path.Combine(Dir, "Old Game-ap.gsp"));
 
             SFB.StandaloneFileBrowser.QueueAnswer(existing);
@@ -112,42 +107,68 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ShowButtonsNavigate()
+        public void QuickstartGuideIsHandedToTheSystem()
         {
-            var quit = Add<QuitGame>();
-            Start();
-            string package = Path.Combine(Dir, "Trivia-cat.gsp");
-            GeneralGameData show = SavedGame(quit, package);
-            show.SavePath = package;
+            var guide = Load<QuickstartGuideScript>(Utility.titleSceneName);
+            string path = Path.Combine(Application.streamingAssetsPath, guide.quickStartPDF);
+            Assert.Equal(1, new Paroxe.PdfRenderer.PDFDocument(path).GetPageCount());
+            Assert.Contains(path, Assert.Throws<System.ComponentModel.Win32Exception>(guide.LaunchGuide).Message);
+        }
+
+        [Fact]
+        public void ShowAndEditorButtonsNavigateSaveAndAskBeforeQuitting()
+        {
+            string package = Path.Combine(Dir, "Trivia-cat.gsp"), other = Path.Combine(Dir, "Other-cat.gsp");
+            PlayerPrefs.SetString("currentversion", "1.0.00");
+            Show<Categories.JeoGameManager>(Utility.categoriesPlaySceneName, Path.Combine(Application.streamingAssetsPath, "ExampleGames", "Categories Tutorial Game-cat.gsp"), "Trivia-cat.gsp");
+            Engine.Frame(2);
+            Assert.Equal("Trivia-cat", GameObject.Find("GameName").GetComponent<TextMeshProUGUI>().text);
             bool quitting = false;
             System.Action onQuit = () => quitting = true;
             Application.quitting += onQuit;
+            Application.Quit();
+            Assert.False(quitting);
+            Assert.NotNull(GameObject.Find("QuitConfirmation"));
+            Object.FindObjectOfType<QuitGame>().CancelQuit();
+            Assert.Null(GameObject.Find("QuitConfirmation"));
 
-            quit.EditCurrentGame();
-            Engine.Frame();
+            Object.FindObjectOfType<QuitGame>().EditCurrentGame();
+            Engine.Frame(2);
             Assert.Equal(Utility.categoriesBackendSceneName, SceneManager.GetActiveScene().name);
-            Assert.Equal(1, PlayerPrefs.GetInt("EditingInProgressGame"));
-            Assert.Equal(package, PlayerPrefs.GetString("FileName"));
+            var backend = Object.FindObjectOfType<Categories.JeoBackendManager>();
+            Assert.Equal("Animals", backend.categories.categories[0].textField.text);
+            Assert.Equal(package, GeneralGameData.Instance.SavePath);
+            backend.categories.categories[0].SetCategory("Birds");
+            File.WriteAllText(other, "old");
+            SFB.StandaloneFileBrowser.QueueAnswer(other);
+            backend.SaveAsButton();
+            Engine.Frame();
+            var confirm = Object.FindObjectOfType<OverwriteConfirmationScript>();
+            Assert.Equal("File Other-cat.gsp already exists at " + Dir + ". Overwrite file?", confirm.textObject.text);
+            Assert.Equal("old", File.ReadAllText(other));
+            confirm.ConfirmOverwrite();
+            Assert.NotEqual("old", File.ReadAllText(other));
+            Assert.Equal(other, PlayerPrefs.GetString("FileName"));
 
-            GeneralGameData.Instance = show;
-            File.Delete(package);
-            quit = Add<QuitGame>();
-            quit.SaveReturnToTitle();
+            backend.PlayGame();
+            Run(() => SceneManager.GetActiveScene().name == Utility.categoriesPlaySceneName && Categories.JeoGameData.Instance != null);
+            Assert.Equal("Birds", Categories.JeoGameData.Instance.categoryNames[0]);
+            File.Delete(other);
+            Object.FindObjectOfType<QuitGame>().SaveReturnToTitle();
             Engine.Frame();
             Assert.Equal(Utility.titleSceneName, SceneManager.GetActiveScene().name);
-            Assert.True(File.Exists(package));
+            Assert.True(File.Exists(other));
 
-            quit = Add<QuitGame>();
+            var quit = Object.FindObjectOfType<QuitGame>();
             quit.GoToTitle();
             Assert.Equal(0, PlayerPrefs.GetInt("ContinueBoard"));
             Assert.Equal(GameTypes.Null, GeneralGameData.Instance.GameType);
-
-            File.Delete(package);
-            GeneralGameData.Instance = new GeneralGameData { GameType = GameTypes.Jeopardy, SavePath = package };
+            File.Delete(other);
+            GeneralGameData.Instance = new GeneralGameData { GameType = GameTypes.Jeopardy };
             quit.SaveQuit();
             Application.quitting -= onQuit;
             Assert.True(quitting);
-            Assert.True(File.Exists(package));
+            Assert.True(File.Exists(other));
         }
     }
 }

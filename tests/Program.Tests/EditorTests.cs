@@ -26,12 +26,10 @@ namespace Program.Tests
             CustomTheme("Neon", 35);
             CustomTheme("Broken", 3);
             Load<Categories.JeoBackendManager>(Utility.categoriesBackendSceneName);
-            Backend.StateManager.PushState(Backend.State.VisualsPanel);
-            Engine.Frame();
+            GameObject.Find("VisualsButton").GetComponent<Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+            Engine.Frame(6);
             var panel = Object.FindObjectOfType<VisualThemeSelectorPanel>();
             var display = Field<Image>(Object.FindObjectOfType<BackendThemeSetter>(), "thumbnailDisplay");
-            panel.Initialize(panel);
-            Engine.Frame(5);
 
             var buttons = panel.GetComponentsInChildren<ThemeSelectorButton>(true).Where(b => b.gameObject.activeSelf).OrderBy(b => b.nameLabel.text).ToList();
             Assert.Equal(new[] { "Classic", "Neon Night" }, buttons.Select(b => b.nameLabel.text.Trim()));
@@ -42,6 +40,8 @@ namespace Program.Tests
             buttons[1].EditModeThemeButtonClicked();
             Assert.True(GeneralGameData.Instance.customVisualTheme);
             Assert.Equal("Neon", GeneralGameData.Instance.customVisualThemeName);
+            Engine.Frame();
+            Assert.Same(buttons[1].thumbnailImage.sprite, GameObject.Find("ThemePickerThumbnail").GetComponent<Image>().sprite);
             buttons[0].EditModeThemeButtonClicked();
             Assert.False(GeneralGameData.Instance.customVisualTheme);
             Assert.Equal(0, GeneralGameData.Instance.themeIndex);
@@ -107,7 +107,8 @@ namespace Program.Tests
             Assert.Equal("?", GeneralGameData.Instance.teamBuzzers[0]);
             Assert.Equal("?", ringIns.ringInInputFields[0]._ringInField.text);
 
-            ringIns.SetTeamEditMode(false);
+            var ringInMode = GameObject.Find("RingInMode").GetComponent<TMP_Dropdown>();
+            ringInMode.value = 1;
             Assert.False(GeneralGameData.Instance.teamRingInActive);
             ringIns.playerRingIns.playerRingInPanels[2].buzzerField.text = "q";
             ringIns.playerRingIns.playerRingInPanels[2].buzzerField.onEndEdit.Invoke("q");
@@ -119,6 +120,10 @@ namespace Program.Tests
             Assert.Equal("?", GeneralGameData.Instance.playerBuzzers[0, 2]);
             Assert.Equal("Zoe", GeneralGameData.Instance.playerNames[0, 3]);
 
+            GeneralGameData.Instance.teamRingInActive = true;
+            ringInMode.gameObject.SetActive(false);
+            ringInMode.gameObject.SetActive(true);
+            Assert.Equal(0, ringInMode.value);
             scoring.SetScoringMode((int)ScoringMode.Speed);
             Assert.Equal(ScoringMode.Speed, GeneralGameData.Instance.scoringMode);
 

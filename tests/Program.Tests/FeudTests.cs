@@ -69,7 +69,8 @@ namespace Program.Tests
             var nextLabel = Field<TextMeshProUGUI>(Field<ChangeButtonText>(game, "nextButton"), "_textBox");
             Assert.Equal("Show Team 1", nextLabel.text);
             game.NextButton();
-            game.NextButton();
+            Input.Press(KeyCode.Return);
+            Engine.Frame();
             Assert.Equal("Introduce Round", nextLabel.text);
             game.NextButton();
             Assert.Equal(10, game.GameState);

@@ -102,33 +102,36 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void DebugPanelShowsAndListsRoomsAndLogsSignInErrors()
+        public void DebugPanelCreatesShowsListsUpdatesAndStartsRoomsAndLogsSignInErrors()
         {
-            Room room = null;
-            var runner = Add<ResetPrefs>();
-            Start();
-            runner.StartCoroutine(ApiAccess.CreateRoom("Debug room", r => room = r.Info, "AllPlay"));
-            Run(() => room != null);
-
-            GameObject panel = Go();
-            panel.SetActive(false);
-            var menu = panel.AddComponent<MenuController>();
-            foreach (string button in new[] { "SignInButton", "SignOutButton", "CreateRoomButton", "ShowRoomButton", "IndexRoomButton", "UpdateRoomButton", "StartRoomButton" })
-                Set(menu, button, Add<UnityEngine.UI.Button>());
-            foreach (string field in new[] { "EmailField", "PasswordField", "RoomAccessCodeField" })
-                Set(menu, field, Add<UnityEngine.UI.InputField>());
-            panel.SetActive(true);
+            var menu = Load<MenuController>(Utility.titleSceneName);
             var click = new UnityEngine.EventSystems.PointerEventData(null);
+            menu.RoomNameField.text = "Debug room";
+            menu.CreateRoomButton.OnPointerClick(click);
+            Run(() => Log.Any(l => l.StartsWith("Room \"Debug room\"")));
+            string code = Log.First(l => l.StartsWith("Room \"Debug room\"")).Split(": ")[1];
 
-            menu.RoomAccessCodeField.text = room.access_code;
+            menu.RoomAccessCodeField.text = code;
             menu.ShowRoomButton.OnPointerClick(click);
             menu.IndexRoomButton.OnPointerClick(click);
             menu.SignInButton.OnPointerClick(click);
             Run(() => Log.Any(l => l.StartsWith("ERRORS:")));
             Engine.Frame(2);
-            Assert.Contains($"Room \"Debug room\" with access code: {room.access_code}", Log);
-            Assert.Contains($"Found Room \"Debug room\" with access code: {room.access_code}", Log);
+            Assert.Equal(2, Log.Count(l => l == $"Room \"Debug room\" with access code: {code}"));
+            Assert.Contains($"Found Room \"Debug room\" with access code: {code}", Log);
             Assert.Contains("ERRORS:{\"error\":\"Invalid email or password.\"}", Log);
+
+            menu.UpdateRoomAccessCodeField.text = menu.StartRoomAccessCodeField.text = code;
+            menu.UpdateRoomNameField.text = "Renamed";
+            menu.UpdateRoomButton.OnPointerClick(click);
+            Run(() => Log.Contains($"Room \"Renamed\" with access code: {code}"));
+            menu.StartRoomButton.OnPointerClick(click);
+            Run(() => Log.Count(l => l.StartsWith("Room \"Renamed\"")) == 2);
+            Room room = null;
+            menu.StartCoroutine(ApiAccess.ShowRoom(code, r => room = r.Info));
+            Run(() => room != null);
+            Assert.Equal("Renamed", room.name);
+            Assert.NotNull(room.started_at);
         }
 
         [Fact]

@@ -97,10 +97,14 @@ namespace Program.Tests
             game.SetupQuestion(-1, -1);
             Assert.Equal(SlideType.Info, ActiveQuestionSequence.CurrentSequence.SequenceType);
             Assert.True(Play.StateManager.ContainsState(Play.State.NextQuestion));
-            game.NextQuestionButton();
+            Input.Press(KeyCode.Return);
+            Engine.Frame();
             Assert.Equal(SlideType.Question, ActiveQuestionSequence.CurrentSequence.SequenceType);
             Assert.True(Play.StateManager.ContainsState(Play.State.QuestionLast));
             Engine.Frame();
+            var info = Object.FindObjectOfType<QuestionInfoPanelScript>();
+            Assert.Equal("Question", Field<TMPro.TextMeshProUGUI>(info, "_sequenceTypeField").text);
+            Assert.Equal("Slide 2 of 3", Field<TMPro.TextMeshProUGUI>(info, "_sequenceNumberField").text);
             var sequence = ActiveQuestionSequence.CurrentSequence;
             Assert.Same(sequence.SequencePages[0].GetTexture(), screens[0].GetComponent<Image>().sprite.texture);
             Assert.Same(sequence.GetAnswerSlide().GetTexture(), screens[1].GetComponent<Image>().sprite.texture);
@@ -149,7 +153,7 @@ namespace Program.Tests
             Engine.Frame(3);
             game.SetupQuestion(-1, -1);
             Assert.False(game.CheckQuestionAvailable(0));
-            game.SkipToQuestion(2);
+            Object.FindObjectOfType<SkipQuestionButton>().SkipTo(2);
             Assert.Same(RWPGameData.Instance.Questions[2], ActiveQuestionSequence.CurrentSequence);
             Assert.True(Play.StateManager.ContainsState(Play.State.QuestionLast));
         }

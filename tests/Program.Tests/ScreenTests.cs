@@ -1,3 +1,4 @@
+using System.IO;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
@@ -7,7 +8,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    // The parts that make every screen follow the show's states, keys and timings, and the licence gates.
+    // The parts that make every screen follow the show's states and timings, and the licence gates.
     public class ScreenTests : EngineTest
     {
         ObjectStateHandler Handler(string list, params State[] states)
@@ -102,7 +103,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ButtonsFollowTheStatesAndKeys()
+        public void ButtonsAndTextsFollowTheStates()
         {
             StateManager.Reset();
             var reveal = Add<Button>().gameObject.AddComponent<ButtonStateHandler>();
@@ -116,21 +117,10 @@ namespace Program.Tests
             Set(hide.gameObject.AddComponent<ChangeButtonText>(), "_toggleType", true);
             Set(hide, "activeStates", new List<State> { State.Question });
             Set(hide, "_alwaysActive", true);
-            var next = Add<Button>().gameObject.AddComponent<NextButtonScript>();
-            Add<TextMeshProUGUI>(next.gameObject);
-            var keys = Add<KeypressButtonList>();
-            var buttons = Many<Button>(3);
-            buttons[0].gameObject.SetActive(false);
-            int[] clicks = new int[3];
-            for (int i = 0; i < 3; i++) { int n = i; buttons[i].onClick.AddListener(() => clicks[n]++); }
-            Set(keys, "buttonList", buttons);
-            Set(keys, "keyPress", KeyCode.Space);
             var field = Add<TextMeshProUGUI>();
             field.gameObject.AddComponent<DefaultTextOnEnable>().text = "Team name";
             Start();
             Assert.Equal("Show ", hide.GetComponentInChildren<TextMeshProUGUI>().text);
-            Assert.Same(next, NextButtonScript.nextButton);
-            Assert.False(next.gameObject.activeSelf);
 
             StateManager.PushState(State.Question);
             Engine.Frame(2);
@@ -140,18 +130,6 @@ namespace Program.Tests
             Engine.Frame();
             Assert.False(reveal.gameObject.activeSelf);
             Assert.Equal("Reveal", revealText.text);
-
-            next.UpdateText("Next question", true, State.Question);
-            Assert.True(next.gameObject.activeSelf);
-            Assert.Equal("Next question", next.GetComponentInChildren<TextMeshProUGUI>().text);
-            StateManager.PushState(State.Wait);
-            next.Next();
-            Assert.True(StateManager.ContainsState(State.Next) && !StateManager.ContainsState(State.Wait));
-            Assert.False(next.gameObject.activeSelf);
-
-            Input.Press(KeyCode.Space);
-            Engine.Frame();
-            Assert.Equal(new[] { 0, 1, 0 }, clicks);
 
             field.text = "Blue";
             field.gameObject.SetActive(false);
@@ -195,28 +173,21 @@ namespace Program.Tests
         [Fact]
         public void LicenceGatesStayClosedUnregisteredOrLite()
         {
-            var cases = new[] { (0, "", GameTypes.Feud, true, true), (0, "", GameTypes.Jeopardy, true, true), (1, "lite", GameTypes.AllPlay, true, true), (1, "lite", GameTypes.Jeopardy, false, false) };
-            Start();
-            foreach (var (registered, licence, type, text, watermark) in cases)
+            var cases = new[] { (0, "", "Feud Tutorial Game-cf.gsp", Utility.feudPlaySceneName, true, true), (0, "", "Categories Tutorial Game-cat.gsp", Utility.categoriesPlaySceneName, true, true),
+                (1, "lite", "AllPlay Tutorial Game-ap.gsp", Utility.allPlaySceneName, true, true), (1, "lite", "Categories Tutorial Game-cat.gsp", Utility.categoriesPlaySceneName, false, false) };
+            foreach (var (registered, licence, package, scene, text, watermark) in cases)
             {
                 PlayerPrefs.SetInt("registered", registered);
                 PlayerPrefs.SetString("license_type", licence);
-                GeneralGameData.Instance.GameType = type;
-                GameObject screen = Go(type.ToString());
-                screen.SetActive(false);
-                var online = Add<Image>(screen).gameObject.AddComponent<Button>();
-                int clicks = 0;
-                online.onClick.AddListener(() => clicks++);
-                online.gameObject.AddComponent<DisableOnlineButton>();
-                var onlineText = Wire(Add<OnlinePlayText>(screen));
-                var mark = Wire(Add<WatermarkScript>(screen));
-                screen.SetActive(true);
+                var mark = Show<WatermarkScript>(scene, Path.Combine(Application.streamingAssetsPath, "ExampleGames", package), package);
                 Engine.Frame();
+                var online = GameObject.Find("PlayOnline").GetComponent<Button>();
                 online.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
-                Assert.Equal(0, clicks);
+                Engine.Frame(5);
+                Assert.False(Object.FindObjectOfType<WebIntegration>().connectedToRoom);
                 Assert.Equal(Color.grey, online.image.color);
                 Assert.Contains("Add disabled button function here", Log);
-                Assert.Equal(text, onlineText.textObject.gameObject.activeSelf);
+                Assert.Equal(text, Object.FindObjectOfType<OnlinePlayText>().textObject.gameObject.activeSelf);
                 Assert.Equal(watermark, mark.watermark.gameObject.activeSelf);
             }
         }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
@@ -71,18 +72,11 @@ namespace Program.Tests
             System.Environment.SetEnvironmentVariable("UNITY_DISPLAYS", "2");
             try
             {
-                var operatorCamera = Add<Camera>();
-                operatorCamera.targetDisplay = 3;
-                var display = Add<DisplayScript>();
-                display.operatorScreen = operatorCamera;
-                display.sceneNeedsMultipleDisplays = true;
-                var enable = Add<EnableDisplay>();
-                enable.displayNumber = 1;
-                Start();
-                Assert.Equal(0, operatorCamera.targetDisplay);
+                Show<DisplayScript>(Utility.categoriesPlaySceneName, Path.Combine(Application.streamingAssetsPath, "ExampleGames", "Categories Tutorial Game-cat.gsp"), "Show-cat.gsp");
+                Engine.Frame();
+                Assert.Contains("displays connected: 2", Log);
                 Assert.True(Display.displays[1].active);
-                Assert.True(enable.isShowingSecondScreen);
-                Assert.Equal(1920, Display.displays[1].systemWidth);
+                Assert.True(Object.FindObjectOfType<EnableDisplay>().isShowingSecondScreen);
             }
             finally { System.Environment.SetEnvironmentVariable("UNITY_DISPLAYS", null); }
         }

@@ -128,6 +128,14 @@ namespace Program.Tests
             Assert.Equal("2 Calm", GeneralGameData.Instance.audioTheme);
             setter.TestAudio(null);
             Assert.Equal("Timer_loop", ((AudioSource)typeof(AudioThemeSetter).GetField("audioPlayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(setter)).clip.name);
+            var player = (AudioSource)typeof(AudioThemeSetter).GetField("audioPlayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(setter);
+            dropdown.Show();
+            Engine.Frame();
+            var calm = GameObject.Find("Item 1: 2 Calm").GetComponent<DropdownRolloverAudioPreview>();
+            ((UnityEngine.EventSystems.IPointerEnterHandler)calm).OnPointerEnter(null);
+            Assert.True(player.isPlaying);
+            calm.OnPointerExit(null);
+            Assert.False(player.isPlaying);
             preset.SetAudioPreset((int)AudioPresetTypes.Humorous);
             Assert.Equal(AudioPresetTypes.Humorous, GeneralGameData.Instance.audioPreset);
 

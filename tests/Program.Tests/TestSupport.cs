@@ -32,6 +32,9 @@ namespace Program.Tests
         }
         protected readonly List<string> Log = new List<string>();
 
+        // The program's start-up methods run once, as the player runs them.
+        static EngineTest() { Engine.Start(typeof(GeneralGameData).Assembly); }
+
         protected EngineTest()
         {
             Directory.CreateDirectory(Dir);

@@ -1,9 +1,9 @@
 /*
  * Wires debug buttons to ApiAccess coroutines that sign in, sign out, create a room, look up, rename
- * or start one room by access code or list all rooms, and logs each response to the Unity console. Each press starts its own
- * coroutine on this component and passes it a callback. The callback checks Successful and logs
- * either the returned fields or the errors. The fields are set in the inspector, and the listeners
- * are added once in Awake.
+ * or start one room by access code or list all rooms, and logs each response to the Unity console.
+ * Each press starts its own coroutine on this component and passes it a callback. The callback
+ * checks Successful and logs either the returned fields or the errors. The fields are set in the
+ * inspector, and the listeners are added once in Awake.
  */
 using ActionQuiz;
 using ActionQuiz.ResponseObjects;

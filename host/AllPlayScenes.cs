@@ -96,10 +96,13 @@ namespace Host
             Wire(debug);
             Add<Button>(null, "SimulatePlayers");
             Wire(Add<AllPlayQuestionInfoPanel>());
-            // The next button lets a waiting scoreboard go on; the key presses it, or else the slide button.
+            // The next button lets a waiting scoreboard go on; the key presses it, or else the slide
+            // button, shown while a question is up until its reveal locks it in.
             var next = Follows(Go("NextButton"), Play.State.Wait).AddComponent<NextButtonScript>();
             Add<TextMeshProUGUI>(next.gameObject);
-            Keypress(KeyCode.Return, Clicks(next.gameObject, next.Next), Clicks(Field<ChangeButtonText>(game, "_slideButton").gameObject, game.ShowNextSlide));
+            GameObject slide = Follows(Field<ChangeButtonText>(game, "_slideButton").gameObject, Play.State.Question, true);
+            Set(slide.GetComponent<ButtonStateHandler>(), "inactiveStates", new System.Collections.Generic.List<Play.State> { Play.State.LockIn });
+            Keypress(KeyCode.Return, Clicks(next.gameObject, next.Next), Clicks(slide, game.ShowNextSlide));
         }
     }
 }

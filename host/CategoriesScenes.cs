@@ -104,13 +104,14 @@ namespace Host
                 }).ToArray();
                 return Wire(category);
             }).ToArray();
-            var scores = Enumerable.Range(0, 5).Select(i => Wire(Add<PlayAreaScoreScript>(null, "Team" + (i + 1)))).ToArray();
+            var controls = Enumerable.Range(0, 5).Select(i => Wire(Add<ContolTeamSetupScript>(null, "ControlTeam" + (i + 1)))).ToArray();
+            var scores = Enumerable.Range(0, 5).Select(i => { var score = Add<PlayAreaScoreScript>(null, "Team" + (i + 1)); score.controlScoreBox = controls[i]; return Wire(score); }).ToArray();
             GameObject gameObject = Go("Game");
             gameObject.SetActive(false);
             var game = gameObject.AddComponent<JeoGameManager>();
             Set(game, "boardObject", board);
             Set(game, "playAreaScores", scores);
-            Set(game, "controlAreaScores", Enumerable.Range(0, 5).Select(i => Wire(Add<ContolTeamSetupScript>(null, "ControlTeam" + (i + 1)))).ToArray());
+            Set(game, "controlAreaScores", controls);
             Set(game, "saveTeamsObject", new GameObject("Teams").AddComponent<NewBoardScript>());
             Set(game, "defaultTeamImages", Enumerable.Range(0, 5).Select(i => new Texture2D(4, 4)).ToArray());
             GameObject wager = Go("Wager");

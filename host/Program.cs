@@ -7,8 +7,8 @@
 //                           text, or @<object>: that scene object, or its component that the
 //                           method takes
 //   type <object> [text]    fill the input field on that object, as typing and leaving it
-//   show <object>           print the text shown on that object, or in its input field, and
-//                           whether it is hidden
+//   show <object>           print the text in that object's input field, or else the texts
+//                           shown on it and its children, and whether it is hidden
 //   point <click|down|up|enter|exit> <object>   the mouse on that object (its pointer handlers)
 //   key <KeyCode>[+<KeyCode>...]   keys pressed together
 //   file <path>             the answer of the next file dialog
@@ -85,8 +85,7 @@ namespace Host
                         break;
                     case "key": Input.Press(words[1].Split('+').Select(k => Enum.Parse<KeyCode>(k, true)).ToArray()); break;
                     case "show":
-                        GameObject shown = Named(words[1]);
-                        Console.WriteLine(words[1] + ": " + (shown.GetComponent<TMP_Text>()?.text ?? shown.GetComponent<TMP_InputField>()?.text ?? shown.GetComponent<UnityEngine.UI.Text>()?.text) + (shown.activeInHierarchy ? "" : " (hidden)"));
+                        Console.WriteLine(words[1] + ": " + Shown(Named(words[1])));
                         break;
                     case "type":
                         string text = line.Trim().Split(' ', 3).ElementAtOrDefault(2) ?? "";
@@ -112,6 +111,14 @@ namespace Host
         static IEnumerable<T> Components<T>() where T : Component
         {
             return UnityEngine.Object.FindObjectsOfType<T>().Concat(Scenes.Root.GetComponentsInChildren<T>(true));
+        }
+
+        // The text of the object's input field, or else the non-empty texts shown on the object and
+        // its children, in order; "(hidden)" when the object is not shown.
+        public static string Shown(GameObject shown)
+        {
+            string text = shown.GetComponent<TMP_InputField>()?.text ?? string.Join(" | ", shown.GetComponentsInChildren<Component>(!shown.activeInHierarchy).Select(c => (c as TMP_Text)?.text ?? (c as UnityEngine.UI.Text)?.text).Where(t => !string.IsNullOrEmpty(t)));
+            return text + (shown.activeInHierarchy ? "" : " (hidden)");
         }
 
         static GameObject Named(string name) { return Components<Transform>().First(t => t.name == name).gameObject; }

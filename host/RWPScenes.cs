@@ -79,7 +79,8 @@ namespace Host
                 Set(panel, "_controlScreen", control);
             }
             Wire(Add<QuestionInfoPanelScript>());
-            Keypress(KeyCode.Return, Clicks(Go("NextQuestion"), game.NextQuestionButton));
+            // Shown while the show waits for the next question.
+            Keypress(KeyCode.Return, Clicks(Follows(Go("NextQuestion"), Play.State.NextQuestion, true), game.NextQuestionButton));
             var results = Add<RWPResults>();
             results.webMethods = game.webMethods;
             Wire(results);

@@ -26,6 +26,7 @@ namespace Program.Tests
             SFB.StandaloneFileBrowser.QueueAnswer(TemplatePdf);
             backend.mainImportButton.SelectPathAndInitializeBoard();
             Run(() => !backend.loadingImages, 1000);
+            Assert.Equal("AllPlay Template.pdf", Host.Program.Shown(GameObject.Find("PdfName")));
             var questions = AllPlayGameData.Instance.Questions;
             Assert.Equal(new[] { AllPlaySequenceType.Info, AllPlaySequenceType.Question, AllPlaySequenceType.Survey }, questions.Select(q => q.SequenceType));
             Assert.Equal(new[] { 1, 2, 1 }, questions.Select(q => q.SequencePages.Count));
@@ -72,6 +73,9 @@ namespace Program.Tests
         {
             AllPlayGameManager game = Show();
             Engine.Frame(3);
+            Input.Press(KeyCode.Return);
+            Engine.Frame();
+            Assert.DoesNotContain(Log, l => l.StartsWith("Exception"));
             game.RandomlyGeneratePlayersOffline(GameObject.Find("SimulatePlayers"));
             Assert.Equal(10, game.players.Count);
             game.AdvanceState();
@@ -90,7 +94,7 @@ namespace Program.Tests
             Assert.All(game.players, p => Assert.False(string.IsNullOrEmpty(p.GetCurrentAnswer())));
             int correct = game.GetRawCorrect();
             Assert.InRange(correct, 6, 10);
-            game.ShowNextSlide();
+            Input.Press(KeyCode.Return);
             Engine.Frame(3);
             Assert.True(Play.StateManager.ContainsState(Play.State.LockIn));
             float[] percents = game.teams.Select(t => t.thisQuestionPercent).ToArray();

@@ -41,6 +41,8 @@ namespace Program.Tests
             Assert.Equal(56, backend.finalQuestion.thisQuestion.questionPage);
             Assert.NotNull(backend.finalQuestion.questionImage.sprite);
             Assert.All(backend.previewBoard.GetTiles(), t => Assert.True(t.Done));
+            Engine.Frame();
+            Assert.Equal("Categories Template.pdf", Host.Program.Shown(GameObject.Find("PdfName")));
         }
     
         [Fact]
@@ -148,6 +150,7 @@ namespace Program.Tests
             Assert.Equal(2, game.teams[1].RingInState);
             game.CorrectAnswer();
             Assert.Equal(100, game.teams[1].Score);
+            Assert.Equal("100 | Team 2", Host.Program.Shown(GameObject.Find("Team2")));
             Assert.True(Play.StateManager.ContainsState(Play.State.ShowAnswer));
             Engine.Frame();
             GameObject.Find("InfoSlideButton").GetComponent<Button>().OnPointerClick(click);

@@ -28,6 +28,8 @@ namespace Program.Tests
 
             backend.mainImportButton.PlaceHolderPDFSelected();
             Run(() => !backend.loadingImages, 1000);
+            Engine.Frame();
+            Assert.Equal("Feud Template.pdf", Host.Program.Shown(GameObject.Find("PdfName")));
             FeudQuestionData[] questions = FeudGameData.Instance.Questions;
             Assert.Equal(new[] { 2, 3, 5 }, questions.Select(q => q.AnswerCount));
             Assert.Equal(new[] { 40, 30, 20, 10 }, questions[1].AnswerScores.Take(4));

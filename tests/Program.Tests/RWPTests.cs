@@ -23,6 +23,7 @@ namespace Program.Tests
             SFB.StandaloneFileBrowser.QueueAnswer(TemplatePdf);
             backend.mainImportButton.SelectPathAndInitializeBoard();
             Run(() => !backend.loadingImages, 1000);
+            Assert.Equal("RWP Template.pdf", Host.Program.Shown(GameObject.Find("PdfName")));
             var questions = RWPGameData.Instance.Questions;
             Assert.Equal(new[] { SlideType.Info, SlideType.Question, SlideType.Question }, questions.Select(q => q.SequenceType));
             Assert.Equal(new[] { 1, 2, 2 }, questions.Select(q => q.SequencePages.Count));
@@ -94,9 +95,13 @@ namespace Program.Tests
             Engine.Frame(3);
             Assert.Equal("Scoring Set 1", game.activeScoreSet.name);
             Assert.Equal("00 scoreBackground", ((RWPThemeSetter)PlayThemeSetter.Instance).scoreBackground00.sprite.name);
+            Input.Press(KeyCode.Return);
+            Engine.Frame();
+            Assert.DoesNotContain(Log, l => l.StartsWith("Exception"));
             game.SetupQuestion(-1, -1);
             Assert.Equal(SlideType.Info, ActiveQuestionSequence.CurrentSequence.SequenceType);
             Assert.True(Play.StateManager.ContainsState(Play.State.NextQuestion));
+            Engine.Frame();
             Input.Press(KeyCode.Return);
             Engine.Frame();
             Assert.Equal(SlideType.Question, ActiveQuestionSequence.CurrentSequence.SequenceType);

@@ -19,6 +19,7 @@ namespace Program.Tests
             codes.testCode = "MATHS";
             codes.roomCodeButtons[0].CreatePressed();
             Run(() => codes.roomCodeButtons[0].label.text == "MATHS");
+            Assert.Equal("MATHS", Host.Program.Shown(GameObject.Find("RoomCode1")));
             Assert.True(codes.roomCodeButtons[0].deleteButton.activeSelf);
             Assert.Equal("CREATE CODE", codes.roomCodeButtons[1].label.text);
 

@@ -20,7 +20,7 @@ namespace Program.Tests
 
             SFB.StandaloneFileBrowser.QueueAnswer(TestFiles.Wav(Path.Combine(Dir, "cheer.wav"), 1));
             panel.buttons[0].ButtonClicked();
-            Assert.Equal("cheer", panel.buttons[0].thisLabel.text);
+            Assert.Equal("cheer", Host.Program.Shown(GameObject.Find("SoundA")));
             Assert.True(panel.editPanel.gameObject.activeSelf);
 
             panel.editPanel.nameField.text = "Applause";
@@ -73,7 +73,7 @@ namespace Program.Tests
             SoundboardManager.Instance.sounds[2].looped = true;
             Run(() => SoundboardManager.Instance.sounds[2].thisClip != null);
             panel.RefreshNames();
-            Assert.Equal("Music", panel.buttons[2].thisLabel.text);
+            Assert.Equal("Music", Host.Program.Shown(GameObject.Find("SoundC")));
 
             panel.OpenPanel();
             Assert.True(Play.StateManager.ContainsState(Play.State.Soundboard));

@@ -1,6 +1,7 @@
 // AllPlay: the editor (tiles from the tile prefab, scoring mode) and the show (question panels,
 // team scoreboard, leaderboards, the host's table, raffle, timer, theme, skip panel, video slide,
 // debug options and results export).
+using System.Collections.Generic;
 using System.Linq;
 using AllPlay;
 using TMPro;
@@ -101,7 +102,7 @@ namespace Host
             var next = Follows(Go("NextButton"), Play.State.Wait).AddComponent<NextButtonScript>();
             Add<TextMeshProUGUI>(next.gameObject);
             GameObject slide = Follows(Field<ChangeButtonText>(game, "_slideButton").gameObject, Play.State.Question, true);
-            Set(slide.GetComponent<ButtonStateHandler>(), "inactiveStates", new System.Collections.Generic.List<Play.State> { Play.State.LockIn });
+            Set(slide.GetComponent<ButtonStateHandler>(), "inactiveStates", new List<Play.State> { Play.State.LockIn });
             Keypress(KeyCode.Return, Clicks(next.gameObject, next.Next), Clicks(slide, game.ShowNextSlide));
         }
     }

@@ -102,11 +102,21 @@ public class MenuController : MonoBehaviour {
   }
 
   private void OnUpdateRoomButtonPress () {
-    StartCoroutine(ApiAccess.ShowRoom(UpdateRoomAccessCodeField.text, response => OnRoomToChange(response, room => room.name = UpdateRoomNameField.text)));
+    StartCoroutine(
+      ApiAccess.ShowRoom(
+        UpdateRoomAccessCodeField.text,
+        response => OnRoomToChange(response, room => room.name = UpdateRoomNameField.text)
+      )
+    );
   }
 
   private void OnStartRoomButtonPress () {
-    StartCoroutine(ApiAccess.ShowRoom(StartRoomAccessCodeField.text, response => OnRoomToChange(response, room => room.started_at = System.DateTime.Now.ToString("o"))));
+    StartCoroutine(
+      ApiAccess.ShowRoom(
+        StartRoomAccessCodeField.text,
+        response => OnRoomToChange(response, room => room.started_at = System.DateTime.Now.ToString("o"))
+      )
+    );
   }
 
   /// <summary>

@@ -42,20 +42,22 @@ namespace Host
             bar.scrubImage.rectTransform.sizeDelta = new Vector2(400, 20);
             bar.videoWindow = video;
 
-            var cards = Many<DynamicScorecard>(5, "ScoreCard").Select(c => Wire(c)).ToArray();
-            var scoreboard = Go("Scoreboard");
-            scoreboard.SetActive(false);
+            // The scoreboard, shown at load while the game sets it up, shows the scores as it opens
+            // and hands the game on as it closes.
+            var scoreboard = Follows(Go("Scoreboard"), Play.State.Scoreboard);
+            Toggles(Go("ScoreboardButton"), Play.State.Scoreboard);
+            var cards = Many<DynamicScorecard>(5, "ScoreCard", scoreboard).Select(c => Wire(c)).ToArray();
             scoreboard.AddComponent<AudioSource>();
             Set(Wire(scoreboard.AddComponent<DynamicScoreboard>()), "cards", cards);
-            var teamBoard = Add<TeamLeaderboard>();
-            teamBoard.gameObject.SetActive(false);
+            // The leaderboards sort as they open.
+            var teamBoard = Follows(Go("TeamLeaderboard"), Play.State.Leaderboard).AddComponent<TeamLeaderboard>();
             Set(teamBoard, "_scoreCards", Enumerable.Range(0, 5).Select(i => Wire(Add<TeamScoreCard>(teamBoard.gameObject))).ToArray());
-            var playerBoard = Add<PlayerLeaderboard>();
-            Set(playerBoard, "_scoreCards", Many<PlayerScoreCard>(4).Select(c => Wire(c)).ToArray());
+            var playerBoard = Follows(Go("PlayerLeaderboard"), Play.State.Leaderboard).AddComponent<PlayerLeaderboard>();
+            Set(playerBoard, "_scoreCards", Many<PlayerScoreCard>(4, null, playerBoard.gameObject).Select(c => Wire(c)).ToArray());
             var skip = Wire(Add<SkipToQuestionPanelAP>());
             GameObject thumb = Prefab("Thumb");
             thumb.AddComponent<Button>();
-            Set(skip, "_layoutGroup", Add<GridLayoutGroup>().transform);
+            Set(skip, "_layoutGroup", Add<GridLayoutGroup>(skip.gameObject).transform);
             Set(skip, "_thumbnailPrefab", Wire(thumb.AddComponent<SkipToQuestionButtonAP>()).gameObject);
             GameObject gameObject = Go("Game");
             gameObject.SetActive(false);
@@ -88,9 +90,7 @@ namespace Host
             scoreboard.SetActive(true);
             gameObject.SetActive(true);
 
-            GameObject confirm = Go("Confirm");
-            confirm.SetActive(false);
-            Wire(confirm.AddComponent<ConfirmSkipQuestionPanel>());
+            SkipParts(skip);
             var debug = Add<AllPlayDebug>();
             Set(debug, "scoreBoard", scoreboard.GetComponent<DynamicScoreboard>());
             debug.timerObject = theme.timer;

@@ -137,13 +137,13 @@ namespace Host
             Follows(Add<TextMeshProUGUI>(null, "QuestionInfo").gameObject, Play.State.Question).AddComponent<CatQuestionInfoBox>();
             var infoSlide = Follows(Add<Image>(null, "InfoSlide").gameObject, Play.State.InfoSlideActive).AddComponent<JeoInfoSlide>();
             Set(infoSlide, "imageObject", infoSlide.GetComponent<Image>());
-            var infoButton = Follows(Go("InfoSlideButton"), Play.State.InfoScreenAvailable).AddComponent<ButtonStateToggle>();
-            infoButton.watchedState = Play.State.InfoSlideActive;
-            Clicks(infoButton.gameObject, infoButton.Toggle);
+            Toggles(Follows(Go("InfoSlideButton"), Play.State.InfoScreenAvailable), Play.State.InfoSlideActive);
             Add<DebugFunctions>();
 
             Add<TestRingIn>().playSceneOverlay = Go("Test Overlay");
-            var scoreFields = Add<ScoreFieldScript>();
+            // The score panel, opened by its button, fills its fields with the scores as it opens.
+            var scoreFields = Follows(Go("ScoreFieldScript"), Play.State.EditScoresMenu).AddComponent<ScoreFieldScript>();
+            Toggles(Go("EditScoresButton"), Play.State.EditScoresMenu);
             scoreFields.teamFields = Enumerable.Range(0, 5).Select(i => Wire(Add<EditPointsTeam>(scoreFields.gameObject, "EditTeam" + (i + 1)))).ToArray();
             Add<JeoResultsExport>().webMethods = game.webMethods;
         }

@@ -1,9 +1,10 @@
 // The start: does the engine's part. It loads the title scene, builds each scene that the
 // program loads (Scenes), runs the frame loop in real time, and reads typed lines that stand for
 // the scenes' buttons, fields and keys:
-//   call <Component>[@<object>] <Method> [argument]
+//   call <Component>[@<object>][#<n>] <Method> [argument]
 //                           a public method of a scene component; @<object> names the object
-//                           where several carry the component. The argument is a number, word or
+//                           where several carry the component, #<n> takes the n-th of them (the
+//                           shown ones first, in scene order). The argument is a number, word or
 //                           text, or @<object>: that scene object, or its component that the
 //                           method takes
 //   type <object> [text]    fill the input field on that object, as typing and leaving it
@@ -94,13 +95,13 @@ namespace Host
                         else { var plain = fieldObject.GetComponent<UnityEngine.UI.InputField>(); plain.text = text; plain.onEndEdit.Invoke(text); }
                         break;
                     case "call":
-                        string[] target = words[1].Split('@');
-                        MonoBehaviour component = Components<MonoBehaviour>().First(c => c.GetType().Name == target[0] && (target.Length == 1 || c.name == target[1]));
+                        string[] nth = words[1].Split('#'), target = nth[0].Split('@');
+                        MonoBehaviour component = Components<MonoBehaviour>().Distinct().Where(c => c.GetType().Name == target[0] && (target.Length == 1 || c.name == target[1])).ElementAt(nth.Length > 1 ? int.Parse(nth[1]) - 1 : 0);
                         int given = words.Length > 3 ? 1 : 0;
                         MethodInfo method = component.GetType().GetMethods().First(m => m.Name == words[2] && m.GetParameters().Length >= given && m.GetParameters().Count(p => !p.IsOptional) <= given);
                         method.Invoke(component, method.GetParameters().Select((p, i) => i < given ? Argument(words[3], p.ParameterType) : p.DefaultValue).ToArray());
                         break;
-                    default: Console.WriteLine("Commands: call <Component>[@<object>] <Method> [argument], type <object> [text], show <object>, point <click|down|up|enter|exit> <object>, key <KeyCode>[+...], file <path>, wait <frames>, quit"); break;
+                    default: Console.WriteLine("Commands: call <Component>[@<object>][#<n>] <Method> [argument], type <object> [text], show <object>, point <click|down|up|enter|exit> <object>, key <KeyCode>[+...], file <path>, wait <frames>, quit"); break;
                 }
             }
             catch (Exception e) { Console.WriteLine("Cannot do '" + line + "': " + (e.InnerException ?? e).Message); }

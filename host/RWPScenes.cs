@@ -38,6 +38,7 @@ namespace Host
             GameObject thumb = Prefab("Thumb");
             Wire(thumb.AddComponent<SkipToQuestionButton>());
             Set(skip, "_thumbnailPrefab", thumb);
+            SkipParts(skip);
             var timer = Add<Play.PlayTimer>();
             timer.timerReadOut = Add<TMPro.TextMeshProUGUI>(Go("Readout", timer.gameObject));
             Wire(timer);

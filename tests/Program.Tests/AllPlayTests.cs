@@ -102,8 +102,8 @@ namespace Program.Tests
 
             game.ChangeMultiplier(1);
             DynamicScoreboard.Instance.ChangeMultiplier(1);
-            game.ChangeState(Play.State.Scoreboard);
-            DynamicScoreboard.Instance.ShowScores();
+            Click("ScoreboardButton");
+            Assert.StartsWith("0 | Team 1 | 0%", Host.Program.Shown(GameObject.Find("Scoreboard")));
             DynamicScoreboard.Instance.ShowResults();
             Run(() => GameObject.Find("NextButton") != null);
             Input.Press(KeyCode.Return);
@@ -114,15 +114,18 @@ namespace Program.Tests
             Run(() => DynamicScoreboard.Instance.scoreboardResolved);
             Assert.Equal(percents.Select(p => (int)(p * 200)), game.teams.Select(t => t.Score));
             Assert.True(Play.StateManager.ContainsState(Play.State.PostScore));
+            Click("ScoreboardButton");
+            Assert.Null(GameObject.Find("Scoreboard"));
             Object.FindObjectOfType<PreviewWindow>().TogglePreviewWindow();
             Assert.True(Play.StateManager.ContainsState(Play.State.PreviewWindow));
             Object.FindObjectOfType<PreviewWindow>().TogglePreviewWindow();
 
             game.LeaderboardButton();
-            var board = Field<PlayerLeaderboard>(game, "_playerLeaderboard");
-            board.SetScoreCards();
-            var cards = Field<PlayerScoreCard[]>(board, "_scoreCards");
-            Assert.True(cards[0].player.playerScore >= cards[1].player.playerScore);
+            Engine.Frame();
+            var teamCards = Field<TeamScoreCard[]>(Field<TeamLeaderboard>(game, "_teamLeaderboard"), "_scoreCards");
+            Assert.Equal(game.teams.Select(t => t.Score).OrderByDescending(s => s), teamCards.Where(c => c.gameObject.activeInHierarchy).Select(c => c.team.Score));
+            var cards = Field<PlayerScoreCard[]>(Field<PlayerLeaderboard>(game, "_playerLeaderboard"), "_scoreCards");
+            Assert.Equal(game.players.Select(p => p.playerScore).OrderByDescending(s => s).Take(4), cards.Where(c => c.gameObject.activeInHierarchy).Select(c => c.player.playerScore));
             game.LeaderboardButton();
 
             game.NextQuestion();
@@ -266,7 +269,6 @@ namespace Program.Tests
         public void SkipPauseThemeAndResultsExport()
         {
             AllPlayGameManager game = Show();
-            var confirm = Scenes.Root.GetComponentInChildren<ConfirmSkipQuestionPanel>(true);
             Engine.Frame(3);
             Assert.Equal("10 background", ((AllPlayThemeSetter)PlayThemeSetter.Instance).background10.sprite.name);
             game.RandomlyGeneratePlayersOffline(GameObject.Find("SimulatePlayers"));
@@ -276,13 +278,16 @@ namespace Program.Tests
             game.TogglePause();
             Assert.False(Play.StateManager.ContainsState(Play.State.Paused));
 
-            var thumbs = Field<RectTransform>(SkipToQuestionPanel.Instance, "_layoutGroup").GetComponentsInChildren<SkipToQuestionButtonAP>(true);
-            Assert.Equal(3, thumbs.Length);
+            game.NextQuestion();
+            Click("SkipToButton");
+            var thumbs = Object.FindObjectsOfType<SkipToQuestionButtonAP>();
+            Assert.Equal(new[] { false, false, true }, thumbs.Select(t => Field<Button>(t, "_buttonScript").interactable));
             thumbs[2].ButtonClicked();
-            Assert.True(Play.StateManager.ContainsState(Play.State.ConfirmSkipPanel));
-            confirm.gameObject.SetActive(true);
-            confirm.Confirm();
+            Engine.Frame();
+            Object.FindObjectOfType<ConfirmSkipQuestionPanel>().Confirm();
+            Engine.Frame();
             Assert.Equal(AllPlaySequenceType.Survey, game.activeQuestion.SequenceType);
+            Assert.Null(GameObject.Find("Confirm"));
 
             game.ToggleVoting();
             Engine.Frame(3);
@@ -362,6 +367,10 @@ namespace Program.Tests
             Assert.False(Play.StateManager.ContainsState(Play.State.RightWrongPercent));
             game.ShowPollResponse();
             Assert.True(Play.StateManager.ContainsState(Play.State.ShowingPollResults));
+            Click("ScoreboardButton");
+            Assert.True(Play.StateManager.ContainsState(Play.State.ScoreBoardResultsShown));
+            Click("ScoreboardButton");
+            Assert.True(Play.StateManager.ContainsState(Play.State.NextQuestion) && Play.StateManager.ContainsState(Play.State.PostScore));
         }
     }
 }

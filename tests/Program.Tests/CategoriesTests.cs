@@ -243,7 +243,6 @@ namespace Program.Tests
             });
             JeoGameManager game = Show(package);
             var test = Object.FindObjectOfType<TestRingIn>();
-            var scoreFields = Object.FindObjectOfType<ScoreFieldScript>();
             var export = Object.FindObjectOfType<JeoResultsExport>();
             Engine.Frame(3);
             Assert.Equal(12, game.players.Count);
@@ -273,11 +272,13 @@ namespace Program.Tests
             Assert.False(game.CheckQuestionAvailable(0));
             Assert.Same(JeoGameData.Instance.Questions[1, 0], game.GetNextQuestion());
 
-            scoreFields.SetScoresOnPanel();
+            Click("EditScoresButton");
+            var scoreFields = Object.FindObjectOfType<ScoreFieldScript>();
             Assert.Equal("100", scoreFields.teamFields[0].scoreField.text);
-            scoreFields.teamFields[2].scoreField.text = "50";
-            scoreFields.teamFields[2].AddPointsToField(25);
+            scoreFields.teamFields[2].AddPointsToField(75);
             scoreFields.ConfirmEditPoints();
+            Engine.Frame();
+            Assert.Null(GameObject.Find("ScoreFieldScript"));
             Assert.Equal(75, game.teams[2].Score);
             Assert.Equal("75", scores[2].teamScore.GetComponent<TextMeshProUGUI>().text);
 

@@ -158,9 +158,21 @@ namespace Program.Tests
             Engine.Frame(3);
             game.SetupQuestion(-1, -1);
             Assert.False(game.CheckQuestionAvailable(0));
-            Object.FindObjectOfType<SkipQuestionButton>().SkipTo(2);
+            game.NextQuestionButton();
+
+            // The skip-to panel greys out the banked first question; the third is confirmed there.
+            Click("SkipToButton");
+            var thumbs = Object.FindObjectsOfType<SkipToQuestionButton>();
+            Assert.Equal(new[] { false, true, true }, thumbs.Select(t => Field<Button>(t, "_buttonScript").interactable));
+            thumbs[2].ButtonClicked();
+            Engine.Frame();
+            Object.FindObjectOfType<ConfirmSkipQuestionPanel>().Confirm();
+            Engine.Frame();
             Assert.Same(RWPGameData.Instance.Questions[2], ActiveQuestionSequence.CurrentSequence);
             Assert.True(Play.StateManager.ContainsState(Play.State.QuestionLast));
+            Assert.Null(GameObject.Find("Confirm"));
+            Object.FindObjectOfType<SkipQuestionButton>().SkipTo(1);
+            Assert.Same(RWPGameData.Instance.Questions[1], ActiveQuestionSequence.CurrentSequence);
         }
     }
 }

@@ -89,6 +89,9 @@ namespace Program.Tests
 
         protected static void Start() { Root.SetActive(true); Engine.Frame(); }
 
+        // Presses the scene's button of that name, as the host does, and lets a frame pass.
+        protected static void Click(string button) { GameObject.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke(); Engine.Frame(); }
+
         // Runs frames until the condition holds; fails after maxFrames.
         protected static void Run(Func<bool> until, int maxFrames = 400)
         {

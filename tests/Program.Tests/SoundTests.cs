@@ -128,7 +128,7 @@ namespace Program.Tests
             Assert.Equal("2 Calm", GeneralGameData.Instance.audioTheme);
             setter.TestAudio(null);
             Assert.Equal("Timer_loop", ((AudioSource)typeof(AudioThemeSetter).GetField("audioPlayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(setter)).clip.name);
-            var player = (AudioSource)typeof(AudioThemeSetter).GetField("audioPlayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(setter);
+            var player = Field<AudioSource>(setter, "audioPlayer");
             dropdown.Show();
             Engine.Frame();
             var calm = GameObject.Find("Item 1: 2 Calm").GetComponent<DropdownRolloverAudioPreview>();

@@ -284,7 +284,8 @@ public class GeneralGameData
         if (!_isSaving)
         {
             _isSaving = true;
-            SaveColors();
+            try { SaveColors(); }
+            finally { _isSaving = false; }
         }
 
     }
@@ -408,9 +409,10 @@ public class GeneralGameData
 
         if (File.Exists(menu))
         {
-            BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(menu, FileMode.Open);
-            OnLoad(bf.Deserialize(file));
+            BinaryFormatter bf = new BinaryFormatter { Binder = new GameFileBinder() };
+            using FileStream file = File.Open(menu, FileMode.Open);
+            try { OnLoad(bf.Deserialize(file)); }
+            catch { _isLoading = false; throw; }
             file.Close();
         }
         else
@@ -451,7 +453,7 @@ public class GeneralGameData
     {
         GeneralGameData loadedGD = null;
 
-        string tempLoadPath = Path.Combine(Utility.GetTempDataPath(), "TempLoadFolder" + Path.DirectorySeparatorChar);
+        string tempLoadPath = Path.Combine(Utility.GetTempDataPath(), "TempCheckFolder" + Path.DirectorySeparatorChar);
         if (Directory.Exists(tempLoadPath))
         {
             Directory.Delete(tempLoadPath, true);
@@ -477,8 +479,8 @@ public class GeneralGameData
 
         if (File.Exists(menu))
         {
-            BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(menu, FileMode.Open);
+            BinaryFormatter bf = new BinaryFormatter { Binder = new GameFileBinder() };
+            using FileStream file = File.Open(menu, FileMode.Open);
             loadedGD = (GeneralGameData)bf.Deserialize(file);
             file.Close();
         }

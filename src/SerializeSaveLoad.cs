@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 /// <summary>
@@ -22,7 +25,7 @@ public static class SerializeSaveLoad
         object data;
         using (FileStream file = File.Open(path, FileMode.Open))
         {
-            data = new BinaryFormatter().Deserialize(file);
+            data = new BinaryFormatter { Binder = new GameFileBinder() }.Deserialize(file);
         }
         onLoaded(data);
     }
@@ -49,5 +52,37 @@ public static class SerializeSaveLoad
             return filePath;
         }
         return Path.Combine(folderPath, Path.GetFileName(Utility.FixMacPathSlash(filePath)));
+    }
+}
+
+/// <summary>
+/// Lets a data file build only the program's own types and the plain values and lists they hold;
+/// a file that names any other type is refused before anything is built.
+/// </summary>
+public class GameFileBinder : SerializationBinder
+{
+    static readonly Type[] Plain = { typeof(string), typeof(Version), typeof(List<>) };
+
+    public override Type BindToType(string assemblyName, string typeName)
+    {
+        Type type = Type.GetType(typeName + ", " + assemblyName);
+        if (type == null || !Allowed(type))
+        {
+            throw new SerializationException("A game file can't hold " + typeName);
+        }
+        return type;
+    }
+
+    static bool Allowed(Type type)
+    {
+        if (type.IsArray)
+        {
+            return Allowed(type.GetElementType());
+        }
+        if (type.IsGenericType && !type.IsGenericTypeDefinition)
+        {
+            return Allowed(type.GetGenericTypeDefinition()) && type.GetGenericArguments().All(Allowed);
+        }
+        return type.IsPrimitive || type.IsEnum || Array.IndexOf(Plain, type) >= 0 || type.Assembly == typeof(GameFileBinder).Assembly;
     }
 }

@@ -40,7 +40,7 @@ class ZipScript
     {
         //Decompress file name
         byte[] bytes = new byte[sizeof(int)];
-        int nRead = zipStream.Read(bytes, 0, sizeof(int));
+        int nRead = zipStream.ReadAtLeast(bytes, sizeof(int), false);
         if (nRead < sizeof(int))
             return false;
 
@@ -49,7 +49,7 @@ class ZipScript
         var sb = new System.Text.StringBuilder();
         for (int i = 0; i < nLength; ++i)
         {
-            zipStream.Read(bytes, 0, sizeof(char));
+            zipStream.ReadExactly(bytes, 0, sizeof(char));
             char c = BitConverter.ToChar(bytes, 0);
             sb.Append(c);
         }
@@ -59,7 +59,7 @@ class ZipScript
 
         //Decompress file content
         bytes = new byte[sizeof(int)];
-        zipStream.Read(bytes, 0, sizeof(int));
+        zipStream.ReadExactly(bytes, 0, sizeof(int));
         nLength = BitConverter.ToInt32(bytes, 0);
 
         bytes = new byte[nLength];

@@ -223,7 +223,7 @@ namespace ActionQuiz
         /// </summary>
         public static IEnumerator PasswordReset(string email, Action<SignInResponse> callback)
         {
-            byte[] postData = System.Text.Encoding.ASCII.GetBytes(JsonHelper.FormatReset(email));
+            byte[] postData = System.Text.Encoding.UTF8.GetBytes(JsonHelper.FormatReset(email));
             UploadHandlerRaw uH = new UploadHandlerRaw(postData);
             uH.contentType = "application/json";
             DownloadHandlerBuffer dH = new DownloadHandlerBuffer();
@@ -267,7 +267,7 @@ namespace ActionQuiz
             // answer_count 5 and type game_type; the JSON is then wrapped as { "room": {...} }.
             string jsonString = ActionQuiz.JsonHelper.Wrap("room", JsonUtility.ToJson(new RoomName(access_code: null, name: name, game_type: game_type, random_teams: randomTeams, collect_name: collectName, collect_email: collectEmail, collect_identification: collectID, pointer_code: pointerCode)));
 
-            UploadHandlerRaw uH = new UploadHandlerRaw(System.Text.Encoding.ASCII.GetBytes(jsonString));
+            UploadHandlerRaw uH = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(jsonString));
             uH.contentType = "application/json";
             DownloadHandler dH = new DownloadHandlerBuffer();
             Uri thisURI = new Uri(base_uri, rooms_relative_uri + ".json");
@@ -297,7 +297,7 @@ namespace ActionQuiz
         {
             string jsonString = JsonHelper.Wrap("room", JsonUtility.ToJson(thisRoom));
 
-            UploadHandlerRaw uH = new UploadHandlerRaw(System.Text.Encoding.ASCII.GetBytes(jsonString));
+            UploadHandlerRaw uH = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(jsonString));
             uH.contentType = "application/json";
             DownloadHandler dH = new DownloadHandlerBuffer();
             Uri thisURI = new Uri(base_uri, rooms_relative_uri + ".json");
@@ -329,7 +329,7 @@ namespace ActionQuiz
             // A null index becomes sort 0, so CreateTeam("ABC", "Red", cb) posts a team named Red
             // with sort 0, wrapped under a team key.
             string jsonString = JsonHelper.Wrap("team", JsonUtility.ToJson(new TeamCreate(index ?? 0, teamName)));
-            UploadHandlerRaw uH = new UploadHandlerRaw(System.Text.Encoding.ASCII.GetBytes(jsonString));
+            UploadHandlerRaw uH = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(jsonString));
             uH.contentType = "application/json";
             DownloadHandler dH = new DownloadHandlerBuffer();
             // The team is posted under its room; access_code ABC gives rooms/ABC/teams.json.
@@ -495,7 +495,7 @@ namespace ActionQuiz
         internal static IEnumerator UpdateRoom(Room update_object, Action<RoomResponse> callback)
         {
             string jsonString = JsonHelper.Wrap("room", JsonUtility.ToJson(update_object));
-            UploadHandlerRaw uH = new UploadHandlerRaw(System.Text.Encoding.ASCII.GetBytes(jsonString));
+            UploadHandlerRaw uH = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(jsonString));
             uH.contentType = "application/json";
             DownloadHandler dH = new DownloadHandlerBuffer();
             Uri thisURI = new Uri(base_uri, $"{rooms_relative_uri}/{update_object.access_code}.json");
@@ -531,7 +531,7 @@ namespace ActionQuiz
             // call without a name still posts a pointer_code; the object is wrapped under a
             // room_pointer key.
             string jsonString = ActionQuiz.JsonHelper.Wrap("room_pointer", JsonUtility.ToJson(new PointerCreate(pointer_code: name)));
-            UploadHandlerRaw uH = new UploadHandlerRaw(System.Text.Encoding.ASCII.GetBytes(jsonString));
+            UploadHandlerRaw uH = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(jsonString));
             uH.contentType = "application/json";
             DownloadHandler dH = new DownloadHandlerBuffer();
             Uri thisURI = new Uri(base_uri, pointer_relative_uri + ".json");

@@ -31,7 +31,7 @@ namespace Soundboard {
 
         public IEnumerator SetAudioClip() {
             var values = new System.Uri(filePath);
-            UnityWebRequest wr = UnityWebRequestMultimedia.GetAudioClip(values, AudioType.UNKNOWN);
+            using UnityWebRequest wr = UnityWebRequestMultimedia.GetAudioClip(values, AudioType.UNKNOWN);
             yield return wr.SendWebRequest();
 
             if (wr.isNetworkError || wr.isHttpError) {

@@ -52,7 +52,7 @@ namespace Soundboard
         public List<SoundboardFile> sounds { get => _sounds; set => _sounds = value; }
 
         public void ReorderClips() {
-            sounds = sounds.OrderBy(x => x.index).ToList();
+            sounds = sounds.OrderBy(x => x == null ? int.MaxValue : x.index).ToList();
         }
 
         public bool MoveClip(int clipIndex, int destinationIndex) {
@@ -92,6 +92,8 @@ namespace Soundboard
 
         public void AssignSound(int thisIndex, string filePath, string soundName, MonoBehaviour mono) {
             string dest = Path.Combine(_folderPath, Path.GetFileName(filePath));
+            for (int n = 1; File.Exists(dest) && File.Exists(filePath) && !File.ReadAllBytes(dest).SequenceEqual(File.ReadAllBytes(filePath)); n++)
+                dest = Path.Combine(_folderPath, Path.GetFileNameWithoutExtension(filePath) + " " + n + Path.GetExtension(filePath));
             if (File.Exists(dest)) {
                 Debug.Log("Minor Warning, file at " + dest + " already exists.");
             } else if (File.Exists(filePath)) {
@@ -145,13 +147,15 @@ namespace Soundboard
 
             if (File.Exists(loadPath)) {
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf =
-                            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                System.IO.FileStream file = System.IO.File.Open(loadPath, System.IO.FileMode.Open);
+                            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = new GameFileBinder() };
+                using System.IO.FileStream file = System.IO.File.Open(loadPath, System.IO.FileMode.Open);
 
-                OnLoad(bf.Deserialize(file));
+                try { OnLoad(bf.Deserialize(file)); }
+                catch { _isLoading = false; throw; }
                 file.Close();
             } else {
                 Debug.Log("No .gd file");
+                _isLoading = false;
             }
 
             _exportPath = path;

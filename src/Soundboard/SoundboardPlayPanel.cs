@@ -15,6 +15,7 @@ namespace Soundboard
 
         [SerializeField]
         private AudioSource _audioSource;
+        private float _volume = 1;
 
         protected static SoundboardPlayPanel _instance;
         public void Start()
@@ -33,6 +34,7 @@ namespace Soundboard
                 return;
             }
             _instance = this;
+            _volume = _audioSource.volume;
 
             foreach (SoundboardPlayButton button in buttons)
             {
@@ -118,7 +120,7 @@ namespace Soundboard
                     OpenPanel();
                 }
             }
-            if (Input.GetKey(KeyCode.Escape))
+            if (Input.GetKeyDown(KeyCode.Escape))
             {
                 StartCoroutine(StartFade(1, 0));
             }
@@ -137,7 +139,7 @@ namespace Soundboard
                 yield return null;
             }
             _audioSource.Stop();
-            _audioSource.volume = start;
+            _audioSource.volume = _volume;
             _audioSource.loop = false;
             yield break;
         }
@@ -165,6 +167,7 @@ namespace Soundboard
         public void PlayClipPitched(AudioClip clip, float pitch)
         {
             _audioSource.pitch = pitch;
+            _audioSource.volume = _volume;
             _audioSource.Stop();
             _audioSource.clip = clip;
             _audioSource.Play();

@@ -104,6 +104,18 @@ namespace Program.Tests
             Assert.True(loaded.CheckGameType(package));
             loaded.GameType = GameTypes.Feud;
             Assert.False(loaded.CheckGameType(package));
+
+            string foreign = TestFiles.ForeignPackage(Path.Combine(Dir, "Foreign-cat.gsp"), "GameData.gd");
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => loaded.CheckGameType(foreign));
+            Assert.True(File.Exists(loaded.TitleImage));
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => loaded.Load(foreign, mono));
+            Assert.True(GeneralGameData.Instance.Load(package, mono));
+            PlayerPrefs.SetString("currentversion", "");
+            Assert.ThrowsAny<System.ArgumentException>(GeneralGameData.Instance.Save);
+            PlayerPrefs.SetString("currentversion", "1.0.00");
+            File.Delete(package);
+            GeneralGameData.Instance.Save();
+            Assert.True(File.Exists(package));
         }
 
         [Fact]

@@ -147,10 +147,10 @@ namespace Program.Tests
                 return result;
             }
 
-            var created = Call<RoomResponse>(cb => ApiAccess.CreateRoom(new ActionQuiz.RequestObjects.RoomName(null, "Quiz", "AllPlay", false, true, false, false, null, new[] { "Red", "Blue" }), cb));
+            var created = Call<RoomResponse>(cb => ApiAccess.CreateRoom(new ActionQuiz.RequestObjects.RoomName(null, "Quiz", "AllPlay", false, true, false, false, null, new[] { "Red", "Blå" }), cb));
             Room room = created.Info;
             Assert.True(created.Successful);
-            Assert.Equal(new[] { "Red", "Blue" }, room.teams.Select(t => t.name));
+            Assert.Equal(new[] { "Red", "Blå" }, room.teams.Select(t => t.name));
             Assert.Equal("AllPlay", room.game_data.type);
 
             room.game_data.question_no = 2;

@@ -25,6 +25,15 @@ namespace Program.Tests
             var files = Directory.GetFiles(source, "*", SearchOption.AllDirectories).Select(f => Path.GetRelativePath(source, f)).OrderBy(f => f).ToList();
             Assert.Equal(files, Directory.GetFiles(target, "*", SearchOption.AllDirectories).Select(f => Path.GetRelativePath(target, f)).OrderBy(f => f));
             foreach (string f in files) Assert.Equal(File.ReadAllBytes(Path.Combine(source, f)), File.ReadAllBytes(Path.Combine(target, f)));
+
+            string pair = Path.Combine(Dir, "pair");
+            Directory.CreateDirectory(pair);
+            File.WriteAllBytes(Path.Combine(pair, "a.gd"), big[..8112]);
+            File.WriteAllBytes(Path.Combine(pair, "b.gd"), big[..8112]);
+            ZipScript.CompressDirectory(pair, package);
+            ZipScript.DecompressToDirectory(package, Path.Combine(Dir, "pair out"));
+            Assert.Equal(big[..8112], File.ReadAllBytes(Path.Combine(Dir, "pair out", "a.gd")));
+            Assert.Equal(big[..8112], File.ReadAllBytes(Path.Combine(Dir, "pair out", "b.gd")));
         }
 
         [Fact]

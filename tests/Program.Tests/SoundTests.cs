@@ -37,8 +37,12 @@ namespace Program.Tests
             Assert.False(items[3].interactable);
             Assert.True(items[4].interactable);
 
-            SFB.StandaloneFileBrowser.QueueAnswer(TestFiles.Wav(Path.Combine(Dir, "boo.wav"), 1));
+            Directory.CreateDirectory(Path.Combine(Dir, "other"));
+            SFB.StandaloneFileBrowser.QueueAnswer(TestFiles.Wav(Path.Combine(Dir, "other", "cheer.wav"), 2));
             panel.buttons[1].ButtonClicked();
+            Run(() => SoundboardManager.Instance.sounds[1].thisClip != null && SoundboardManager.Instance.sounds[3].thisClip != null);
+            Assert.Equal(2f, SoundboardManager.Instance.sounds[1].thisClip.length, 2);
+            Assert.Equal(1f, SoundboardManager.Instance.sounds[3].thisClip.length, 2);
             panel.editPanel.DeleteButton();
             Assert.True(panel.deletePanel.gameObject.activeSelf);
             panel.deletePanel.Delete();
@@ -51,6 +55,8 @@ namespace Program.Tests
             panel.ResetPanel();
             Assert.All(panel.buttons, b => Assert.Equal("BLANK", b.thisLabel.text));
 
+            SFB.StandaloneFileBrowser.QueueAnswer(TestFiles.ForeignPackage(Path.Combine(Dir, "foreign.sbf"), "soundboardManager.gd"));
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(panel.ImportButton);
             SFB.StandaloneFileBrowser.QueueAnswer(board);
             panel.ImportButton();
             Assert.Equal("Applause", panel.buttons[3].thisLabel.text);
@@ -103,6 +109,16 @@ namespace Program.Tests
             Assert.True(source.volume < 1);
             Engine.Frame(15);
             Assert.False(source.isPlaying);
+            Assert.Equal(1, source.volume);
+            panel.buttons[2].PlayButton();
+            Input.Press(KeyCode.Escape);
+            Engine.Frame(10);
+            panel.buttons[0].PlayButton();
+            Assert.Equal(1, source.volume);
+            Input.Press(KeyCode.Escape);
+            Engine.Frame(5);
+            Input.Press(KeyCode.Escape);
+            Engine.Frame(40);
             Assert.Equal(1, source.volume);
 
             string board = Path.Combine(Dir, "show.sbf");

@@ -155,6 +155,17 @@ namespace Program.Tests
             File.WriteAllBytes(path, new Texture2D(4, 4).EncodeToPNG());
             return path;
         }
+
+        // A package whose data file holds a list of strings instead of the program's data.
+        public static string ForeignPackage(string path, string dataFile)
+        {
+            string folder = path + " files";
+            Directory.CreateDirectory(folder);
+            using (FileStream file = File.Create(Path.Combine(folder, dataFile)))
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(file, new System.Collections.ArrayList { "Trivia Night" });
+            ZipScript.CompressDirectory(folder, path);
+            return path;
+        }
     }
 
     public static class TestPdf

@@ -50,14 +50,15 @@ public class EditTeamValues : MonoBehaviour
 
     public void ChangePoints(string value)
     {
-        // int.Parse throws on empty or non-numeric text, and the modifier is then left as it was.
-        _activeTeam.ChangeScoreModifier(int.Parse(value));
+        // Empty or non-numeric text sets no change.
+        int.TryParse(value, out int points);
+        _activeTeam.ChangeScoreModifier(points);
     }
 
     public void OverridePercent(string value)
     {
-        // Any edit turns the override on. For example, entering 40 stores 0.4.
-        _activeTeam.percentOverride = float.Parse(value) / 100;
-        _activeTeam.percentOverrideEnabled = true;
+        // A number turns the override on, for example, entering 40 stores 0.4; clearing it turns it off.
+        _activeTeam.percentOverrideEnabled = float.TryParse(value, out float percent);
+        _activeTeam.percentOverride = percent / 100;
     }
 }

@@ -318,7 +318,7 @@ public class PlayerClass
     {
         for (var i = 0; i < answerList.Count; i++)
         {
-            if (answerList[i].question_no < answerList.Count)
+            if (answerList[i].question_no <= answerList.Count)
             {
                 ChangeAnswer(answerList[i]);
             }

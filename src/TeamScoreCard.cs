@@ -42,9 +42,8 @@ public class TeamScoreCard : ScoreCard
         {
             //If nothing has been entered, we don't need to update
         }
-        else
+        else if (int.TryParse(value, out int pointValue))
         {
-            int pointValue = int.Parse(value);
             team.ChangeScoreModifier(pointValue);
         }
     }
@@ -57,7 +56,7 @@ public class TeamScoreCard : ScoreCard
         }
         else
         {
-            float percentValue = float.Parse(value) / 100f;
+            float percentValue = float.Parse(value.TrimEnd('%', ' ')) / 100f;
             team.percentOverride = percentValue;
             team.percentOverrideEnabled = true;
         }

@@ -82,7 +82,7 @@ namespace AllPlay
         
         public override void UpdatePreviewBoard()
         {
-            for(int i = 0; i < AllPlayGameData.Instance.Questions.Count; i++)
+            for(int i = 0; i < AllPlayGameData.Instance.Questions.Count && i < boardSquaresPreviews.Length; i++)
             {
                 boardSquaresPreviews[i].transform.SetSiblingIndex(AllPlayGameData.Instance.Questions[i].CurrentSequenceOrderInGame);
                 boardSquaresPreviews[i].Done = true;
@@ -159,10 +159,10 @@ namespace AllPlay
 
                         string[] coord = (splitBarcode[4]).Split(',');
                         
-                        videoCoordX = float.Parse(coord[0]);
-                        videoCoordY = float.Parse(coord[1]);
-                        videoCoordW = float.Parse(coord[2]);
-                        videoCoordH = float.Parse(coord[3]);
+                        videoCoordX = float.Parse(coord[0], System.Globalization.CultureInfo.InvariantCulture);
+                        videoCoordY = float.Parse(coord[1], System.Globalization.CultureInfo.InvariantCulture);
+                        videoCoordW = float.Parse(coord[2], System.Globalization.CultureInfo.InvariantCulture);
+                        videoCoordH = float.Parse(coord[3], System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else
                     {
@@ -173,10 +173,11 @@ namespace AllPlay
                     AllPlaySlideData thisSlide = new AllPlaySlideData(i, answers, correctAnswer, type, order, pageTexture, videoCoordX, videoCoordY, videoCoordW, videoCoordH, videoFileName);
         
                     AllPlayQuestionData thisQuestion;
-                    if (order >= AllPlayGameData.Instance.Questions.Count)
+                    if (order >= AllPlayGameData.Instance.Questions.Count || AllPlayGameData.Instance.Questions[order] == null)
                     {
                         thisQuestion = new AllPlayQuestionData(order, answers, correctAnswer, type);
-                        AllPlayGameData.Instance.Questions.Add(thisQuestion);
+                        while (AllPlayGameData.Instance.Questions.Count <= order)
+                            AllPlayGameData.Instance.Questions.Add(null);
                     }
                     else
                     {
@@ -210,6 +211,10 @@ namespace AllPlay
                     
                     yield return StartCoroutine(importProgressPanel.IncreaseImportProgressSegmented( 1f / barCodeData.Length));
                 }
+                // sequence numbers that no page carries leave no question
+                AllPlayGameData.Instance.Questions.RemoveAll(q => q == null);
+                for (int i = 0; i < AllPlayGameData.Instance.Questions.Count; i++)
+                    AllPlayGameData.Instance.Questions[i].CurrentSequenceOrderInGame = i;
             }
 
             int questionCount = AllPlayGameData.Instance.Questions.Count;

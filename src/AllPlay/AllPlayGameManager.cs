@@ -88,6 +88,7 @@ namespace AllPlay
                 if (GeneralGameplayManager.Instance != this && GeneralGameplayManager.Instance != null)
                 {
                     Destroy(this.gameObject);
+                    return;
                 }
 
                 GeneralGameplayManager.Instance = this;
@@ -555,7 +556,7 @@ namespace AllPlay
             int numberOfPeopleTotal = GetRawTotal();
             int numberOfPeopleCorrect = GetRawCorrect();
 
-            return 100 - numberOfPeopleCorrect;
+            return numberOfPeopleTotal == 0 ? 0 : numberOfPeopleCorrect * 100 / numberOfPeopleTotal;
         }
 
         /// <summary>

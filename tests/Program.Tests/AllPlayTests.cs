@@ -62,6 +62,19 @@ namespace Program.Tests
             Assert.False(data.teamChoice);
             Assert.Equal((KeypadLogin)1, data.loginType);
             Assert.False(data.numericTimer);
+
+            PlayerPrefs.SetInt("EditingInProgressGame", 0);
+            backend = Editor();
+            string many = Path.Combine(Dir, "many.pdf");
+            TestPdf.Write(many, Enumerable.Range(1, 52).Reverse().Where(n => n != 30).Select(n => "2|" + n + "|1|0|0").ToArray());
+            SFB.StandaloneFileBrowser.QueueAnswer(many);
+            backend.mainImportButton.SelectPathAndInitializeBoard();
+            Run(() => !backend.loadingImages, 3000);
+            questions = AllPlayGameData.Instance.Questions;
+            Assert.Equal(Enumerable.Range(0, 51), questions.Select(q => q.CurrentSequenceOrderInGame));
+            Assert.Equal(30, questions[29].SequencePages[0].sequenceNumber);
+            Assert.All(backend.allPlayBoardSquaresPreviews, t => Assert.True(t.Done));
+            Assert.DoesNotContain(Log, l => l.StartsWith("Exception"));
         }
 
         static string Example { get { return Path.Combine(Application.streamingAssetsPath, "ExampleGames", "AllPlay Tutorial Game-ap.gsp"); } }
@@ -192,11 +205,14 @@ namespace Program.Tests
             table.PointEditMode(true);
             cards[2].ChangeTeamPoints("150");
             cards[2].ChangeTeamCorrectPercent("40");
+            float percent = game.teams[3].GetPercent(true);
+            cards[3].ChangeTeamCorrectPercent(Field<TMP_InputField>(cards[3], "correctPercentEditField").text);
             table.ConfirmEdit();
             Engine.Frame();
             Assert.Equal(150, game.teams[2].Score);
             Assert.Equal("150", cards[2].scoreLabel.text);
             Assert.Equal(0.4f, game.teams[2].GetPercent(true), 3);
+            Assert.Equal(percent, game.teams[3].GetPercent(true), 3);
             table.PointEditMode(false);
             cards[2].ChangeTeamPoints("90");
             cards[2].ResolveChange(false);
@@ -312,8 +328,11 @@ namespace Program.Tests
             TestPdf.Write(pdf, "2|1|5|clip|0.25,0.5,0.5,0.25", "2|2|2|2|1");
             AllPlayBackendManager backend = Editor();
             SFB.StandaloneFileBrowser.QueueAnswer(pdf);
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             backend.mainImportButton.SelectPathAndInitializeBoard();
             Run(() => !backend.loadingImages, 1000);
+            System.Globalization.CultureInfo.CurrentCulture = culture;
             Assert.Equal(AllPlaySequenceType.VideoInfo, AllPlayGameData.Instance.Questions[0].SequenceType);
             Assert.Contains("- clip (Slide 1)", ErrorLog.Instance.textMessage.text);
             backend.SaveButton();

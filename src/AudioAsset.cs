@@ -35,7 +35,7 @@ public class AudioAsset
         }
         this.displayName = text[2];
 
-        string clipFullName = Path.Combine(parentThemeFolder, _folderName, _fileName);
+        string clipFullName = parentThemeFolder + "/" + _folderName + "/" + _fileName;
         clip = Resources.Load<AudioClip>(clipFullName);
     }
     #endregion

@@ -145,17 +145,17 @@ public class AudioManagerScript : MonoBehaviour
     public DelegateMethod routine;
     private IEnumerator coroutine;
 
-    //Loads an audio clip from the file system and hands the request to the callback
+    //Loads an audio clip from the file system and hands the request to the callback, or null when it fails
     public IEnumerator SetAudioClip(string filePath, Action<UnityWebRequest> callback)
     {
         Uri uri = new Uri(filePath);
 
-        UnityWebRequest wr = UnityWebRequestMultimedia.GetAudioClip(uri, AudioType.UNKNOWN);
+        using UnityWebRequest wr = UnityWebRequestMultimedia.GetAudioClip(uri, AudioType.UNKNOWN);
         yield return wr.SendWebRequest();
         if (wr.isNetworkError || wr.isHttpError)
         {
             Debug.Log(wr.error);
-            callback(wr);
+            callback(null);
         }
         else
         {

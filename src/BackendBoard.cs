@@ -40,7 +40,7 @@ public class BackendBoard : MonoBehaviour
         for (int i = 0; i < amount; i++)
         {
             BackendPreviewButton newTile = Instantiate(_boardTilePrefab);
-            newTile.transform.parent = boardSquaresPreviewHolder.transform;
+            newTile.transform.SetParent(boardSquaresPreviewHolder.transform, false);
             newTile.pairedQuestionIndex = i;
             boardSquaresPreviews[i] = newTile;
         }

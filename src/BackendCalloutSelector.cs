@@ -113,7 +113,7 @@ public class BackendCalloutSelector : MonoBehaviour
     public IEnumerator SetAudioClip(string filePath)
     {
 		Uri uri = new Uri(filePath);
-        UnityWebRequest wr = UnityWebRequestMultimedia.GetAudioClip(uri, AudioType.UNKNOWN);
+        using UnityWebRequest wr = UnityWebRequestMultimedia.GetAudioClip(uri, AudioType.UNKNOWN);
 
         yield return wr.SendWebRequest();
 

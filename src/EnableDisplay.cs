@@ -9,7 +9,7 @@ public class EnableDisplay : MonoBehaviour
     private void Start()
     {
         Screen.fullScreen = false;
-        if (Display.displays.Length > displayNumber && !turnOnSecondScreen)
+        if (Display.displays.Length > displayNumber && turnOnSecondScreen)
         {
             Display.displays[displayNumber].SetParams(1920, 1080, 0, 0);
             Display.displays[displayNumber].Activate();

@@ -20,8 +20,8 @@ public static class ImagePositionCheck
         {
             startCheck += testTexture.width;
         }
-        int xPosition = System.Array.FindIndex(testPixels, startCheck, testPixels.Length, new System.Predicate<Color32>(CheckForColor)) % testTexture.width;
-        int yPosition = 0;
+        int yPosition = System.Array.FindIndex(testPixels, startCheck, testPixels.Length, new System.Predicate<Color32>(CheckForColor)) / testTexture.width;
+        int xPosition = 0;
 
         for (int i = 0; i < testTexture.width; i++)
         {
@@ -30,11 +30,11 @@ public static class ImagePositionCheck
                 int pixelToCheck = (j * testTexture.width) + i;
                 if (CheckForColor(testPixels[pixelToCheck]))
                 {
-                    yPosition = j;
+                    xPosition = i;
                     break;
                 }
             }
-            if (yPosition != 0)
+            if (xPosition != 0)
             {
                 break;
             }

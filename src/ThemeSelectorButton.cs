@@ -238,7 +238,7 @@ public class VisualTheme
 
         //checks all files with extension png or jpg
         imageFilePaths = Directory.GetFiles(themeFolderPath, "*.*", SearchOption.AllDirectories)
-                            .Where(file => imageExtensionTypes.Contains(Path.GetExtension(file)))
+                            .Where(file => imageExtensionTypes.Contains(Path.GetExtension(file).ToLowerInvariant()))
                             .OrderBy(file => Path.GetFileName(file), System.StringComparer.Ordinal)
                             .ToList();
 

@@ -67,6 +67,7 @@ namespace Backend
             if (Instance != this && Instance != null)
             {
                 Destroy(gameObject);
+                return;
             }
 
             pdfRender = new Paroxe.PdfRenderer.PDFRenderer();
@@ -256,7 +257,9 @@ namespace Backend
 
         public virtual string GetBarcodeFromPage(int pageNumber = 0, PDFDocument thisPDF = null)
         {
-            string code = BarcodeFromTexture.Decode(GetTextureFromPage(pageNumber, thisPDF), 1920, 1080);
+            Texture2D page = GetTextureFromPage(pageNumber, thisPDF);
+            string code = BarcodeFromTexture.Decode(page, 1920, 1080);
+            Destroy(page);
 
             return code;
         }

@@ -75,7 +75,7 @@ namespace Backend
                 }
             }
 
-            return Peek();
+            return _gameStack.Count == 0 ? PushState(State.Default) : Peek();
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace Backend
                 _gameStack.Remove(thisState);
             }
 
-            return Peek();
+            return _gameStack.Count == 0 ? PushState(State.Default) : Peek();
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace Program.Tests
             string folder = Path.Combine(Utility.GetCustomThemePath() + "Categories", name);
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "info.csv"), name + " Night\n");
-            for (int i = 0; i < images; i++) TestFiles.Png(Path.Combine(folder, i.ToString("00") + ".png"));
+            for (int i = 0; i < images; i++) TestFiles.Png(Path.Combine(folder, i.ToString("00") + (i == images - 1 ? ".PNG" : ".png")));
             File.WriteAllBytes(Path.Combine(folder, "01.png"), new Texture2D(8, 8).EncodeToPNG());
         }
 

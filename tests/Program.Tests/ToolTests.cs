@@ -40,10 +40,10 @@ namespace Program.Tests
         public void ImagePositionCheckFindsTheShapesCorners()
         {
             string pdf = Path.Combine(Dir, "shape.pdf");
-            TestPdf.Write(pdf, new string[1], new[] { "0 0 0 rg 200 100 200 200 re f" });
+            TestPdf.Write(pdf, new string[1], new[] { "0 0 0 rg 200 100 200 200 re f 100 200 50 50 re f" });
             Texture2D page = new PDFRenderer().RenderPageToTexture(new PDFDocument(pdf).GetPage(0));
             Vector4 bounds = ImagePositionCheck.GetSpriteBounds(page);
-            Assert.Equal(new Vector2(200, 100), new Vector2(bounds.x, bounds.y));
+            Assert.Equal(new Vector2(100, 100), new Vector2(bounds.x, bounds.y));
             Assert.Equal(new Vector2(399, 540 - 299), new Vector2(bounds.z, bounds.w));
         }
 

@@ -8,7 +8,7 @@ public class EditPointsTeam : MonoBehaviour
 
     public void AddPointsToField(int value)
     {
-        int currentVal = int.Parse(scoreField.text);
+        int.TryParse(scoreField.text, out int currentVal);
         currentVal += value;
         scoreField.text = currentVal.ToString();
     }

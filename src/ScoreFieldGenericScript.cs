@@ -54,9 +54,9 @@ public class ScoreFieldGenericScript : MonoBehaviour
 	{
 		for (int i = 0; i < scoreInputFields.Length; i++)
 		{
-			if (scoreInputFields[i] == field)
+			if (scoreInputFields[i] == field && int.TryParse(field.text, out int score))
 			{
-				teams[i].Score = int.Parse(field.text);
+				teams[i].Score = score;
 				managerObject.BroadcastMessage("ChangeScores", teams.ToArray());
 				return;
 			}

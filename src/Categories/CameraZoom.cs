@@ -62,7 +62,7 @@ namespace Categories
             else if(zoomState==2)
             {
                 zoomState = 3;
-                targetPosition = defaultPosition;
+                targetPosition = transform.position;
             }
         }
 

@@ -63,7 +63,7 @@ namespace Categories
                 var length2 = tempArray.GetUpperBound(1);
                 for (var i = tempArray.GetLowerBound(0); i <= length1; ++i)
                 for (var thisJ = tempArray.GetLowerBound(1); thisJ <= length2; ++thisJ)
-                    Destroy(tempArray[i, thisJ]);
+                    Destroy(tempArray[i, thisJ].gameObject);
             }
             previewTiles = new JeoBackendPreviewButton[thisX, thisY];
             for (var i = 0; i < thisX; i++)

@@ -24,7 +24,7 @@ namespace Categories
 
         public void SetColumn(string text)
         {
-            JeoGameData.Instance.columnScores[catNumber] = int.Parse(text);
+            if (int.TryParse(text, out int score)) JeoGameData.Instance.columnScores[catNumber] = score;
         }
     }
 }

@@ -249,7 +249,7 @@ namespace Categories
                     {
                         for (int j = 0; j < GeneralGameData.Instance.playerNames.GetLength(1); j++)
                         {
-                            PlayerClass newPlayer = new PlayerClass(teams.Count + j, i, GeneralGameData.Instance.playerNames[i, j], 0, false);
+                            PlayerClass newPlayer = new PlayerClass(teams.Count + i * GeneralGameData.Instance.playerNames.GetLength(1) + j, i, GeneralGameData.Instance.playerNames[i, j], 0, false);
 
                             newPlayer.ringInChar = GeneralGameData.Instance.playerBuzzers[i, j];
                             players.Add(newPlayer);
@@ -1697,6 +1697,10 @@ namespace Categories
             for (int i = 0; i < answersForQuestion.Count; i++)
             {
                 PlayerClass player = players.Find(p => p.playerID == answersForQuestion[i].player_id);
+                if (player == null)
+                {
+                    continue;
+                }
                 if (player.CanAnswer() == true)
                 {
                     RingInTeam(player);
@@ -1836,6 +1840,7 @@ namespace Categories
                     break;
                 case Play.State.Paused:
                     Debug.LogWarning("Trying to advance while game is paused, unpausing and advancing again.");
+                    Play.StateManager.PopState(Play.State.Paused);
                     AdvanceState();
                     break;
                 case Play.State.Question:

@@ -73,7 +73,11 @@ namespace Categories
             {
                 TeamClass team = GeneralGameplayManager.Instance.teams[i];
 
-                int amount = int.Parse(teamFields[i].scoreField.text) - team.TempScore;
+                if (!int.TryParse(teamFields[i].scoreField.text, out int shown))
+                {
+                    continue;
+                }
+                int amount = shown - team.TempScore;
 
                 GeneralGameplayManager.Instance.ReplaceScore(i, amount);
             }

@@ -32,6 +32,10 @@ namespace Categories
 
         public void EnterWager(string amount)
         {
+            if(_enterButton != null)
+            {
+                _enterButton.gameObject.SetActive(false);
+            }
             if (int.TryParse(thisField.text, out int i))
             {
                 if (i >= 0 && initialActivation == true)

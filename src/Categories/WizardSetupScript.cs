@@ -102,11 +102,11 @@ namespace Categories
         }
         public void SetPointValues()
         {
-            question1PointValue = int.Parse(q1PointsInputField.text);
-            question2PointValue = int.Parse(q2PointsInputField.text);
-            question3PointValue = int.Parse(q3PointsInputField.text);
-            question4PointValue = int.Parse(q4PointsInputField.text);
-            question5PointValue = int.Parse(q5PointsInputField.text);
+            int.TryParse(q1PointsInputField.text, out question1PointValue);
+            int.TryParse(q2PointsInputField.text, out question2PointValue);
+            int.TryParse(q3PointsInputField.text, out question3PointValue);
+            int.TryParse(q4PointsInputField.text, out question4PointValue);
+            int.TryParse(q5PointsInputField.text, out question5PointValue);
         }
 
         public void SetTimerValues()
@@ -139,6 +139,8 @@ namespace Categories
         public void SetNumberOfCategories(int catNumber)
         {
             numberOfCategories = catNumber;
+            categoryNameField4.SetActive(true);
+            categoryNameField5.SetActive(true);
             if (numberOfCategories == 3)
             {
                 categoryNameField4.SetActive(false);
@@ -154,6 +156,8 @@ namespace Categories
         public void SetNumberOfQuestions(int questionsNumber)
         {
             numberOfQuestions = questionsNumber;
+            questionPointsField4.SetActive(true);
+            questionPointsField5.SetActive(true);
             if (numberOfQuestions == 3)
             {
                 questionPointsField4.SetActive(false);
@@ -169,6 +173,8 @@ namespace Categories
         public void SetNumberOfTeams(int teamNumber)
         {
             numberOfTeams = teamNumber;
+            teamNameField4GameObject.SetActive(true);
+            teamNameField5GameObject.SetActive(true);
             if (teamNumber < 4)
             {
                 teamNameField4GameObject.SetActive(false);

@@ -245,7 +245,7 @@ namespace Program.Tests
             var test = Object.FindObjectOfType<TestRingIn>();
             var export = Object.FindObjectOfType<JeoResultsExport>();
             Engine.Frame(3);
-            Assert.Equal(12, game.players.Count);
+            Assert.Equal(12, game.players.Select(p => p.playerID).Distinct().Count());
             var scores = Field<PlayAreaScoreScript[]>(game, "playAreaScores");
 
             test.StartTest();
@@ -276,6 +276,7 @@ namespace Program.Tests
             var scoreFields = Object.FindObjectOfType<ScoreFieldScript>();
             Assert.Equal("100", scoreFields.teamFields[0].scoreField.text);
             scoreFields.teamFields[2].AddPointsToField(75);
+            scoreFields.teamFields[1].scoreField.text = "";
             scoreFields.ConfirmEditPoints();
             Engine.Frame();
             Assert.Null(GameObject.Find("ScoreFieldScript"));
@@ -315,6 +316,8 @@ namespace Program.Tests
             game.Manual();
             Engine.Frame(2);
             Assert.True(game.gameRoom.game_data.question_open);
+            int carl = Join(code, "Carl", "Team 3");
+            QuizServerHost.Post($"rooms/{code}/answers.json", "{\"answer\":{\"player_id\":" + carl + ",\"question_no\":0,\"choice\":\"buzz\"}}");
             QuizServerHost.Post($"rooms/{code}/answers.json", "{\"answer\":{\"player_id\":" + ann + ",\"question_no\":0,\"choice\":\"buzz\"}}");
             Run(() => game.GamePhase == (int)JeoGameManager.Phase.answer);
             Assert.Equal(2, game.teams[1].RingInState);
@@ -416,6 +419,10 @@ namespace Program.Tests
             foreach (var field in new[] { wizard.timerFieldRead, wizard.timerFieldRing, wizard.timerFieldAnswer, wizard.timerFieldWager, wizard.timerFieldFinal }) field.text = "15";
             wizard.SetTimerValues();
             Assert.Equal(15, wizard.timerFinal);
+            wizard.SetNumberOfQuestions(3);
+            wizard.q1PointsInputField.text = "100"; wizard.q2PointsInputField.text = "200"; wizard.q3PointsInputField.text = "300";
+            wizard.SetPointValues();
+            Assert.Equal(300, wizard.question3PointValue);
             wizard.JumpToFinalStep();
             Assert.True(wizard.finalPanel.activeSelf);
             Assert.Equal(1, wizard.progressBar.GetComponent<Image>().fillAmount);

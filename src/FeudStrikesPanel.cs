@@ -33,6 +33,7 @@ public class FeudStrikesPanel : MonoBehaviour
                 }
             }
             gameObject.SetActive(true);
+            StopAllCoroutines();
             StartCoroutine(HidePanel());
         }
     }

@@ -76,7 +76,7 @@ namespace Feud
                 UpdatePreviewBoard();
             }
 
-            return true;
+            return success;
         } //Call this when coming back to an existing edit.
 
         /// <summary>

@@ -1090,6 +1090,10 @@ namespace Feud
                 _topAnswer = true;
             if (postGame)
             {
+                if (activeQuestionData.AnswerRevealed[answerNumber])
+                {
+                    return;
+                }
                 activeQuestionData.AnswerRevealed[answerNumber] = true;
                 activeAnswerGroup.RevealAnswer(answerNumber);
                 activeQuestionData.RevealedCount++;

@@ -20,7 +20,7 @@ namespace Feud
             {
                 AnswerScores[i] = 0;
             }
-            AnswerCount = AnswerScores.Length;
+            AnswerCount = AnswerScores.Length - 1;
             PageNumber = index;
             Active = true;
         }

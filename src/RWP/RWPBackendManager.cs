@@ -42,7 +42,7 @@ namespace RWP
 
             }
             
-            return true;
+            return flag;
         }
 
         public override bool CheckQuestions()
@@ -172,11 +172,12 @@ namespace RWP
                     QuestionSequence thisSequence;
                     //If we've already got the question in our list based on the barcode index, this page is one of
                     //multiple part of that question
-                    if (barcodeIndex >= RWPGameData.Instance.Questions.Count)
+                    if (barcodeIndex >= RWPGameData.Instance.Questions.Count || RWPGameData.Instance.Questions[barcodeIndex] == null)
                     {
                         thisSequence = new QuestionSequence(barcodeIndex, slideType, true);
 
-                        RWPGameData.Instance.Questions.Add(thisSequence);
+                        while (RWPGameData.Instance.Questions.Count <= barcodeIndex)
+                            RWPGameData.Instance.Questions.Add(null);
                     }
                     else
                     {
@@ -205,6 +206,10 @@ namespace RWP
 					
                     yield return StartCoroutine(importProgressPanel.IncreaseImportProgressSegmented(1f / barCodeData.Length));
                 }
+                // sequence numbers that no page carries leave no question
+                RWPGameData.Instance.Questions.RemoveAll(q => q == null);
+                for (int i = 0; i < RWPGameData.Instance.Questions.Count; i++)
+                    RWPGameData.Instance.Questions[i].CurrentSequenceOrderInGame = i;
             }
 
             yield return null;

@@ -44,6 +44,7 @@ namespace RWP
                 if (Instance != this && Instance != null)
                 {
                     Destroy(this.gameObject);
+                    return;
                 }
 
                 //Hard set instance to this
@@ -440,7 +441,7 @@ namespace RWP
         }
         public override void SkipToQuestion(int questionIndex, int slideIndex = -1)
         {
-            if (StateManager.ContainsState(State.LockIn))
+            if (StateManager.ContainsState(State.LockIn) && RWPGameData.Instance.Questions[questionIndex].isAvailable)
             {
                 NextQuestion(questionIndex, slideIndex);
             }

@@ -46,6 +46,16 @@ namespace Program.Tests
             Assert.Equal(new[] { 1, 2, 0 }, RWPGameData.Instance.Questions.Select(q => q.CurrentSequenceOrderInGame));
             Assert.False(RWPGameData.Instance.Questions[0].IsUsed);
             Assert.True(backend.rwpBoardSquaresPreviews[0].Hidden);
+
+            PlayerPrefs.SetInt("EditingInProgressGame", 0);
+            backend = Editor();
+            string pdf = Path.Combine(Dir, "out of order.pdf");
+            TestPdf.Write(pdf, "4|3|2", "4|3|3", "4|1|2", "4|1|3");
+            SFB.StandaloneFileBrowser.QueueAnswer(pdf);
+            backend.mainImportButton.SelectPathAndInitializeBoard();
+            Run(() => !backend.loadingImages, 1000);
+            Assert.Equal(new[] { 2, 2 }, RWPGameData.Instance.Questions.Select(q => q.SequencePages.Count));
+            Assert.Equal(new[] { 0, 1 }, RWPGameData.Instance.Questions.Select(q => q.CurrentSequenceOrderInGame));
         }
 
         [Fact]
@@ -140,6 +150,8 @@ namespace Program.Tests
             Assert.Same(RWPGameData.Instance.Questions[2], ActiveQuestionSequence.CurrentSequence);
             game.ShowNextSlide();
             Assert.True(Play.StateManager.ContainsState(Play.State.PrePostGame));
+            game.SkipToQuestion(0);
+            Assert.Same(RWPGameData.Instance.Questions[2], ActiveQuestionSequence.CurrentSequence);
 
             var results = Object.FindObjectOfType<RWPResults>();
             string path = Path.Combine(Dir, "results.csv");

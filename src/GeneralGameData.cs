@@ -284,8 +284,14 @@ public class GeneralGameData
         if (!_isSaving)
         {
             _isSaving = true;
-            try { SaveColors(); }
-            finally { _isSaving = false; }
+            try
+            {
+                SaveColors();
+            }
+            finally
+            {
+                _isSaving = false;
+            }
         }
 
     }
@@ -411,8 +417,15 @@ public class GeneralGameData
         {
             BinaryFormatter bf = new BinaryFormatter { Binder = new GameFileBinder() };
             using FileStream file = File.Open(menu, FileMode.Open);
-            try { OnLoad(bf.Deserialize(file)); }
-            catch { _isLoading = false; throw; }
+            try
+            {
+                OnLoad(bf.Deserialize(file));
+            }
+            catch
+            {
+                _isLoading = false;
+                throw;
+            }
             file.Close();
         }
         else

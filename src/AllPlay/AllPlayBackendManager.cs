@@ -177,7 +177,9 @@ namespace AllPlay
                     {
                         thisQuestion = new AllPlayQuestionData(order, answers, correctAnswer, type);
                         while (AllPlayGameData.Instance.Questions.Count <= order)
+                        {
                             AllPlayGameData.Instance.Questions.Add(null);
+                        }
                     }
                     else
                     {
@@ -214,7 +216,9 @@ namespace AllPlay
                 // sequence numbers that no page carries leave no question
                 AllPlayGameData.Instance.Questions.RemoveAll(q => q == null);
                 for (int i = 0; i < AllPlayGameData.Instance.Questions.Count; i++)
+                {
                     AllPlayGameData.Instance.Questions[i].CurrentSequenceOrderInGame = i;
+                }
             }
 
             int questionCount = AllPlayGameData.Instance.Questions.Count;

@@ -24,7 +24,10 @@ namespace Categories
 
         public void SetColumn(string text)
         {
-            if (int.TryParse(text, out int score)) JeoGameData.Instance.columnScores[catNumber] = score;
+            if (int.TryParse(text, out int score))
+            {
+                JeoGameData.Instance.columnScores[catNumber] = score;
+            }
         }
     }
 }

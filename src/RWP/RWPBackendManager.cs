@@ -177,7 +177,9 @@ namespace RWP
                         thisSequence = new QuestionSequence(barcodeIndex, slideType, true);
 
                         while (RWPGameData.Instance.Questions.Count <= barcodeIndex)
+                        {
                             RWPGameData.Instance.Questions.Add(null);
+                        }
                     }
                     else
                     {
@@ -209,7 +211,9 @@ namespace RWP
                 // sequence numbers that no page carries leave no question
                 RWPGameData.Instance.Questions.RemoveAll(q => q == null);
                 for (int i = 0; i < RWPGameData.Instance.Questions.Count; i++)
+                {
                     RWPGameData.Instance.Questions[i].CurrentSequenceOrderInGame = i;
+                }
             }
 
             yield return null;

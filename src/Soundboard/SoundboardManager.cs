@@ -150,8 +150,12 @@ namespace Soundboard
                             new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = new GameFileBinder() };
                 using System.IO.FileStream file = System.IO.File.Open(loadPath, System.IO.FileMode.Open);
 
-                try { OnLoad(bf.Deserialize(file)); }
-                catch { _isLoading = false; throw; }
+                try {
+                    OnLoad(bf.Deserialize(file));
+                } catch {
+                    _isLoading = false;
+                    throw;
+                }
                 file.Close();
             } else {
                 Debug.Log("No .gd file");

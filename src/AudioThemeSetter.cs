@@ -99,11 +99,9 @@ public class AudioThemeSetter : MonoBehaviour, InitializeMe
     void SetDropDown()
     {
         AudioAsset clipAsset = GetAudioAssetByString(GeneralGameData.Instance.audioTheme);
-        int index = clips.IndexOf(clipAsset);
 
         if (clipAsset != null)
         {
-            var t = m_Dropdown.options.Find(item => item.text.Contains(clipAsset._folderName));
             int valueOfIndex = m_Dropdown.options.FindIndex(item => item.text.Contains(clipAsset._folderName));
 
             m_Dropdown.SetValueWithoutNotify(valueOfIndex);

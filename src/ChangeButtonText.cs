@@ -98,9 +98,8 @@ public class ChangeButtonText : MonoBehaviour
         {
             final = _inactiveText;
         }
-        string final2 = final;
-        UpdateText(final2);
+        UpdateText(final);
         lastActiveCheck = targetActive;
-        return final2;
+        return final;
     }
 }

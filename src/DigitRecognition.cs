@@ -67,13 +67,13 @@ public class DigitRecognition : MonoBehaviour
         testPixels = rawPixelArray;
 
         colorToCheckAgainst = rawPixelArray[0];
-        int firstPixelIndex = System.Array.FindIndex(rawPixelArray, 0, rawPixelArray.Length, new System.Predicate<Color32>(CheckForColor));
+        int firstPixelIndex = System.Array.FindIndex(rawPixelArray, 0, rawPixelArray.Length, CheckForColor);
         if (firstPixelIndex > 0)
         {
             Debug.Log(firstPixelIndex);
             PixelStringData newPixelString = new PixelStringData();
-            newPixelString.startLine = Mathf.FloorToInt((float)(firstPixelIndex / imageWidth));
-            newPixelString.endLine = Mathf.FloorToInt((float)(System.Array.FindLastIndex(rawPixelArray, new System.Predicate<Color32>(CheckForColor)) / imageWidth));
+            newPixelString.startLine = Mathf.FloorToInt(firstPixelIndex / imageWidth);
+            newPixelString.endLine = Mathf.FloorToInt(System.Array.FindLastIndex(rawPixelArray, CheckForColor) / imageWidth);
             newPixelString.digitHeight = newPixelString.endLine - newPixelString.startLine;
 
             newPixelString.firstPixelX = firstPixelIndex % imageWidth;
@@ -82,12 +82,12 @@ public class DigitRecognition : MonoBehaviour
             newPixelString.yLineLength = CheckVerticalLineLength(rawPixelArray, newPixelString.startLine, true, newPixelString);
 
             newPixelString.topLineMidPointY = (newPixelString.yLineLength / 2) + newPixelString.startLine;
-            int midPointDigit = System.Array.FindIndex(rawPixelArray, newPixelString.topLineMidPointY * imageWidth, imageWidth, new System.Predicate<Color32>(CheckForColor));
+            int midPointDigit = System.Array.FindIndex(rawPixelArray, newPixelString.topLineMidPointY * imageWidth, imageWidth, CheckForColor);
             midPointDigit %= imageWidth;
             newPixelString.topLineMidLength = CheckHorizontalLineLength(rawPixelArray, midPointDigit, newPixelString.topLineMidPointY, true);
 
             int bottomLinePosition = newPixelString.endLine - (newPixelString.topLineMidPointY - newPixelString.startLine);
-            int midPointDigitY2 = System.Array.FindIndex(rawPixelArray, bottomLinePosition * imageWidth, imageWidth, new System.Predicate<Color32>(CheckForColor));
+            int midPointDigitY2 = System.Array.FindIndex(rawPixelArray, bottomLinePosition * imageWidth, imageWidth, CheckForColor);
             midPointDigitY2 %= imageWidth;
             newPixelString.bottomMidLength = CheckHorizontalLineLength(rawPixelArray, midPointDigitY2, bottomLinePosition, true);
 
@@ -95,7 +95,7 @@ public class DigitRecognition : MonoBehaviour
             newPixelString.leftmostPoint = imageWidth;//set to max so the find lowest logic works
             for (int i = newPixelString.startLine; i < imageHeight; i++)
             {
-                int leftmostPixel = System.Array.FindIndex(rawPixelArray, i * imageWidth, imageWidth, new System.Predicate<Color32>(CheckForColor));
+                int leftmostPixel = System.Array.FindIndex(rawPixelArray, i * imageWidth, imageWidth, CheckForColor);
                 if (leftmostPixel >= 0)
                 {
                     leftmostPixel %= imageWidth;
@@ -108,7 +108,7 @@ public class DigitRecognition : MonoBehaviour
                 {//can't find any more pixels, break out of for loop
                     break;
                 }
-                int rightmostPixel = System.Array.FindLastIndex(rawPixelArray, i * imageWidth, imageWidth, new System.Predicate<Color32>(CheckForColor));
+                int rightmostPixel = System.Array.FindLastIndex(rawPixelArray, i * imageWidth, imageWidth, CheckForColor);
                 if (rightmostPixel >= 0)
                 {
                     rightmostPixel %= imageWidth;
@@ -195,7 +195,7 @@ public class DigitRecognition : MonoBehaviour
     {
         int startIndex = firstPixelX + (lineNumber * imageWidth);
         int finalPixel;
-        finalPixel = System.Array.FindIndex(colorsToCheck, startIndex, imageWidth - firstPixelX, new System.Predicate<Color32>(CheckForNegativeColor)) - startIndex;
+        finalPixel = System.Array.FindIndex(colorsToCheck, startIndex, imageWidth - firstPixelX, CheckForNegativeColor) - startIndex;
         return finalPixel;
     }
 

@@ -314,8 +314,8 @@ public class DynamicScorecard : MonoBehaviour
 
             _percentText.text = Mathf.Lerp(_team.GetPercent(false), 0, lerpPoint)
                 .ToString("P", _percentageFormat);
-            var scoreNum = (int)Mathf.Lerp((float)_team.GetTotalScore(),
-                (float)(_team.GetTotalScore() + points), lerpPoint);
+            var scoreNum = (int)Mathf.Lerp(_team.GetTotalScore(),
+                _team.GetTotalScore() + points, lerpPoint);
             _scoreText.text = scoreNum.ToString();
 
             currentTime += Time.deltaTime;

@@ -20,7 +20,7 @@ public static class ImagePositionCheck
         {
             startCheck += testTexture.width;
         }
-        int yPosition = System.Array.FindIndex(testPixels, startCheck, testPixels.Length, new System.Predicate<Color32>(CheckForColor)) / testTexture.width;
+        int yPosition = System.Array.FindIndex(testPixels, startCheck, testPixels.Length, CheckForColor) / testTexture.width;
         int xPosition = 0;
 
         for (int i = 0; i < testTexture.width; i++)

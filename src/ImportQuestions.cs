@@ -10,7 +10,7 @@ public class ImportQuestions : MonoBehaviour
 
     public void PlaceHolderPDFSelected()
     {
-        string placeholderPath = System.IO.Path.Combine(Application.streamingAssetsPath, "PDFs", examplePDFName);
+        string placeholderPath = Path.Combine(Application.streamingAssetsPath, "PDFs", examplePDFName);
 
         GeneralGameData.Instance.placeHolderPDF = true;
         GeneralGameData.Instance.pdfFilePath = placeholderPath;

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class LoadingScript : MonoBehaviour
 {
-    [SerializeField] private UnityEngine.UI.Image _loadingIcon;
+    [SerializeField] private Image _loadingIcon;
     [SerializeField] private int _iconRotationSpeed = 10;
     [SerializeField] private GameObject _content;
     [SerializeField] private bool _autoHide = true;

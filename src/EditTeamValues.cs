@@ -19,14 +19,14 @@ public class EditTeamValues : MonoBehaviour
 
     private NumberFormatInfo _percentageFormat;
 
-    public void Setup(TeamClass _thisTeam)
+    public void Setup(TeamClass thisTeam)
     {
         _percentageFormat = new NumberFormatInfo();
         _percentageFormat.PercentPositivePattern = 1;
         _percentageFormat.PercentNegativePattern = 1;
         _percentageFormat.PercentDecimalDigits = 0;
 
-        _activeTeam = _thisTeam;
+        _activeTeam = thisTeam;
 
         _scoreField.text = _activeTeam.GetTotalScore().ToString();
         _percentField.text = _activeTeam.PercentCorrect.ToString("P", _percentageFormat);

@@ -397,8 +397,8 @@ public class GeneralGameData
         Directory.CreateDirectory(tempLoadPath).Attributes = FileAttributes.Hidden;
 
         ZipScript.DecompressToDirectory(path, tempLoadPath, delegate (string fileName) { Debug.Log("Decompressing {0}..." + fileName); });
-        string menu = SerializeSaveLoad.FixLoadPath(tempLoadPath, path);
-        menu = Path.ChangeExtension(menu, "gd");
+        string dataFilePath = SerializeSaveLoad.FixLoadPath(tempLoadPath, path);
+        dataFilePath = Path.ChangeExtension(dataFilePath, "gd");
 
         string[] getGdFiles = Directory.GetFiles(tempLoadPath, "*.gd");
         string[] excludedFiles = Utility.ExcludedFileNames();
@@ -408,15 +408,15 @@ public class GeneralGameData
 
             if (getGdFiles[i] != null && !Array.Exists(excludedFiles, element => element == thisFileName))
             {
-                menu = getGdFiles[i];
+                dataFilePath = getGdFiles[i];
 
             }
         }
 
-        if (File.Exists(menu))
+        if (File.Exists(dataFilePath))
         {
             BinaryFormatter bf = new BinaryFormatter { Binder = new GameFileBinder() };
-            using FileStream file = File.Open(menu, FileMode.Open);
+            using FileStream file = File.Open(dataFilePath, FileMode.Open);
             try
             {
                 OnLoad(bf.Deserialize(file));
@@ -474,8 +474,8 @@ public class GeneralGameData
         Directory.CreateDirectory(tempLoadPath).Attributes = FileAttributes.Hidden;
 
         ZipScript.DecompressToDirectory(path, tempLoadPath, delegate (string fileName) { Debug.Log("Decompressing {0}..." + fileName); });
-        string menu = SerializeSaveLoad.FixLoadPath(tempLoadPath, path);
-        menu = Path.ChangeExtension(menu, "gd");
+        string dataFilePath = SerializeSaveLoad.FixLoadPath(tempLoadPath, path);
+        dataFilePath = Path.ChangeExtension(dataFilePath, "gd");
 
         string[] getGdFiles = Directory.GetFiles(tempLoadPath, "*.gd");
         string[] excludedFiles = Utility.ExcludedFileNames();
@@ -485,15 +485,15 @@ public class GeneralGameData
 
             if (getGdFiles[i] != null && !Array.Exists(excludedFiles, element => element == thisFileName))
             {
-                menu = getGdFiles[i];
+                dataFilePath = getGdFiles[i];
 
             }
         }
 
-        if (File.Exists(menu))
+        if (File.Exists(dataFilePath))
         {
             BinaryFormatter bf = new BinaryFormatter { Binder = new GameFileBinder() };
-            using FileStream file = File.Open(menu, FileMode.Open);
+            using FileStream file = File.Open(dataFilePath, FileMode.Open);
             loadedGD = (GeneralGameData)bf.Deserialize(file);
             file.Close();
         }

@@ -10,6 +10,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Play;
+using AllPlay;
 
 public class DynamicScoreboard : MonoBehaviour
 {
@@ -99,7 +100,7 @@ public class DynamicScoreboard : MonoBehaviour
         scoreboardState = 1;
         switch (animationOption)
         {
-            case 0:
+            case (int)AllPlayScoreBoard.Rise:
                 foreach (DynamicScorecard card in cards)
                 {
                     if (card.gameObject.activeInHierarchy)
@@ -107,7 +108,7 @@ public class DynamicScoreboard : MonoBehaviour
                 }
                 StartCoroutine(ResolveSlide());
                 break;
-            case 1:
+            case (int)AllPlayScoreBoard.Step:
                 foreach (DynamicScorecard card in cards)
                 {
                     if (card.gameObject.activeInHierarchy)
@@ -115,9 +116,9 @@ public class DynamicScoreboard : MonoBehaviour
                 }
                 StartCoroutine(ResolveSlide());
                 break;
-            // Option 2 banks straight away with instant set. Each card calls HideScores when its
+            // The instant option banks straight away with instant set. Each card calls HideScores when its
             // banking ends, and the resolved flag lets only the first call take effect.
-            case 2:
+            case (int)AllPlayScoreBoard.Instant:
                 foreach (DynamicScorecard card in cards)
                 {
                     if (card.gameObject.activeInHierarchy)
@@ -177,7 +178,7 @@ public class DynamicScoreboard : MonoBehaviour
 
         switch (animationOption)
         {
-            case 2:
+            case (int)AllPlayScoreBoard.Instant:
                 foreach (DynamicScorecard card in cards)
                 {
                     if (card.gameObject.activeInHierarchy)
@@ -185,14 +186,14 @@ public class DynamicScoreboard : MonoBehaviour
                 }
                 StateManager.PushState(State.ScoreBoardResultsShown);
                 break;
-            case 1:
+            case (int)AllPlayScoreBoard.Step:
                 foreach (DynamicScorecard card in cards)
                 {
                     if (card.gameObject.activeInHierarchy)
                         card.SetupStep();
                 }
                 break;
-            case 0:
+            case (int)AllPlayScoreBoard.Rise:
                 foreach (DynamicScorecard card in cards)
                 {
                     if (card.gameObject.activeInHierarchy)
@@ -231,7 +232,7 @@ public class DynamicScoreboard : MonoBehaviour
         // ratio; for example, 1 s × 0.5 = 0.5 s. Step and instant go straight on.
         if (scoreboardState == 1)
         {
-            if (animationOption == 0)
+            if (animationOption == (int)AllPlayScoreBoard.Rise)
             {
                 audioPlayer.loop = true;
                 audioPlayer.clip = riseClip;
@@ -257,7 +258,7 @@ public class DynamicScoreboard : MonoBehaviour
                 {
                     audioPlayer.loop = false;
 
-                    if(animationOption == 0)
+                    if(animationOption == (int)AllPlayScoreBoard.Rise)
                     {
                         audioPlayer.clip = failClip;
                     }

@@ -3,7 +3,7 @@ using Play;
 
 public class NextButtonScript : ChangeButtonText
 {
-    public Play.State poppedState;
+    public State poppedState;
 
     public static NextButtonScript nextButton;
     public override void Start()

@@ -9,7 +9,7 @@ public class OverlayColorChangerScript : MonoBehaviour
 	
 	void Start () 
 	{
-		thisImage = GetComponent<Image>() as Image;
+		thisImage = GetComponent<Image>();
 	}
 	
 	public void ChangeBothColor(Color newColor) 

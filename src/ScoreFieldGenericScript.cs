@@ -12,7 +12,7 @@ public class ScoreFieldGenericScript : MonoBehaviour
 		DeactivateAdjustPanel();
 		for (int i = 0; i < scoreInputFields.Length; i++)
 		{
-			teamNameLabels[i] = scoreInputFields[i].transform.GetChild(teamNameIndex).GetComponent<TMPro.TextMeshProUGUI>();
+			teamNameLabels[i] = scoreInputFields[i].transform.GetChild(teamNameIndex).GetComponent<TextMeshProUGUI>();
 		}
 		for (int i = 0; i < teams.Count; i++)
 		{

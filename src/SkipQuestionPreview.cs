@@ -13,13 +13,13 @@ public class SkipQuestionPreview : QuestionPanelScript
 			return;
 		}
 		Debug.Log("remember to update interface implementation");
-		if (RWP.RWPGameData.Instance != null)
+		if (RWPGameData.Instance != null)
 		{
 			ChangeQuestionImage(RWPGameData.Instance.Questions[questionIndex].GetCurrentSlideTexture(), false);
 			return;
 		}
 
-		if (AllPlay.AllPlayGameData.Instance != null)
+		if (AllPlayGameData.Instance != null)
 		{
 			var isNoteslide = AllPlayGameData.Instance.Questions[questionIndex].CurrentSlideNoteSlide();
 			ChangeQuestionImage(AllPlayGameData.Instance.Questions[questionIndex].GetCurrentSlideTexture(), isNoteslide);
@@ -35,13 +35,13 @@ public class SkipQuestionPreview : QuestionPanelScript
 			return;
 		}
 		Debug.Log("remember to update interface implementation");
-		if (RWP.RWPGameData.Instance != null)
+		if (RWPGameData.Instance != null)
 		{
 			ChangeQuestionImage(RWPGameData.Instance.Questions[questionIndex].GetCurrentSlideTexture(), false);
 			return;
 		}
 
-		if (AllPlay.AllPlayGameData.Instance != null)
+		if (AllPlayGameData.Instance != null)
 		{
 			var isNoteslide = AllPlayGameData.Instance.Questions[questionIndex].CurrentSlideNoteSlide();
 			ChangeQuestionImage(AllPlayGameData.Instance.Questions[questionIndex].GetSlideTextureAt(slideIndex), isNoteslide);

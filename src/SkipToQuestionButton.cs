@@ -24,10 +24,7 @@ public class SkipToQuestionButton : QuestionPanelScript
 	private void OnEnable()
 	{
 		var thisGameData = GeneralGameData.Instance as IQuestionSequenceData;
-	    if
-        (
-            thisGameData != null
-        )
+	    if (thisGameData != null)
         {
 			_buttonScript.interactable = thisGameData.Questions[_questionIndex].isAvailable;
 

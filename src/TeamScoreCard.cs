@@ -76,7 +76,7 @@ public class TeamScoreCard : ScoreCard
 
     public override void UpdateValues()
     {
-        if (teamNameLabel != null) teamNameLabel.text = team.TeamName.ToString();
+        if (teamNameLabel != null) teamNameLabel.text = team.TeamName;
         if (scoreLabel != null) scoreLabel.text = team.GetTotalScore().ToString();
         if (percentLabel != null) percentLabel.text = team.GetPercent(true).ToString("P", percentageFormat);
         if (unbankedLabel != null) unbankedLabel.text = team.GetPercent(false).ToString("P", percentageFormat);

@@ -107,10 +107,8 @@ public class ThemeSelectorButton : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
 
-        Sprite temp = Sprite.Create(thumbnailTexture, new Rect(0, 0, thumbnailTexture.width, thumbnailTexture.height),
+        thumbnailImage.sprite = Sprite.Create(thumbnailTexture, new Rect(0, 0, thumbnailTexture.width, thumbnailTexture.height),
             new Vector2(0.5f, 0.5f), 100);
-
-        thumbnailImage.sprite = temp;
         yield return null;
     }
 

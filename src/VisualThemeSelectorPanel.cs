@@ -88,9 +88,7 @@ public class VisualThemeSelectorPanel : MonoBehaviour, InitializeMe
 
     void OnEnable()
     {
-        bool goCustom = true;
-
-        goCustom = GeneralGameData.Instance.customVisualTheme;
+        bool goCustom = GeneralGameData.Instance.customVisualTheme;
 
         if (!_hasCustomFolder)
         {

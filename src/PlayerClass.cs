@@ -244,7 +244,7 @@ public class PlayerClass
 
                     break;
                 case ScoringMode.Speed:
-                    var maxTime = GeneralGameData.Instance.Timers[2];
+                    var maxTime = GeneralGameData.Instance.Timers[(int)TimerTypes.Answer];
                     var calculatedTime = 0;
 
                     if (GetCurrentAnswerData().updated_at != null)
@@ -382,10 +382,8 @@ public class PlayerClass
             {
                 //set's teams availability (webGameRoom is called in TeamClass)
                 team.SetPlayersCanAnswer(setAnswer);
-                bool isAvailable = false;
-                
                 //if webPlayer answers false, we want to let the the pluggin know they did not answer
-                if (setAnswer == isAvailable && webPlayer)
+                if (setAnswer == false && webPlayer)
                 {
                     GeneralGameplayManager.Instance.gameRoom.game_data.ExcludePlayer(playerID);
                 }

@@ -68,7 +68,7 @@ public class RWPPlayScreenScoreBox : MonoBehaviour
 	public void SetTheme(Sprite scoreShadow06, Sprite scoreRect07, Sprite scoreHighlight08, Sprite scoreInsert09,
 		Color scoreColor10, Sprite darkScoreOverlay11,
 		Sprite teamNamePlate12, Color teamNameColor13,
-		Sprite rightStamp15, Sprite wrongStamp16, Sprite passStame17)
+		Sprite rightStamp15, Sprite wrongStamp16, Sprite passStamp17)
 	{
 		_06scoreShadow.GetComponent<Image>().sprite = scoreShadow06;
 		_07scoreRect.sprite = scoreRect07;
@@ -83,7 +83,7 @@ public class RWPPlayScreenScoreBox : MonoBehaviour
 
 		_15rightStamp.GetComponent<Image>().sprite = rightStamp15;
 		_16wrongStamp.GetComponent<Image>().sprite = wrongStamp16;
-		_17passStamp.GetComponent<Image>().sprite = passStame17;
+		_17passStamp.GetComponent<Image>().sprite = passStamp17;
 	}
 
 	public void Update()

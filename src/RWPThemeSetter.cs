@@ -11,8 +11,8 @@ public class RWPThemeSetter : PlayThemeSetter
     {
         scoreBackground00.sprite = sprites[GetIndexOfSpritesElement(0)];
         scoreBackgroundShadow02.sprite = sprites[GetIndexOfSpritesElement(2)];
-        Color answerBoxTextColor = sprites[GetIndexOfSpritesElement(13)].texture.GetPixel(0, 0);
-        Color finalTextColor = sprites[GetIndexOfSpritesElement(10)].texture.GetPixel(0, 0);
+        Color teamNameColor = sprites[GetIndexOfSpritesElement(13)].texture.GetPixel(0, 0);
+        Color scoreTextColor = sprites[GetIndexOfSpritesElement(10)].texture.GetPixel(0, 0);
 
         foreach (var scoreBox in scoreBoxes)
         {
@@ -24,11 +24,11 @@ public class RWPThemeSetter : PlayThemeSetter
 	            sprites[GetIndexOfSpritesElement(7)],
 	            sprites[GetIndexOfSpritesElement(8)],
 	            sprites[GetIndexOfSpritesElement(9)],
-	            finalTextColor,
+	            scoreTextColor,
 	            sprites[GetIndexOfSpritesElement(11)],
 	            sprites[GetIndexOfSpritesElement(12)],
                 //answer box properties
-                answerBoxTextColor,
+                teamNameColor,
 	            sprites[GetIndexOfSpritesElement(15)],
 	            sprites[GetIndexOfSpritesElement(16)],
 	            sprites[GetIndexOfSpritesElement(17)]

@@ -16,10 +16,10 @@ public class TeamPanelScript : MonoBehaviour
 
     public void OnEnable()
     {
-        int teamIndex = GeneralGameData.Instance.numberOfTeams;
-        if(teamIndex < 0)
+        int teamCount = GeneralGameData.Instance.numberOfTeams;
+        if(teamCount < 0)
         {
-            teamIndex = 0;
+            teamCount = 0;
         }
         //logo mode
         if (GeneralGameData.Instance.customTeamLogo)
@@ -44,14 +44,14 @@ public class TeamPanelScript : MonoBehaviour
 
         if (zeroTeamOption)
         {
-            numberOfTeamsSelector.value = teamIndex;
+            numberOfTeamsSelector.value = teamCount;
         }
         else
         {
-            numberOfTeamsSelector.value = teamIndex - 1;
+            numberOfTeamsSelector.value = teamCount - 1;
         }
 
-        SetPanels(teamIndex);
+        SetPanels(teamCount);
 
 
     }

@@ -37,11 +37,11 @@ public class UIRaycast : MonoBehaviour, IPointerClickHandler, IPointerDownHandle
 
         if (Physics.Raycast(targetCam.ScreenPointToRay(localCursor), out hit, Mathf.Infinity, LayerMask.GetMask("UI")))
         {
-            ButtonOnDown btDown = hit.transform.gameObject.GetComponentInChildren<ButtonOnDown>();
+            ButtonOnDown buttonOnDown = hit.transform.gameObject.GetComponentInChildren<ButtonOnDown>();
 
-            if (btDown != null)
+            if (buttonOnDown != null)
             {
-                btDown.onClick.Invoke();
+                buttonOnDown.onClick.Invoke();
             }
             
         }
@@ -73,11 +73,11 @@ public class UIRaycast : MonoBehaviour, IPointerClickHandler, IPointerDownHandle
                 return;
             }
 
-            UnityEngine.UI.Button bt = hit.transform.gameObject.GetComponentInChildren<UnityEngine.UI.Button>();
+            Button button = hit.transform.gameObject.GetComponentInChildren<Button>();
 
-            if(bt != null)
+            if(button != null)
             {
-                bt.onClick.Invoke();
+                button.onClick.Invoke();
             }
          
         }

@@ -12,7 +12,7 @@ public class TestRingIn : MonoBehaviour
         playSceneOverlay.SetActive(true);
 
         Debug.Log(Categories.JeoGameManager.Instance.GamePhase);
-        if(Categories.JeoGameManager.Instance.GamePhase == 0)
+        if(Categories.JeoGameManager.Instance.GamePhase == (int)Categories.JeoGameManager.Phase.draw)
         {
             pregame = true;
         }
@@ -22,7 +22,7 @@ public class TestRingIn : MonoBehaviour
         }
         Play.StateManager.PushState(Play.State.TestRingIns);
 
-        Categories.JeoGameManager.Instance.AdvancePhase(200);
+        Categories.JeoGameManager.Instance.AdvancePhase((int)Categories.JeoGameManager.Phase.testRingIns);
         
     }
 
@@ -36,16 +36,16 @@ public class TestRingIn : MonoBehaviour
 
         if (pregame)
         {
-            Categories.JeoGameManager.Instance.AdvancePhase(0);
+            Categories.JeoGameManager.Instance.AdvancePhase((int)Categories.JeoGameManager.Phase.draw);
         }
         else
         {
-            Categories.JeoGameManager.Instance.AdvancePhase(1);
+            Categories.JeoGameManager.Instance.AdvancePhase((int)Categories.JeoGameManager.Phase.pickQuestion);
         }
     }
 
     public void ResetTest()
     {
-        Categories.JeoGameManager.Instance.AdvancePhase(200);
+        Categories.JeoGameManager.Instance.AdvancePhase((int)Categories.JeoGameManager.Phase.testRingIns);
     }
 }

@@ -17,7 +17,7 @@ namespace Categories
         {
             if(JeoGameManager.Instance==null) return;
             string infoText;
-            if (JeoGameManager.Instance.GamePhase >= 8 && JeoGameManager.Instance.GamePhase <= 14)
+            if (JeoGameManager.Instance.GamePhase >= (int)JeoGameManager.Phase.finalCategory && JeoGameManager.Instance.GamePhase <= (int)JeoGameManager.Phase.gameOver)
             {
                 infoText = JeoGameData.Instance.finalCategoryName;
             }

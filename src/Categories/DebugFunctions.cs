@@ -7,7 +7,7 @@ namespace Categories
         public void SkipToFinal()
         {
             JeoGameManager.Instance.QuestionsDone = JeoGameManager.Instance.TotalQuestions;
-            JeoGameManager.Instance.AdvancePhase(6);
+            JeoGameManager.Instance.AdvancePhase((int)JeoGameManager.Phase.nextTeam);
 
         }
     }

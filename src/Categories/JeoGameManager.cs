@@ -512,7 +512,7 @@ namespace Categories
 
             CurrentPoints = button.points;
             CurrentCategory = JeoGameData.Instance.categoryNames[currentPiece.row];
-            ringInTimer = JeoGameData.Instance.Timers[1];
+            ringInTimer = JeoGameData.Instance.Timers[(int)JeoTimers.ringIn];
             QuestionsDone++;
             wrongAnswers = 0;
             answerRevealed = false;
@@ -582,7 +582,7 @@ namespace Categories
             }
             switch (GamePhase)
             {
-                case 0://draw action and selection
+                case (int)Phase.draw://draw action and selection
                     for (int i = 0; i < playAreaScores.Length; i++)
                     {
                         if (playAreaScores[i].glow != null)
@@ -593,7 +593,7 @@ namespace Categories
                     ClearOverlays();
                     PollingOpen(false);
                     break;
-                case 1:
+                case (int)Phase.pickQuestion:
                     //choose new question
                     PollingOpen(false);
                     for (int i = 0; i < playAreaScores.Length; i++)
@@ -608,7 +608,7 @@ namespace Categories
                     finalButton.gameObject.SetActive(true);
                     testButton.gameObject.SetActive(true);
                     break;
-                case 2://draw action and locking in
+                case (int)Phase.readQuestion://draw action and locking in
                     Play.StateManager.PushState(Play.State.Question);
                    
                     testButton.gameObject.SetActive(false);
@@ -623,15 +623,15 @@ namespace Categories
 
                     if (bonus)
                     {
-                        AdvancePhase(101);
+                        AdvancePhase((int)Phase.bonusQuestion);
                     }
                     else
                     {
-                        if (JeoGameData.Instance.Timers[0] > 0)
+                        if (JeoGameData.Instance.Timers[(int)JeoTimers.read] > 0)
                         {
                             NextQuestionOnline();
                         }
-                        else if (JeoGameData.Instance.Timers[0] == 0)
+                        else if (JeoGameData.Instance.Timers[(int)JeoTimers.read] == 0)
                         {
                             NextQuestionOnline(false);
                         }
@@ -642,11 +642,11 @@ namespace Categories
 
                         SetAnswerPreview(true);
 
-                        if (JeoGameData.Instance.Timers[0] >= 0)
+                        if (JeoGameData.Instance.Timers[(int)JeoTimers.read] >= 0)
                         {
-                            Play.PlayTimer.Instance.CurrentTimer = JeoGameData.Instance.Timers[0];
+                            Play.PlayTimer.Instance.CurrentTimer = JeoGameData.Instance.Timers[(int)JeoTimers.read];
                             Play.PlayTimer.Instance.timerBar.GetComponent<Image>().color = Color.red;
-                            if (JeoGameData.Instance.Timers[0] > 1)
+                            if (JeoGameData.Instance.Timers[(int)JeoTimers.read] > 1)
                             {
                                 Play.PlayTimer.Instance.StartTimer(false, false, true, "Read");
                             }
@@ -658,7 +658,7 @@ namespace Categories
                         }
                     }
                     break;
-                case 3://auto timer and ring in
+                case (int)Phase.ringIn://auto timer and ring in
                     PollingOpen(true);
                     Debug.Log("polling is open");
                     Play.PlayTimer.Instance.CurrentTimer = ringInTimer;
@@ -667,10 +667,10 @@ namespace Categories
                     this.TimerOn = true;
                     Debug.Log("case 3 complete");
                     break;
-                case 4://second timer and answer line (manual -> 5)
+                case (int)Phase.answer://second timer and answer line (manual -> 5)
                     PollingOpen(false);
                     Debug.Log("polling is closed");
-                    Play.PlayTimer.Instance.CurrentTimer = JeoGameData.Instance.Timers[2];
+                    Play.PlayTimer.Instance.CurrentTimer = JeoGameData.Instance.Timers[(int)JeoTimers.answer];
                     answerButton.gameObject.SetActive(false);
                     yesButton.SetActive(true);
                     noButton.SetActive(true);
@@ -678,7 +678,7 @@ namespace Categories
                     this.TimerOn = true;
                     Debug.Log("case 4 complete");
                     break;
-                case 5://return to board and clean up
+                case (int)Phase.returnToBoard://return to board and clean up
                     Play.PlayTimer.Instance.SetTimerDisplayStatus();
                     currentPiece.Deactivate();
                     SetAnswerPreview(false);
@@ -686,7 +686,7 @@ namespace Categories
                     Play.StateManager.PopState(Play.State.InfoScreenAvailable);
                     Play.StateManager.PopState(Play.State.InfoSlideActive);
                     break;
-                case 6:
+                case (int)Phase.nextTeam:
                     wagerImage.SetActive(false);
                     if (QuestionsDone >= TotalQuestions)
                     {
@@ -703,13 +703,13 @@ namespace Categories
                         MakeActiveTeam(controlTeam);
                     }
                     break;
-                case 7:
+                case (int)Phase.nextQuestion:
                     Play.StateManager.PopState(Play.State.Question);
                     Play.StateManager.PopState(Play.State.ShowAnswer);
 
-                    AdvancePhase(1);
+                    AdvancePhase((int)Phase.pickQuestion);
                     break;
-                case 8:
+                case (int)Phase.finalCategory:
                     //show final category
                     Play.StateManager.PushState(Play.State.Question);
                     ClearOverlays();
@@ -717,12 +717,12 @@ namespace Categories
                     Play.RingInManager.pausePenalty = true;
 
                     break;
-                case 9:
+                case (int)Phase.finalQuestion:
                     //final question
                     ShowFinalQuestion();
                     _timerButton.gameObject.SetActive(true);
                     break;
-                case 10:
+                case (int)Phase.wager:
                     //placing finals
                     Play.PlayTimer.Instance.SetTimerDisplayStatus();
                     _getAnswers.gameObject.SetActive(true);
@@ -731,14 +731,14 @@ namespace Categories
                     topInstructionText.text = finalWagerInstructionString;
                     ClearOverlays();
                     break;
-                case 11:
+                case (int)Phase.finalAnswer:
                     //get final answer
                     int teamAnswering;
                     NextButtonActivate(false);
                     teamAnswering = GetNextFinalAnswer();
                     controlAreaScores[teamAnswering].Buzz();
                     break;
-                case 12:
+                case (int)Phase.finalJudged:
                     //placing finals
 
                     ResolveWager(currentPoints);
@@ -755,21 +755,21 @@ namespace Categories
                     }
 
                     break;
-                case 13:
+                case (int)Phase.finalNextTeam:
                     ClearOverlays();
                     playAreaScores[teams[controlTeam].TeamNumber].checkmark.SetActive(true);
                     resolvingFinal = false;
                     Play.StateManager.PopState(Play.State.PointsBanked);
                     if (finalTeamsGone < numberOfTeams)
                     {
-                        AdvancePhase(11);
+                        AdvancePhase((int)Phase.finalAnswer);
                     }
                     else
                     {
-                        AdvancePhase(14);
+                        AdvancePhase((int)Phase.gameOver);
                     }
                     break;
-                case 14:
+                case (int)Phase.gameOver:
                     //show screen ending options
                     this.SortTeams();
                     for (int i = 0; i < (teams.Count - 1); i++)
@@ -789,7 +789,7 @@ namespace Categories
                     Play.StateManager.PopState(Play.State.Question);
 
                     break;
-                case 101:
+                case (int)Phase.bonusQuestion:
                     //bonus question
                     activeTeam = controlTeam;
                     playAreaScores[activeTeam].glow.StartBlink();
@@ -806,30 +806,30 @@ namespace Categories
                     }
                     SetTeamRingIn(activeTeam, true, ringInColor);
                     break;
-                case 102://bonus answer
+                case (int)Phase.bonusAnswer://bonus answer
                     _timerButton.gameObject.SetActive(true);
                     wagerImage.SetActive(false);
                     RevealBonusQuestion();
                     break;
-                case 103://bonus ringin
+                case (int)Phase.bonusRingIn://bonus ringin
                     Play.PlayTimer.Instance.SetTimerDisplayStatus();
                     TimerOn = false;
                     RevealAnswer();
 
                     break;
-                case 104:
+                case (int)Phase.bonusResolved:
                     ResolveRingIn();
-                    AdvancePhase(5);
+                    AdvancePhase((int)Phase.returnToBoard);
                     break;
-                case 20:
+                case (int)Phase.finalCard:
                     FinalCard.Activate(true);
 
                     FinalCard.SetCardText("Final Question", 1);
                     break;
-                case 21:
-                    AdvancePhase(8);
+                case (int)Phase.finalCardShown:
+                    AdvancePhase((int)Phase.finalCategory);
                     break;
-                case 200:
+                case (int)Phase.testRingIns:
                     PollingOpen(true);
                     ResetTeamNameplates();
                     for (int i = 0; i < playAreaScores.Length; i++)
@@ -857,7 +857,7 @@ namespace Categories
         public void SkipToFinal()
         {
             this.QuestionsDone = TotalQuestions;
-            AdvancePhase(6);
+            AdvancePhase((int)Phase.nextTeam);
         }
         #endregion
 
@@ -894,10 +894,10 @@ namespace Categories
         {
             switch (gamePhase)
             {
-                case 2:
+                case (int)Phase.readQuestion:
                     AdvancePhase();
                     break;
-                case 3:
+                case (int)Phase.ringIn:
                     if (ringInTimer > 0)
                     {
                         playSound.PlayClip(playSound.ringInTimerOverClip);
@@ -908,10 +908,10 @@ namespace Categories
                     }
                     answerButton.gameObject.SetActive(true);
                     break;
-                case 4:
+                case (int)Phase.answer:
                     playSound.PlayClip(playSound.answerTimerOverClip);
                     break;
-                case 9:
+                case (int)Phase.finalQuestion:
                     //end of final music
                     if (_isPlayerOtherClip)
                     {
@@ -924,7 +924,7 @@ namespace Categories
 
         public override void RingInTeam(PlayerClass thisPlayer)
         {
-            if (gamePhase == 200)
+            if (gamePhase == (int)Phase.testRingIns)
             {
                 TestRingIn(thisPlayer);
                 return;
@@ -940,22 +940,22 @@ namespace Categories
         }
         public override void ControlScreenRing(int teamIndex)
         {
-            if (Instance.GamePhase == 3 && (Instance.teams[teamIndex].RingInState == 0)||Instance.GamePhase==200)
+            if (Instance.GamePhase == (int)Phase.ringIn && (Instance.teams[teamIndex].RingInState == 0)||Instance.GamePhase==(int)Phase.testRingIns)
             {
                 Instance.RingInTeam(Instance.teams[teamIndex]);
             }
-            else if (Instance.GamePhase == 11)
+            else if (Instance.GamePhase == (int)Phase.finalAnswer)
             {
                 Instance.HandleTeamFinalAnswer(teamIndex);
             }
-            else if(Instance.GamePhase==1)
+            else if(Instance.GamePhase==(int)Phase.pickQuestion)
             {
                 Instance.MakeActiveTeam(teamIndex, false);
             }
         }
         public override void RingInTeam(TeamClass thisTeam, bool fromControl = false)
         {
-            if (gamePhase == 200)
+            if (gamePhase == (int)Phase.testRingIns)
             {
                 TestRingIn(thisTeam);
                 return;
@@ -1019,7 +1019,7 @@ namespace Categories
             }
             SetTeamRingIn(thisTeamIndex, true, ringInColor);
             activeTeam = thisTeamIndex;
-            AdvancePhase(4);
+            AdvancePhase((int)Phase.answer);
             ringinInProgess = false;
             cancelRingInButton.SetActive(true);
         }
@@ -1032,7 +1032,7 @@ namespace Categories
         {
             Play.PlayTimer.Instance.SetTimerDisplayStatus();
             playSound.PlayClip(playSound.activeTheme.GetNextCorrect());
-            if (this.GamePhase == 4 && (teams[activeTeam].RingInState == 2))
+            if (this.GamePhase == (int)Phase.answer && (teams[activeTeam].RingInState == 2))
             {
                 teams[activeTeam].RingInState = 3;
                 controlTeam = activeTeam;
@@ -1040,13 +1040,13 @@ namespace Categories
                 TimerOn = false;
                 RevealAnswer();
             }
-            else if (this.GamePhase == 102)
+            else if (this.GamePhase == (int)Phase.bonusAnswer)
             {
                 UpdateScore(activeTeam, this.currentPoints);
                 teams[activeTeam].RingInState = 3;
                 AdvancePhase();
             }
-            else if (this.GamePhase == 11)// final round
+            else if (this.GamePhase == (int)Phase.finalAnswer)// final round
             {
                 finalAnswerCorrect = 1;
                 WagerField.SetActive(true);
@@ -1064,7 +1064,7 @@ namespace Categories
         }
         public IEnumerator WrongAnswerLogic()
         {
-            if (this.GamePhase == 4 && (teams[activeTeam].RingInState == 2) || this.GamePhase == 102)
+            if (this.GamePhase == (int)Phase.answer && (teams[activeTeam].RingInState == 2) || this.GamePhase == (int)Phase.bonusAnswer)
             {
                 teams[activeTeam].SetPlayersCanAnswer(false);
                 teams[activeTeam].RingInState = 3;
@@ -1082,13 +1082,13 @@ namespace Categories
                     }
                     else
                     {
-                        if (GamePhase == 102)
+                        if (GamePhase == (int)Phase.bonusAnswer)
                         {
                             AdvancePhase();
                         }
                         else
                         {
-                            AdvancePhase(3);
+                            AdvancePhase((int)Phase.ringIn);
 
                             if (Play.PlayTimer.Instance.CurrentTimer <= 0)
                             {
@@ -1108,13 +1108,13 @@ namespace Categories
                     }
                     else
                     {
-                        if (GamePhase == 102)
+                        if (GamePhase == (int)Phase.bonusAnswer)
                         {
                             AdvancePhase();
                         }
                         else
                         {
-                            AdvancePhase(3);
+                            AdvancePhase((int)Phase.ringIn);
 
                             if (Play.PlayTimer.Instance.CurrentTimer <= 0)
                             {
@@ -1126,7 +1126,7 @@ namespace Categories
 
             }
 
-            else if (this.GamePhase == 11)// final round
+            else if (this.GamePhase == (int)Phase.finalAnswer)// final round
             {
                 finalAnswerCorrect = -1;
                 WagerField.SetActive(true);
@@ -1138,7 +1138,7 @@ namespace Categories
         public void CancelRingIn()
         {
             teams[activeTeam].RingInState = 0;
-            AdvancePhase(3);
+            AdvancePhase((int)Phase.ringIn);
             ResolveRingIn();
             for (int i = 0; i < teams.Count; i++)
             {
@@ -1154,7 +1154,7 @@ namespace Categories
         }
         public void ResolveRingIn()
         {
-            if (WagerField.activeSelf && GamePhase != 11)
+            if (WagerField.activeSelf && GamePhase != (int)Phase.finalAnswer)
             {
                 WagerField.SetActive(false);
             }
@@ -1252,7 +1252,7 @@ namespace Categories
         #region User/Timer Input
         public void Pass() // triggered with button
         {
-            if (gamePhase == 6)
+            if (gamePhase == (int)Phase.nextTeam)
             {
                 for (int i = 0; i < boardObject.categories.Length; i++)
                 {
@@ -1264,18 +1264,18 @@ namespace Categories
                 FinalCard.SetCardText("Final Question", 1);
                 FinalCard.Activate(true);
                 _showCategoryButton.gameObject.SetActive(true);
-                AdvancePhase(20);
+                AdvancePhase((int)Phase.finalCard);
               
             }
-            else if (gamePhase == 20)
+            else if (gamePhase == (int)Phase.finalCard)
             {
-               AdvancePhase(21);
+               AdvancePhase((int)Phase.finalCardShown);
             }
-            else if (gamePhase == 21)
+            else if (gamePhase == (int)Phase.finalCardShown)
             {
-                AdvancePhase(8);
+                AdvancePhase((int)Phase.finalCategory);
             }
-            else if (gamePhase == 9)
+            else if (gamePhase == (int)Phase.finalQuestion)
             {
                 //advance to final answer
                 playSound.player.loop = true;
@@ -1285,40 +1285,40 @@ namespace Categories
                     playSound.PlayClip(playSound.finalClip);
                 }
                 Play.PlayTimer.Instance.StartTimer(true, false, true, "Final");
-                Play.PlayTimer.Instance.CurrentTimer = JeoGameData.Instance.Timers[4];
+                Play.PlayTimer.Instance.CurrentTimer = JeoGameData.Instance.Timers[(int)JeoTimers.final];
                 this.TimerOn = true;
                 NextButtonActivate(false);
             }
-            else if (gamePhase < 8)
+            else if (gamePhase < (int)Phase.finalCategory)
             {
                 if (this.answerRevealed)
                 {
                     NextButtonActivate(false);
-                    AdvancePhase(5);
+                    AdvancePhase((int)Phase.returnToBoard);
                 }
                 else
                 {
                     RevealAnswer();
                 }
             }
-            else if (gamePhase == 10)
+            else if (gamePhase == (int)Phase.wager)
             {
                 Play.PlayTimer.Instance.SetTimerDisplayStatus();
                 controlTeam = 0;
                 ClearOverlays();
                 AdvancePhase();
             }
-            else if (gamePhase > 10 && gamePhase <= 14)
+            else if (gamePhase > (int)Phase.wager && gamePhase <= (int)Phase.gameOver)
             {
                 ShowFinalAnswer();
                 NextButtonActivate(false);
             }
-            else if(gamePhase == 102)
+            else if(gamePhase == (int)Phase.bonusAnswer)
             {
                 SetAnswerPreview(true);
                 yesButton.SetActive(true);
                 noButton.SetActive(true);
-                Play.PlayTimer.Instance.CurrentTimer = JeoGameData.Instance.Timers[3];
+                Play.PlayTimer.Instance.CurrentTimer = JeoGameData.Instance.Timers[(int)JeoTimers.bonus];
                 Play.PlayTimer.Instance.StartTimer(true, false, true, "Bonus");
                 Play.PlayTimer.Instance.timerBar.GetComponent<Image>().color = Color.green;
                 this.TimerOn = true;
@@ -1414,7 +1414,7 @@ namespace Categories
         }
         public bool ResolveWager(int value)
         {
-            if (this.GamePhase < 10 || this.GamePhase > 20)
+            if (this.GamePhase < (int)Phase.wager || this.GamePhase > (int)Phase.finalCard)
             {
                 this.currentPoints = value;
                 AdvancePhase();
@@ -1706,7 +1706,7 @@ namespace Categories
                     RingInTeam(player);
                     break;
                 }
-                else if (gamePhase == 200 && player.testRing == false)
+                else if (gamePhase == (int)Phase.testRingIns && player.testRing == false)
                 {
                     TestRingIn(player);
                 }
@@ -1719,11 +1719,11 @@ namespace Categories
         {
             if (Play.StateManager.ContainsState(Play.State.Connected))
             {
-                if (JeoGameData.Instance.Timers[0] == 0)
+                if (JeoGameData.Instance.Timers[(int)JeoTimers.read] == 0)
                 {
-                    JeoGameData.Instance.Timers[0] = 1;
+                    JeoGameData.Instance.Timers[(int)JeoTimers.read] = 1;
                 }
-                Debug.Log(JeoGameData.Instance.Timers[0]);
+                Debug.Log(JeoGameData.Instance.Timers[(int)JeoTimers.read]);
                 if (webMethods.lastPlayerResponse.PlayerInfos.Length < 1)
                 {
                     webMethods._messageLog.DisplayMessage("No players connected yet. Wait for more players.", true);

@@ -12,7 +12,7 @@ namespace Categories
     public class GameplayManager : MonoBehaviour
     {
         private Color neutralColor = new Color32(255, 255, 255, 50);
-        private Color ringInColor = new Color32(255, 255, 255, 180 - 180);
+        private Color ringInColor = new Color32(255, 255, 255, 0);
         private Color wrongColor = new Color32(255, 255, 255, 178);
         private Color standbyColor = new Color32(255, 255, 255, 150);
         public Timer timerDisplay;
@@ -314,22 +314,22 @@ namespace Categories
 
         public int RandomizeTeam(int lastTeam)
         {
-            int retVar = UnityEngine.Random.Range(0, numberOfTeams);
-            if (retVar == lastTeam)
+            int randomTeam = UnityEngine.Random.Range(0, numberOfTeams);
+            if (randomTeam == lastTeam)
             {
-                if (retVar == numberOfTeams - 1)
+                if (randomTeam == numberOfTeams - 1)
                 {
-                    retVar = 0;
+                    randomTeam = 0;
                 }
                 else
                 {
-                    retVar += 1;
+                    randomTeam += 1;
                 }
             }
             ClearOverlays();
-            overlays[retVar].ChangeBothColor(neutralColor);
+            overlays[randomTeam].ChangeBothColor(neutralColor);
             playSound.PlayClipPitched(playSound.randomTeamSelect, UnityEngine.Random.Range(0.75f, 1.25f));
-            return retVar;
+            return randomTeam;
         }
 
         public void ChooseStartingTeam(int lastTeam)
@@ -350,7 +350,7 @@ namespace Categories
         {
             currentPiece = button;
             this.CurrentPoints = button.Score;
-            ringInTimer = JeoGameData.Instance.Timers[1];
+            ringInTimer = JeoGameData.Instance.Timers[(int)JeoTimers.ringIn];
             QuestionsDone += 1;
             wrongAnswers = 0;
             answerRevealed = false;
@@ -431,10 +431,10 @@ namespace Categories
                         return;
                     }
                     SetAnswerPreview(true);
-                    if(JeoGameData.Instance.Timers[0] >= 0)
+                    if(JeoGameData.Instance.Timers[(int)JeoTimers.read] >= 0)
                     {
                         TimerOn = true;
-                        timerDisplay.CurrentTimer = JeoGameData.Instance.Timers[0];
+                        timerDisplay.CurrentTimer = JeoGameData.Instance.Timers[(int)JeoTimers.read];
                         timerDisplay.timerBar.GetComponent<Image>().color = Color.red;
                         
                         timerDisplay.SetTimerDisplayStatus(false, false, true, "Read");
@@ -709,7 +709,7 @@ namespace Categories
             }
             overlays[index].ChangeBothColor(ringInColor);
             activeTeam = index;
-            answerInTimer = JeoGameData.Instance.Timers[2];
+            answerInTimer = JeoGameData.Instance.Timers[(int)JeoTimers.answer];
             AdvancePhase(4);
             ringinInProgess = false;
             this.cancelRingInButton.SetActive(true);
@@ -906,7 +906,7 @@ namespace Categories
             {
                 playSound.PlayClip(playSound.finalClip);
                 timerDisplay.SetTimerDisplayStatus(true, false, true, "Final Question");
-                timerDisplay.CurrentTimer = JeoGameData.Instance.Timers[4];
+                timerDisplay.CurrentTimer = JeoGameData.Instance.Timers[(int)JeoTimers.final];
                 this.TimerOn = true;
                 this.NextButtonActivate(false, "Next");
             }
@@ -944,7 +944,7 @@ namespace Categories
                 yesButton.SetActive(true);
                 noButton.SetActive(true);
                 this.TimerOn = true;
-                this.timerDisplay.CurrentTimer = JeoGameData.Instance.Timers[3];
+                this.timerDisplay.CurrentTimer = JeoGameData.Instance.Timers[(int)JeoTimers.bonus];
                 timerDisplay.SetTimerDisplayStatus(true, false, true, "Bonus Question");
                 timerDisplay.timerBar.GetComponent<Image>().color = Color.green;
                 this.NextButtonActivate(false, "Next");

@@ -38,7 +38,7 @@ namespace Categories
             columns.SetColumnLabels(JeoGameData.Instance.currentColumns);
 
             gameType = 1;
-            extentensionType = 1;
+            extentensionType = (int)ExtensionType.Categories;
         }
 
         public override bool CheckQuestions()

@@ -23,7 +23,7 @@ namespace Categories
         public JeoGameData()
         {
             numberOfTeams = 5;
-            _timers[0] = -1;
+            _timers[(int)JeoTimers.read] = -1;
             GameType = GameTypes.Jeopardy;
         }
 

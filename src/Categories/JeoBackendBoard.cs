@@ -57,13 +57,8 @@ namespace Categories
         {
             if (previewTiles != null)
             {
-                var tempArray = previewTiles;
-
-                var length1 = tempArray.GetUpperBound(0);
-                var length2 = tempArray.GetUpperBound(1);
-                for (var i = tempArray.GetLowerBound(0); i <= length1; ++i)
-                for (var thisJ = tempArray.GetLowerBound(1); thisJ <= length2; ++thisJ)
-                    Destroy(tempArray[i, thisJ].gameObject);
+                foreach (var tile in previewTiles)
+                    Destroy(tile.gameObject);
             }
             previewTiles = new JeoBackendPreviewButton[thisX, thisY];
             for (var i = 0; i < thisX; i++)

@@ -141,9 +141,9 @@ namespace Categories
 
             JeoGameData.Instance.activeTeam = index;
 
-            foreach(GameObject tri in ringInTeamArrows)
+            foreach(GameObject arrow in ringInTeamArrows)
             {
-                tri.SetActive(false);
+                arrow.SetActive(false);
             }
 
             for (int i = 0; i < playerNameFields.Length; i++)

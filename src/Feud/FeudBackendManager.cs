@@ -49,7 +49,7 @@ namespace Feud
                 FeudGameData.Instance.teamBuzzers[j] = "";
             }
 
-            extentensionType = (int) BarcodeReader.QRCodeValues.Id2;
+            extentensionType = (int) ExtensionType.Feud;
 
             // Runs from 0 to numberOfTeams inclusive but touches only indexes that have a panel.
             // With 2 panels and numberOfTeams 2, panels 0 and 1 are initialized.
@@ -107,8 +107,7 @@ namespace Feud
         {
             get
             {
-                var baseArray = feudBoardSquaresPreviews;
-                return baseArray;
+                return feudBoardSquaresPreviews;
             }
             // The setter needs an array that really is FeudBackendPreviewButton[]; any other array
             // type makes the cast throw.
@@ -168,7 +167,7 @@ namespace Feud
                     barCodeData[i] = GetBarcodeFromPage(i);
                     // Each page advances the progress bar by 1/length; with 4 pages, that is 0.25
                     // per step.
-                    yield return StartCoroutine(importProgressPanel.IncreaseImportProgressSegmented(((1f / length))));
+                    yield return StartCoroutine(importProgressPanel.IncreaseImportProgressSegmented(1f / length));
                 }
 
                 //Create Question BarCode Data
@@ -229,7 +228,7 @@ namespace Feud
                 FeudGameData.Instance.Questions[i] = thisQuestion;
 
                 yield return
-                    StartCoroutine(importProgressPanel.IncreaseImportProgressSegmented((((1f / length))) *
+                    StartCoroutine(importProgressPanel.IncreaseImportProgressSegmented(1f / length *
                                                                                        previewBoardProgressBarWeight));
             }
 

@@ -273,7 +273,7 @@ namespace Feud
         {
             if (!timerObject.timerOn)
             {
-                StartTimer(FeudGameData.Instance.Timers[2]);
+                StartTimer(FeudGameData.Instance.Timers[(int)TimerTypes.Answer]);
             }
             else
             {
@@ -375,7 +375,7 @@ namespace Feud
             {
                 ActivateNextButton("Introduce Round");
             }
-            else if (introState > numberOfTeams + 0)
+            else if (introState > numberOfTeams)
             {
                 AdvanceState(substate: false);
             }

@@ -21,8 +21,7 @@ namespace RWP
         {
             get
             {
-                BackendPreviewButton[] returnedTiles = rwpBoardSquaresPreviews;
-                return returnedTiles;
+                return rwpBoardSquaresPreviews;
             }
 
             set
@@ -34,15 +33,15 @@ namespace RWP
 
         public override bool SetupFromEdit()
         {
-            bool flag = base.SetupFromEdit();
+            bool success = base.SetupFromEdit();
 
-            if (flag)
+            if (success)
             {
                 mainImportButton.PathSelected();
 
             }
             
-            return flag;
+            return success;
         }
 
         public override bool CheckQuestions()

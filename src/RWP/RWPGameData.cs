@@ -1,5 +1,5 @@
 /*
- * Saved settings and question list for the word-play mode. A new instance defaults to five teams
+ * Saved settings and question list for the right/wrong/pass mode. A new instance defaults to five teams
  * and five scoring presets, and OnLoad installs a deserialized instance as the shared Instance.
  * SetQuestion moves currentQuestion forward to the next available question, while GetNextQuestion
  * looks ahead the same way without moving it.
@@ -60,7 +60,7 @@ namespace RWP
             }
         }
                 
-        #region Randomized Word Play
+        #region Right-Wrong-Pass
         public List<QuestionSequence> Questions { get; set; }
         public int activeScoreSets = 5;
         public List<global::RWPScoringPreset> ScoreSets { get; set; }

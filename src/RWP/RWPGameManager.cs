@@ -60,7 +60,7 @@ namespace RWP
 
                 foreach (QuestionData thisQuestion in RWPGameData.Instance.Questions)
                 {
-                    questionswithIndex.Add((QuestionData)thisQuestion);
+                    questionswithIndex.Add(thisQuestion);
                 }
 
 				NextQuestionPanel.Instance.Initialize(questionswithIndex);

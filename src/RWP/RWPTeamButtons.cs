@@ -168,9 +168,9 @@ namespace RWP
                 {
                     // The sprite state is read before interactable is cleared and written back
                     // afterwards, which leaves the toggle's sprites as they were.
-                    var cb = t.spriteState;
+                    var spriteState = t.spriteState;
                     t.interactable = false;
-                    t.spriteState = cb;
+                    t.spriteState = spriteState;
                 }
 
                 _locked = true;

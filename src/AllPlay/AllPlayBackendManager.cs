@@ -46,7 +46,7 @@ namespace AllPlay
             base.Setup();
 
             gameType = 2;
-            extentensionType = 3;
+            extentensionType = (int)ExtensionType.AllPlay;
             
             questionBuildOption.value = (int) AllPlayGameData.Instance.questionBuildOption;
             keypadLoginDrop.value = (int) AllPlayGameData.Instance.loginType;
@@ -96,7 +96,7 @@ namespace AllPlay
             
             for (int j = 0; j < boardSquaresPreviews.Length; j++)
             {
-                var thisButton = (AllPlayBackendPreviewButton) boardSquaresPreviews[j];
+                var thisButton = boardSquaresPreviews[j];
 
                 thisButton.gameObject.SetActive(false);
                 thisButton.questionImage.sprite = previewSprite;
@@ -290,7 +290,7 @@ namespace AllPlay
         private void CheckVideoFile(AllPlaySlideData slideToCheck)
         {
             string savedPath = PlayerPrefs.GetString("FileName");
-            savedPath = System.IO.Path.GetDirectoryName(savedPath);
+            savedPath = Path.GetDirectoryName(savedPath);
 
             string videoFileName = slideToCheck.VideoFileName;
                 

@@ -31,7 +31,7 @@ namespace AllPlay
             slideBuildDropdown.value = (int)AllPlayGameData.Instance.questionBuildOption;
             scoreBoardDropdown.value = (int)AllPlayGameData.Instance.scoreBoardOption;
             scoreRiseDropdown.value = (int)scoreBoard.animationTime - 1;
-            if (GeneralGameData.Instance.Timers[2]<0)
+            if (GeneralGameData.Instance.Timers[(int)TimerTypes.Answer]<0)
             {
                 timerObject.numericReadout = false;
             }
@@ -68,7 +68,7 @@ namespace AllPlay
         public void SetPollTimer(int value)
         {
             timerDropdown.TimeChanged(value);
-            timerObject._defaultTime = AllPlayGameData.Instance.Timers[2];
+            timerObject._defaultTime = AllPlayGameData.Instance.Timers[(int)TimerTypes.Answer];
             timerObject.NumericMode(null);
             SetValues();
         }

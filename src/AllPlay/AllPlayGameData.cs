@@ -56,9 +56,9 @@ namespace AllPlay
                 return;
             }
             
-            AllPlayQuestionData temp = Questions[oldIndex];
+            AllPlayQuestionData movedQuestion = Questions[oldIndex];
             Questions.RemoveAt(oldIndex);
-            Questions.Insert(newIndex, temp);
+            Questions.Insert(newIndex, movedQuestion);
 
             for (int i= 0; i <Questions.Count; i++)
             {
@@ -85,9 +85,9 @@ namespace AllPlay
                 index = currentQuestion+1;
             }
                        
-            bool temp = true;
+            bool searching = true;
 
-            while (temp)
+            while (searching)
             {
 
                 if (index < Questions.Count)
@@ -105,7 +105,7 @@ namespace AllPlay
                 }
                 else
                 {
-                    temp = false;
+                    searching = false;
                 }
             }
 
@@ -121,22 +121,22 @@ namespace AllPlay
             }
             else
             {
-                bool temp = true;
-                int tempIndex = currentQuestion+1;
+                bool searching = true;
+                int index = currentQuestion+1;
 
-                while(temp)
+                while(searching)
                 {
-                    if(tempIndex < Questions.Count)
+                    if(index < Questions.Count)
                     {
-                        if(Questions[tempIndex].isAvailable)
+                        if(Questions[index].isAvailable)
                         {
-                            return Questions[tempIndex];
+                            return Questions[index];
                         }
-                        tempIndex++;
+                        index++;
                     }
                     else
                     {
-                        temp = false;
+                        searching = false;
                     }
                 }
 

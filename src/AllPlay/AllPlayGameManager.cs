@@ -130,7 +130,7 @@ namespace AllPlay
                 _playerScoreBoard.Initialize(GeneralGameData.Instance.teamsEnabled);
                 DynamicScoreboard.Instance.Initialize(teams, (int)AllPlayGameData.Instance.scoreBoardOption);
                 _rafflePanel.Initialize();
-                _answerTimer.Initialize(GeneralGameData.Instance.Timers[2]);
+                _answerTimer.Initialize(GeneralGameData.Instance.Timers[(int)TimerTypes.Answer]);
 
                 if (!string.IsNullOrEmpty(GeneralGameData.Instance.titleImage))
                 {
@@ -141,7 +141,7 @@ namespace AllPlay
                 List<QuestionData> nextList = new List<QuestionData>();
                 foreach (AllPlayQuestionData q in AllPlayGameData.Instance.Questions)
                 {
-                    nextList.Add(q as QuestionData);
+                    nextList.Add(q);
                 }
 
                 webMethods.randomTeams = !AllPlayGameData.Instance.teamChoice;
@@ -343,7 +343,7 @@ namespace AllPlay
                     break;
                 case Play.State.Answer:
                     StateManager.PopState(Play.State.LockIn);
-                    _answerTimer.StartTimer(AllPlayGameData.Instance.Timers[2]);
+                    _answerTimer.StartTimer(AllPlayGameData.Instance.Timers[(int)TimerTypes.Answer]);
 
 					_isPlayerOtherClip = Soundboard.SoundboardPlayPanel.Instance.IsPlaying();
 
@@ -859,7 +859,7 @@ namespace AllPlay
                     {
                         int answersCount = activeQuestion.AnswerCount;
                         int randomAnswer = UnityEngine.Random.Range(-10, answersCount + 1);
-                        randomAnswer = (int)Mathf.Max(randomAnswer, -1);
+                        randomAnswer = Mathf.Max(randomAnswer, -1);
 
                         if (randomAnswer != -1 && String.IsNullOrEmpty(p.GetCurrentAnswer()))
                         {
@@ -1303,7 +1303,7 @@ namespace AllPlay
 
         #region ResultsScreen
         /// <summary>
-        /// Setsthe answers for all the players in the game
+        /// Sets the answers for all the players in the game
         /// </summary>
         /// <param name="playerAnswers">list of the players and their answers via API</param>
         public override void SetPlayerAnswers(Answers playerAnswers)
@@ -1463,11 +1463,11 @@ namespace AllPlay
             string videoFileName = slideToCheck.VideoFileName;
 
             DirectoryInfo folder = new DirectoryInfo(projectFolder);
-            FileInfo[] v = folder.GetFiles(videoFileName + "*.*");
+            FileInfo[] files = folder.GetFiles(videoFileName + "*.*");
 
             int fileCount = 0;
 
-            foreach (FileInfo file in v)
+            foreach (FileInfo file in files)
             {
                 fileCount++;
                 break;

@@ -72,8 +72,7 @@ namespace AllPlay
 
             if (data.CorrectAnswer + 1 >= 0)
             {
-                string str = Utility.IntToString(data.CorrectAnswer);
-                _correctField.text = str;
+                _correctField.text = Utility.IntToString(data.CorrectAnswer);
             }
             else
                 _correctField.text = "";

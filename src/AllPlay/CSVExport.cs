@@ -53,10 +53,10 @@ namespace AllPlay
         public void AutoExport()
         {
             //Automatically save CSV to a specific location
-            string path = System.IO.Path.Combine(Utility.GSPGamesFolder(), autoExportFolderName);
-            if (!System.IO.Directory.Exists(path))
+            string path = Path.Combine(Utility.GSPGamesFolder(), autoExportFolderName);
+            if (!Directory.Exists(path))
             {
-                System.IO.Directory.CreateDirectory(path);
+                Directory.CreateDirectory(path);
             }
 
             // Get game filename
@@ -69,7 +69,7 @@ namespace AllPlay
             // The name carries no time stamp, so a second export of the same game and session
             // replaces the earlier file.
             title = title + "-" + connectedToText + ".csv";
-            path = System.IO.Path.Combine(path, title);
+            path = Path.Combine(path, title);
 
             CreateCSV(path);
         }

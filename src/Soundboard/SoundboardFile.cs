@@ -30,8 +30,8 @@ namespace Soundboard {
         }
 
         public IEnumerator SetAudioClip() {
-            var values = new System.Uri(filePath);
-            using UnityWebRequest wr = UnityWebRequestMultimedia.GetAudioClip(values, AudioType.UNKNOWN);
+            var uri = new System.Uri(filePath);
+            using UnityWebRequest wr = UnityWebRequestMultimedia.GetAudioClip(uri, AudioType.UNKNOWN);
             yield return wr.SendWebRequest();
 
             if (wr.isNetworkError || wr.isHttpError) {

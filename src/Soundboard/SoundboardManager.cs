@@ -148,7 +148,7 @@ namespace Soundboard
             if (File.Exists(loadPath)) {
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf =
                             new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = new GameFileBinder() };
-                using System.IO.FileStream file = System.IO.File.Open(loadPath, System.IO.FileMode.Open);
+                using FileStream file = File.Open(loadPath, FileMode.Open);
 
                 try {
                     OnLoad(bf.Deserialize(file));

@@ -60,14 +60,14 @@ namespace Soundboard
         //Gets the soundboard file and loads its sounds
         public void ImportButton()
         {
-            string defaultName = "Select sound board file";
+            string panelTitle = "Select sound board file";
             string dir = SavedPathsHandler.GetProjectFolder();
             string path = "";
 
-            string[] PDFtoLoadSelected = SFB.StandaloneFileBrowser.OpenFilePanel(defaultName, dir, _soundboardExtension, false);
-            if (PDFtoLoadSelected.Length > 0)
+            string[] paths = SFB.StandaloneFileBrowser.OpenFilePanel(panelTitle, dir, _soundboardExtension, false);
+            if (paths.Length > 0)
             {
-                path = PDFtoLoadSelected[0];
+                path = paths[0];
             }
             if (string.IsNullOrEmpty(path))
             {

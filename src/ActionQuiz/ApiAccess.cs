@@ -265,7 +265,7 @@ namespace ActionQuiz
             // Builds the request object with no access code and no team names, so the RoomName
             // constructor leaves teams_attributes null and fills game_data with question 1,
             // answer_count 5 and type game_type; the JSON is then wrapped as { "room": {...} }.
-            string jsonString = ActionQuiz.JsonHelper.Wrap("room", JsonUtility.ToJson(new RoomName(access_code: null, name: name, game_type: game_type, random_teams: randomTeams, collect_name: collectName, collect_email: collectEmail, collect_identification: collectID, pointer_code: pointerCode)));
+            string jsonString = JsonHelper.Wrap("room", JsonUtility.ToJson(new RoomName(access_code: null, name: name, game_type: game_type, random_teams: randomTeams, collect_name: collectName, collect_email: collectEmail, collect_identification: collectID, pointer_code: pointerCode)));
 
             UploadHandlerRaw uH = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(jsonString));
             uH.contentType = "application/json";
@@ -511,8 +511,8 @@ namespace ActionQuiz
                 }
                 else
                 {
-                    Room answer = JsonUtility.FromJson<Room>(wr.downloadHandler.text);
-                    callback(new RoomResponse(wr.error, true, answer));
+                    Room updatedRoom = JsonUtility.FromJson<Room>(wr.downloadHandler.text);
+                    callback(new RoomResponse(wr.error, true, updatedRoom));
                 }
             }
         }
@@ -530,7 +530,7 @@ namespace ActionQuiz
             // PointerCreate replaces a null or empty name with five random capital letters, so a
             // call without a name still posts a pointer_code; the object is wrapped under a
             // room_pointer key.
-            string jsonString = ActionQuiz.JsonHelper.Wrap("room_pointer", JsonUtility.ToJson(new PointerCreate(pointer_code: name)));
+            string jsonString = JsonHelper.Wrap("room_pointer", JsonUtility.ToJson(new PointerCreate(pointer_code: name)));
             UploadHandlerRaw uH = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(jsonString));
             uH.contentType = "application/json";
             DownloadHandler dH = new DownloadHandlerBuffer();

@@ -18,7 +18,7 @@ namespace ActionQuiz.RequestObjects
         private static System.Random random = new System.Random((int)DateTime.Now.Ticks);
         private static string RandomString(int length)
         {
-            return new string(Enumerable.Range(0, length).Select(x => ("ABCDEFGHIJKLMNOPQRSTUVWXYZ")[random.Next(0,("ABCDEFGHIJKLMNOPQRSTUVWXYZ").Length)]).ToArray());
+            return new string(Enumerable.Range(0, length).Select(x => "ABCDEFGHIJKLMNOPQRSTUVWXYZ"[random.Next(0, "ABCDEFGHIJKLMNOPQRSTUVWXYZ".Length)]).ToArray());
         }
 
 

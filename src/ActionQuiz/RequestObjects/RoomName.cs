@@ -16,8 +16,8 @@ namespace ActionQuiz.RequestObjects
         public bool collect_name;
         public bool collect_email;
         public bool collect_identification;
-        public ActionQuiz.ResponseObjects.Team[] teams_attributes;
-        public ActionQuiz.ResponseObjects.GameAttributes game_data;
+        public Team[] teams_attributes;
+        public GameAttributes game_data;
         public string pointer_code;
         public string AccessCode{ get => access_code; set => access_code = value; }
 

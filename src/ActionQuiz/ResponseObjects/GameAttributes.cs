@@ -6,9 +6,7 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using ActionQuiz.ResponseObjects;
 using System.Linq;
-using ActionQuiz;
 
 namespace ActionQuiz.ResponseObjects
 {

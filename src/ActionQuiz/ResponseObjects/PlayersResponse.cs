@@ -1,10 +1,6 @@
 /*
  * Carries the players list from GetPlayers; Info is null when the request fails.
  */
-using ActionQuiz.ResponseObjects;
-
-
-
 namespace ActionQuiz.ResponseObjects
 {
     public class PlayersResponse : Response<Players>

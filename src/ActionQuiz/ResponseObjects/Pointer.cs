@@ -2,7 +2,6 @@
  * One room pointer parsed from the API, with fields matching its JSON keys; organization_id is
  * kept as a string.
  */
-using ActionQuiz.ResponseObjects;
 using System;
 using UnityEngine;
 

@@ -1,11 +1,6 @@
 /*
  * Carries the single Pointer from CreatePointer; on failure Info is an empty Pointer, not null.
  */
-using ActionQuiz.ResponseObjects;
-
-
-
-
 namespace ActionQuiz.ResponseObjects
 {
     public class PointerResponse : Response<Pointer>

@@ -2,7 +2,6 @@
  * Wrapper whose PointerInfos field receives the wrapped pointer array; Room also nests it as
  * room_pointers.
  */
-using ActionQuiz.ResponseObjects;
 using System;
 using UnityEngine;
 

@@ -1,11 +1,6 @@
 /*
  * Carries the pointer list from IndexPointers; Info is null when the request fails.
  */
-using ActionQuiz.ResponseObjects;
-
-
-
-
 namespace ActionQuiz.ResponseObjects
 {
     public class PointersResponse : Response<Pointers>

@@ -1,9 +1,6 @@
 /*
  * Carries the room list from IndexRooms; Info is null when the request fails.
  */
-using ActionQuiz.ResponseObjects;
-
-
 namespace ActionQuiz.ResponseObjects
 {
     public class RoomsResponse : Response<Rooms>

@@ -3,7 +3,6 @@
  * uses as an index.
  */
 using System;
-using ActionQuiz.ResponseObjects;
 
 namespace ActionQuiz.ResponseObjects
 {

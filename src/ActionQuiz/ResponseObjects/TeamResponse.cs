@@ -2,8 +2,6 @@
  * Besides storing the result, its constructor writes Info.id into the local team at index
  * Info.sort, so Info must not be null.
  */
-using ActionQuiz.ResponseObjects;
-
 namespace ActionQuiz.ResponseObjects
 {
     public class TeamResponse : Response<Team>

@@ -26,7 +26,7 @@ namespace Backend
         public BackendReplacePanel updateQuestionPanel;
         public Texture2D missingTexture;
 
-        private Paroxe.PdfRenderer.PDFRenderer pdfRender;
+        private PDFRenderer pdfRender;
         public float importProgress;
 
         public bool isEditing = false;
@@ -70,7 +70,7 @@ namespace Backend
                 return;
             }
 
-            pdfRender = new Paroxe.PdfRenderer.PDFRenderer();
+            pdfRender = new PDFRenderer();
 
             Instance = this;
 

@@ -94,8 +94,6 @@ namespace Play
                 checkMark.SetActive(_thisTeam.Done);
             }
             //small cleanup
-            var oldState = _currentTeamState;
-            var newState = _thisTeam.RingInState;
             var newScore = _thisTeam.Score + _thisTeam.TempScore;
             if (newScore.ToString() != teamScore.text)
             {

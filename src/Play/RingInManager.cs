@@ -44,7 +44,6 @@ namespace Play
                 TestRingIn(thisPlayer);
                 return;
             }
-            _ = thisPlayer.playerTeam;
             RingInTeam(thisPlayer.team);
         }
         public static void RingInTeam(TeamClass thisTeam, bool fromControl = false)
@@ -74,7 +73,6 @@ namespace Play
 
         public static void RingInTeamAfterWait(TeamClass thisTeam)
         {
-            _ = thisTeam.TeamNumber;
         }
     }
 }

@@ -52,7 +52,7 @@ namespace UnityEngine.UI
         void ValidateToggleIsInGroup(Toggle toggle)
         {
             if (toggle == null || !m_Toggles.Contains(toggle))
-                throw new ArgumentException(string.Format("Toggle {0} is not part of ToggleGroup {1}", new object[2] {(object) toggle, (object) this}));
+                throw new ArgumentException(string.Format("Toggle {0} is not part of ToggleGroup {1}", toggle, this));
         }
 
         public void SetAllTogglesOff(bool sendCallback = true)
@@ -86,7 +86,7 @@ namespace UnityEngine.UI
         {
             // Turns the first toggle on, and dims the rest, only when all-inactive starts are
             // disallowed, switch-off is disallowed, no toggle is on and the group is not empty.
-            if ((!_allowAllInactiveStart && !allowSwitchOff && !AnyTogglesOn() && m_Toggles.Count != 0))
+            if (!_allowAllInactiveStart && !allowSwitchOff && !AnyTogglesOn() && m_Toggles.Count != 0)
             {
                 m_Toggles[0].isOn = true;
                 NotifyToggleOn(m_Toggles[0], true);

@@ -116,8 +116,8 @@ public class DynamicScoreboard : MonoBehaviour
                 }
                 StartCoroutine(ResolveSlide());
                 break;
-            // The instant option banks straight away with instant set. Each card calls HideScores when its
-            // banking ends, and the resolved flag lets only the first call take effect.
+            // The instant option banks straight away with instant set. Each card calls HideScores
+            // when its banking ends, and the resolved flag lets only the first call take effect.
             case (int)AllPlayScoreBoard.Instant:
                 foreach (DynamicScorecard card in cards)
                 {

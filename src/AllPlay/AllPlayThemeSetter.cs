@@ -43,8 +43,8 @@ namespace AllPlay
             //Calculate RiseScale
             Texture2D medalTexture = sprites[GetIndexOfSpritesElement(40)].texture;
             Vector4 medalBounds = ImagePositionCheck.GetSpriteBounds(medalTexture);
-            // For example, a 256-pixel-high medal texture with bounds y 10 and w 200 gives riseScale
-            // (10, 56).
+            // For example, a 256-pixel-high medal texture with bounds y 10 and w 200 gives
+            // riseScale (10, 56).
             Vector2 riseScale = new Vector2(medalBounds.y, medalTexture.height - medalBounds.w);
 
             Color rollOverColor = sprites[GetIndexOfSpritesElement(48)].texture.GetPixel(0, 0);

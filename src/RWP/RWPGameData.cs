@@ -1,8 +1,8 @@
 /*
- * Saved settings and question list for the right/wrong/pass mode. A new instance defaults to five teams
- * and five scoring presets, and OnLoad installs a deserialized instance as the shared Instance.
- * SetQuestion moves currentQuestion forward to the next available question, while GetNextQuestion
- * looks ahead the same way without moving it.
+ * Saved settings and question list for the right/wrong/pass mode. A new instance defaults to five
+ * teams and five scoring presets, and OnLoad installs a deserialized instance as the shared
+ * Instance. SetQuestion moves currentQuestion forward to the next available question, while
+ * GetNextQuestion looks ahead the same way without moving it.
  */
 using System.Collections.Generic;
 using System.Linq;
